@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker type. Adding it guarantees the object has a BoxCollider.
+/// </summary>
+[RequireComponent(typeof(BoxCollider))]
+public class ShooterObstacle : MonoBehaviour 
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Ultra Agents/Twist Behaviour Ramp")]
+public class TwistBehaviourRamp : TwistBehaviour {
+  public Texture rampTexture;
+}
