@@ -1,0 +1,570 @@
+// Stand-in for the Unity engine's animation types (Animation, AnimationState, AnimationClip, Motion, AnimationEvent, WrapMode, Animator, AnimatorStateInfo): they keep play state over game time, nothing is animated; not Unity's code.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Clamp = 1,
+        Loop = 2,
+        PingPong = 4,
+        ClampForever = 8
+    }
+
+    public class Motion : Object
+    {
+    }
+
+    public class AnimationClip : Motion
+    {
+        // Seconds; a placeholder clip is 0 s long. The host may give a clip a length.
+        public float length { get; set; }
+        public float frameRate { get; set; } = 30f;
+        public WrapMode wrapMode { get; set; }
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName = "";
+        public float time;
+        public string stringParameter = "";
+        public float floatParameter;
+        public int intParameter;
+        public Object objectReferenceParameter;
+    }
+
+    // One clip on an Animation. Its time runs on Time.time at its speed while it plays and the
+    // Animation is enabled (read when the state is asked or changed).
+    public class AnimationState
+    {
+        private readonly Animation owner;
+        private float timeAtStamp;
+        private float stamp;
+        private bool playing;
+        private float speedValue = 1f;
+
+        internal AnimationState(Animation owner, string name, AnimationClip clip)
+        {
+            this.owner = owner;
+            this.name = name;
+            this.clip = clip;
+        }
+
+        public string name { get; set; }
+        public AnimationClip clip { get; private set; }
+        public float weight { get; set; } = 1f;
+        public int layer { get; set; }
+
+        // Default: the clip's wrap mode, else the Animation's.
+        public WrapMode wrapMode { get; set; }
+
+        public float length
+        {
+            get { return clip != null ? clip.length : 0f; }
+        }
+
+        internal WrapMode EffectiveWrapMode
+        {
+            get
+            {
+                if (wrapMode != WrapMode.Default)
+                {
+                    return wrapMode;
+                }
+                if (clip != null && clip.wrapMode != WrapMode.Default)
+                {
+                    return clip.wrapMode;
+                }
+                return owner != null ? owner.wrapMode : WrapMode.Default;
+            }
+        }
+
+        private bool Advancing
+        {
+            get { return playing && (owner == null || owner.enabled); }
+        }
+
+        private float RawTime
+        {
+            get { return Advancing ? timeAtStamp + (Time.time - stamp) * speedValue : timeAtStamp; }
+        }
+
+        private bool Finished
+        {
+            get
+            {
+                WrapMode mode = EffectiveWrapMode;
+                if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever)
+                {
+                    return false;
+                }
+                float t = RawTime;
+                return speedValue >= 0f ? t >= length : t <= 0f;
+            }
+        }
+
+        // Folds the time played so far, so a change takes effect from now on.
+        private void Restamp()
+        {
+            timeAtStamp = RawTime;
+            stamp = Time.time;
+        }
+
+        public float speed
+        {
+            get { return speedValue; }
+            set
+            {
+                Restamp();
+                speedValue = value;
+            }
+        }
+
+        public float time
+        {
+            get
+            {
+                float t = RawTime;
+                if (playing && Finished)
+                {
+                    return Mathf.Clamp(t, 0f, length);
+                }
+                return t;
+            }
+            set
+            {
+                timeAtStamp = value;
+                stamp = Time.time;
+            }
+        }
+
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 0f; }
+            set { time = value * length; }
+        }
+
+        // True while the state plays: a Once/Clamp clip stops by itself at its end.
+        public bool enabled
+        {
+            get { return playing && !Finished; }
+            set
+            {
+                Restamp();
+                playing = value;
+            }
+        }
+
+        internal void Start(bool rewindIfStopped)
+        {
+            if (!enabled && rewindIfStopped)
+            {
+                timeAtStamp = 0f;
+            }
+            else
+            {
+                timeAtStamp = RawTime;
+            }
+            stamp = Time.time;
+            playing = true;
+        }
+
+        internal void Halt()
+        {
+            playing = false;
+            timeAtStamp = 0f;
+            stamp = Time.time;
+        }
+    }
+
+    // Clips are found by name. A name with no clip gets a blank placeholder clip (0 s long) when the
+    // code asks for it, as the missing art would have given one.
+    public class Animation : Behaviour, IEnumerable
+    {
+        private readonly List<AnimationState> states = new List<AnimationState>();
+
+        public AnimationClip clip { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public WrapMode wrapMode { get; set; }
+
+        private AnimationState Find(string name)
+        {
+            foreach (AnimationState state in states)
+            {
+                if (state.name == name)
+                {
+                    return state;
+                }
+            }
+            return null;
+        }
+
+        private AnimationState FindOrMake(string name)
+        {
+            AnimationState state = Find(name);
+            if (state != null)
+            {
+                return state;
+            }
+            AnimationClip placeholder = clip != null && clip.name == name ? clip : new AnimationClip();
+            placeholder.name = name;
+            state = new AnimationState(this, name, placeholder);
+            states.Add(state);
+            return state;
+        }
+
+        public AnimationState this[string name]
+        {
+            get { return FindOrMake(name); }
+        }
+
+        public int GetClipCount()
+        {
+            return states.Count;
+        }
+
+        public AnimationClip GetClip(string name)
+        {
+            return FindOrMake(name).clip;
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            if (clip == null)
+            {
+                return;
+            }
+            AnimationState old = Find(newName);
+            if (old != null)
+            {
+                states.Remove(old);
+            }
+            states.Add(new AnimationState(this, newName, clip));
+        }
+
+        public void RemoveClip(string clipName)
+        {
+            AnimationState old = Find(clipName);
+            if (old != null)
+            {
+                states.Remove(old);
+            }
+        }
+
+        // Plays the default clip; false when there is none.
+        public bool Play()
+        {
+            if (clip == null)
+            {
+                return false;
+            }
+            return Play(clip.name);
+        }
+
+        // Starts the named clip (from the beginning unless it is already playing) and stops the others.
+        public bool Play(string animation)
+        {
+            AnimationState target = FindOrMake(animation);
+            foreach (AnimationState state in states)
+            {
+                if (state != target)
+                {
+                    state.Halt();
+                }
+            }
+            target.Start(true);
+            return true;
+        }
+
+        public void CrossFade(string animation)
+        {
+            Play(animation);
+        }
+
+        public void CrossFade(string animation, float fadeLength)
+        {
+            Play(animation);
+        }
+
+        public void Stop()
+        {
+            foreach (AnimationState state in states)
+            {
+                state.Halt();
+            }
+        }
+
+        public void Stop(string name)
+        {
+            AnimationState state = Find(name);
+            if (state != null)
+            {
+                state.Halt();
+            }
+        }
+
+        public void Rewind()
+        {
+            foreach (AnimationState state in states)
+            {
+                state.time = 0f;
+            }
+        }
+
+        public void Sample()
+        {
+        }
+
+        public bool IsPlaying(string name)
+        {
+            AnimationState state = Find(name);
+            return state != null && state.enabled;
+        }
+
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (AnimationState state in states)
+                {
+                    if (state.enabled)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return new List<AnimationState>(states).GetEnumerator();
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal AnimatorStateInfo(int fullHash, int shortHash, float normalizedTime, float length)
+        {
+            nameHash = fullHash;
+            shortNameHash = shortHash;
+            this.normalizedTime = normalizedTime;
+            this.length = length;
+        }
+
+        // Hash of the full path, e.g. "Base Layer.idle".
+        public int nameHash { get; private set; }
+        public int shortNameHash { get; private set; }
+        public float normalizedTime { get; private set; }
+        public float length { get; private set; }
+
+        public bool IsName(string name)
+        {
+            int hash = Animator.StringToHash(name);
+            return hash == nameHash || hash == shortNameHash;
+        }
+    }
+
+    // There is no state machine: parameters are kept by name hash, Play sets a layer's current state,
+    // and triggers stay set until ResetTrigger (the host can read them with IsTriggerSet).
+    public class Animator : Behaviour
+    {
+        private class LayerState
+        {
+            public int fullHash;
+            public int shortHash;
+            public float weight = 1f;
+        }
+
+        private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+        private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        private readonly HashSet<int> triggers = new HashSet<int>();
+        private readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
+
+        public float speed { get; set; } = 1f;
+
+        private static readonly uint[] crcTable = MakeCrcTable();
+
+        private static uint[] MakeCrcTable()
+        {
+            uint[] table = new uint[256];
+            for (uint n = 0; n < 256; n++)
+            {
+                uint c = n;
+                for (int k = 0; k < 8; k++)
+                {
+                    c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+                }
+                table[n] = c;
+            }
+            return table;
+        }
+
+        // CRC-32 of the name's UTF-8 bytes.
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
+            {
+                crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            }
+            return unchecked((int)(crc ^ 0xFFFFFFFFu));
+        }
+
+        private LayerState Layer(int index)
+        {
+            LayerState layer;
+            if (!layers.TryGetValue(index, out layer))
+            {
+                layer = new LayerState();
+                layers[index] = layer;
+            }
+            return layer;
+        }
+
+        private static string LayerName(int index)
+        {
+            return index == 0 ? "Base Layer" : "Layer " + index;
+        }
+
+        public void SetTrigger(int id)
+        {
+            triggers.Add(id);
+        }
+
+        public void SetTrigger(string name)
+        {
+            SetTrigger(StringToHash(name));
+        }
+
+        public void ResetTrigger(int id)
+        {
+            triggers.Remove(id);
+        }
+
+        public void ResetTrigger(string name)
+        {
+            ResetTrigger(StringToHash(name));
+        }
+
+        public bool IsTriggerSet(int id)
+        {
+            return triggers.Contains(id);
+        }
+
+        public bool IsTriggerSet(string name)
+        {
+            return IsTriggerSet(StringToHash(name));
+        }
+
+        public void SetBool(int id, bool value)
+        {
+            bools[id] = value;
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            SetBool(StringToHash(name), value);
+        }
+
+        public bool GetBool(int id)
+        {
+            bool value;
+            return bools.TryGetValue(id, out value) && value;
+        }
+
+        public bool GetBool(string name)
+        {
+            return GetBool(StringToHash(name));
+        }
+
+        public void SetFloat(int id, float value)
+        {
+            floats[id] = value;
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            SetFloat(StringToHash(name), value);
+        }
+
+        public float GetFloat(int id)
+        {
+            float value;
+            return floats.TryGetValue(id, out value) ? value : 0f;
+        }
+
+        public float GetFloat(string name)
+        {
+            return GetFloat(StringToHash(name));
+        }
+
+        public void SetInteger(int id, int value)
+        {
+            ints[id] = value;
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            SetInteger(StringToHash(name), value);
+        }
+
+        public int GetInteger(int id)
+        {
+            int value;
+            return ints.TryGetValue(id, out value) ? value : 0;
+        }
+
+        public int GetInteger(string name)
+        {
+            return GetInteger(StringToHash(name));
+        }
+
+        public void Play(string stateName)
+        {
+            Play(stateName, 0);
+        }
+
+        // stateName may be short ("idle") or a full path ("Base Layer.idle").
+        public void Play(string stateName, int layer)
+        {
+            int index = layer < 0 ? 0 : layer;
+            LayerState state = Layer(index);
+            string shortName = stateName;
+            string fullName = stateName;
+            int dot = stateName.LastIndexOf('.');
+            if (dot >= 0)
+            {
+                shortName = stateName.Substring(dot + 1);
+            }
+            else
+            {
+                fullName = LayerName(index) + "." + stateName;
+            }
+            state.fullHash = StringToHash(fullName);
+            state.shortHash = StringToHash(shortName);
+        }
+
+        public void SetLayerWeight(int layerIndex, float weight)
+        {
+            Layer(layerIndex).weight = weight;
+        }
+
+        public float GetLayerWeight(int layerIndex)
+        {
+            return Layer(layerIndex).weight;
+        }
+
+        // States have no clips here, so a state counts as played through (normalizedTime 1).
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            LayerState state = Layer(layerIndex);
+            return new AnimatorStateInfo(state.fullHash, state.shortHash, 1f, 0f);
+        }
+    }
+}

@@ -1,0 +1,287 @@
+// Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIUtility): draws nothing, reports host clicks and keeps shown texts; not Unity's code.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextAnchor
+    {
+        UpperLeft,
+        UpperCenter,
+        UpperRight,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
+        LowerLeft,
+        LowerCenter,
+        LowerRight
+    }
+
+    public enum FontStyle
+    {
+        Normal,
+        Bold,
+        Italic,
+        BoldAndItalic
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor { get; set; } = Color.black;
+        public Texture2D background { get; set; }
+    }
+
+    public class GUIStyle
+    {
+        public GUIStyle()
+        {
+            normal = new GUIStyleState();
+            name = "";
+        }
+
+        public GUIStyle(GUIStyle other) : this()
+        {
+            if (other == null)
+            {
+                return;
+            }
+            name = other.name;
+            normal.textColor = other.normal.textColor;
+            normal.background = other.normal.background;
+            font = other.font;
+            fontSize = other.fontSize;
+            fontStyle = other.fontStyle;
+            alignment = other.alignment;
+            wordWrap = other.wordWrap;
+        }
+
+        public string name { get; set; }
+        public GUIStyleState normal { get; set; }
+        public Font font { get; set; }
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool wordWrap { get; set; }
+    }
+
+    public class GUISkin : Object
+    {
+        public GUISkin()
+        {
+            box = new GUIStyle { name = "box" };
+            button = new GUIStyle { name = "button", alignment = TextAnchor.MiddleCenter };
+            label = new GUIStyle { name = "label", wordWrap = true };
+            textField = new GUIStyle { name = "textfield" };
+            textArea = new GUIStyle { name = "textarea", wordWrap = true };
+        }
+
+        public Font font { get; set; }
+        public GUIStyle box { get; set; }
+        public GUIStyle button { get; set; }
+        public GUIStyle label { get; set; }
+        public GUIStyle textField { get; set; }
+        public GUIStyle textArea { get; set; }
+    }
+
+    public sealed class GUILayoutOption
+    {
+        internal GUILayoutOption(string kind, float value)
+        {
+            Kind = kind;
+            Value = value;
+        }
+
+        internal string Kind { get; private set; }
+        internal float Value { get; private set; }
+    }
+
+    // Nothing is drawn. A button returns true once in the OnGUI pass after the host asked to click
+    // the button with that text; the texts drawn in the last pass are kept for the host to show.
+    public static class GUI
+    {
+        private static readonly List<string> pendingClicks = new List<string>();
+        private static readonly List<string> armedClicks = new List<string>();
+        private static GUISkin currentSkin;
+
+        // Host side
+
+        public static void SimulateClick(string text)
+        {
+            pendingClicks.Add(text);
+        }
+
+        public static List<string> ShownLabels { get; } = new List<string>();
+
+        internal static void BeginFrame()
+        {
+            ShownLabels.Clear();
+            armedClicks.Clear();
+            armedClicks.AddRange(pendingClicks);
+            pendingClicks.Clear();
+            matrix = Matrix4x4.identity;
+        }
+
+        internal static void EndFrame()
+        {
+            armedClicks.Clear();
+        }
+
+        internal static void Reset()
+        {
+            pendingClicks.Clear();
+            armedClicks.Clear();
+            ShownLabels.Clear();
+            currentSkin = null;
+            color = Color.white;
+            contentColor = Color.white;
+            backgroundColor = Color.white;
+            matrix = Matrix4x4.identity;
+            enabled = true;
+            depth = 0;
+        }
+
+        internal static void Show(string text)
+        {
+            ShownLabels.Add(text ?? "");
+        }
+
+        internal static bool TakeClick(string text)
+        {
+            int index = armedClicks.IndexOf(text ?? "");
+            if (index < 0)
+            {
+                return false;
+            }
+            armedClicks.RemoveAt(index);
+            return true;
+        }
+
+        // What the code calls
+
+        public static Color color { get; set; } = Color.white;
+        public static Color contentColor { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static bool enabled { get; set; } = true;
+        public static int depth { get; set; }
+
+        public static GUISkin skin
+        {
+            get
+            {
+                if (currentSkin == null)
+                {
+                    currentSkin = new GUISkin();
+                }
+                return currentSkin;
+            }
+            set { currentSkin = value; }
+        }
+
+        public static void Label(Rect position, string text)
+        {
+            Show(text);
+        }
+
+        public static void Label(Rect position, string text, GUIStyle style)
+        {
+            Show(text);
+        }
+
+        public static void Box(Rect position, string text)
+        {
+            Show(text);
+        }
+
+        public static void Box(Rect position, string text, GUIStyle style)
+        {
+            Show(text);
+        }
+
+        public static bool Button(Rect position, string text)
+        {
+            Show(text);
+            return TakeClick(text);
+        }
+
+        public static bool Button(Rect position, string text, GUIStyle style)
+        {
+            Show(text);
+            return TakeClick(text);
+        }
+
+        public static string TextArea(Rect position, string text)
+        {
+            return text;
+        }
+
+        public static string TextField(Rect position, string text)
+        {
+            return text;
+        }
+
+        public static void DrawTexture(Rect position, Texture image)
+        {
+        }
+    }
+
+    public static class GUILayout
+    {
+        public static void Label(string text, params GUILayoutOption[] options)
+        {
+            GUI.Show(text);
+        }
+
+        public static void Box(string text, params GUILayoutOption[] options)
+        {
+            GUI.Show(text);
+        }
+
+        public static bool Button(string text, params GUILayoutOption[] options)
+        {
+            GUI.Show(text);
+            return GUI.TakeClick(text);
+        }
+
+        public static GUILayoutOption Width(float width)
+        {
+            return new GUILayoutOption("Width", width);
+        }
+
+        public static GUILayoutOption Height(float height)
+        {
+            return new GUILayoutOption("Height", height);
+        }
+
+        public static GUILayoutOption MaxWidth(float maxWidth)
+        {
+            return new GUILayoutOption("MaxWidth", maxWidth);
+        }
+
+        public static void BeginArea(Rect screenRect)
+        {
+        }
+
+        public static void EndArea()
+        {
+        }
+    }
+
+    public static class GUIUtility
+    {
+        // Both change GUI.matrix around the pivot, as later drawing would use it.
+        public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
+        {
+            Vector3 pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
+            GUI.matrix = Matrix4x4.Translate(pivot) * Matrix4x4.Scale(new Vector3(scale.x, scale.y, 1f))
+                * Matrix4x4.Translate(-pivot) * GUI.matrix;
+        }
+
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+        {
+            Vector3 pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
+            GUI.matrix = Matrix4x4.Translate(pivot) * Matrix4x4.Rotate(Quaternion.Euler(0f, 0f, angle))
+                * Matrix4x4.Translate(-pivot) * GUI.matrix;
+        }
+    }
+}

@@ -1,0 +1,524 @@
+// Stand-in for the Unity engine's physics types (Rigidbody, Rigidbody2D, colliders, collisions, joints, Physics, Physics2D, hits): plain state, no simulation, scene raycasts hit nothing; not Unity's code.
+using System;
+
+namespace UnityEngine
+{
+    public enum ForceMode
+    {
+        Force,
+        Impulse,
+        VelocityChange,
+        Acceleration
+    }
+
+    public enum ForceMode2D
+    {
+        Force,
+        Impulse
+    }
+
+    // Forces change the velocity at once (Force and Acceleration over one frame step); the body is
+    // never moved by the stand-in.
+    public class Rigidbody : Component
+    {
+        private bool sleeping;
+
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public Vector3 centerOfMass { get; set; }
+
+        private Vector3 VelocityChange(Vector3 amount, ForceMode mode)
+        {
+            float m = mass > 0f ? mass : 1f;
+            switch (mode)
+            {
+                case ForceMode.Force:
+                    return amount * (Time.deltaTime / m);
+                case ForceMode.Acceleration:
+                    return amount * Time.deltaTime;
+                case ForceMode.Impulse:
+                    return amount / m;
+                default:
+                    return amount;
+            }
+        }
+
+        public void AddForce(Vector3 force)
+        {
+            AddForce(force, ForceMode.Force);
+        }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic)
+            {
+                return;
+            }
+            velocity = velocity + VelocityChange(force, mode);
+            sleeping = false;
+        }
+
+        public void AddTorque(Vector3 torque)
+        {
+            AddTorque(torque, ForceMode.Force);
+        }
+
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+            if (isKinematic)
+            {
+                return;
+            }
+            angularVelocity = angularVelocity + VelocityChange(torque, mode);
+            sleeping = false;
+        }
+
+        public void MovePosition(Vector3 position)
+        {
+            transform.position = position;
+        }
+
+        public void MoveRotation(Quaternion rotation)
+        {
+            transform.rotation = rotation;
+        }
+
+        public void Sleep()
+        {
+            sleeping = true;
+        }
+
+        public void WakeUp()
+        {
+            sleeping = false;
+        }
+
+        public bool IsSleeping()
+        {
+            return sleeping;
+        }
+    }
+
+    // Position and rotation are the transform's (x, y and the angle about z).
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public float gravityScale { get; set; } = 1f;
+        public bool isKinematic { get; set; }
+        public bool simulated { get; set; } = true;
+
+        public Vector2 position
+        {
+            get
+            {
+                Vector3 p = transform.position;
+                return new Vector2(p.x, p.y);
+            }
+            set
+            {
+                Vector3 p = transform.position;
+                transform.position = new Vector3(value.x, value.y, p.z);
+            }
+        }
+
+        public float rotation
+        {
+            get { return transform.eulerAngles.z; }
+            set
+            {
+                Vector3 e = transform.eulerAngles;
+                transform.eulerAngles = new Vector3(e.x, e.y, value);
+            }
+        }
+
+        public void MovePosition(Vector2 position)
+        {
+            this.position = position;
+        }
+
+        public void MoveRotation(float angle)
+        {
+            rotation = angle;
+        }
+
+        public void AddForce(Vector2 force)
+        {
+            AddForce(force, ForceMode2D.Force);
+        }
+
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (isKinematic)
+            {
+                return;
+            }
+            float m = mass > 0f ? mass : 1f;
+            float scale = mode == ForceMode2D.Impulse ? 1f / m : Time.deltaTime / m;
+            velocity = velocity + force * scale;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+
+        public Rigidbody attachedRigidbody
+        {
+            get { return GetComponentInParent<Rigidbody>(); }
+        }
+
+        // World bounds; a collider without a shape has an empty box at its position.
+        public virtual Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+
+        // The ray against this collider's own shape only; false when disabled or missed.
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            if (!enabled || gameObject == null || !gameObject.activeInHierarchy)
+            {
+                return false;
+            }
+            float distance;
+            Vector3 normal;
+            if (!IntersectLocal(ray, out distance, out normal) || distance > maxDistance)
+            {
+                return false;
+            }
+            hitInfo = new RaycastHit(this, ray.GetPoint(distance), normal, distance);
+            return true;
+        }
+
+        internal virtual bool IntersectLocal(Ray ray, out float distance, out Vector3 normal)
+        {
+            distance = 0f;
+            normal = Vector3.zero;
+            return false;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        private Vector3[] WorldCorners()
+        {
+            Vector3 half = size * 0.5f;
+            Vector3[] corners = new Vector3[8];
+            int i = 0;
+            for (int x = -1; x <= 1; x += 2)
+            {
+                for (int y = -1; y <= 1; y += 2)
+                {
+                    for (int z = -1; z <= 1; z += 2)
+                    {
+                        corners[i++] = transform.TransformPoint(center + new Vector3(half.x * x, half.y * y, half.z * z));
+                    }
+                }
+            }
+            return corners;
+        }
+
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3[] corners = WorldCorners();
+                Vector3 min = corners[0];
+                Vector3 max = corners[0];
+                foreach (Vector3 c in corners)
+                {
+                    min = Vector3.Min(min, c);
+                    max = Vector3.Max(max, c);
+                }
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+
+        // Slab test in the box's local space; the ray's parameter is the same there as in the world.
+        internal override bool IntersectLocal(Ray ray, out float distance, out Vector3 normal)
+        {
+            distance = 0f;
+            normal = Vector3.zero;
+            Vector3 origin = transform.InverseTransformPoint(ray.origin);
+            Vector3 direction = transform.InverseTransformPoint(ray.origin + ray.direction) - origin;
+            Vector3 min = center - size * 0.5f;
+            Vector3 max = center + size * 0.5f;
+
+            float enter = float.NegativeInfinity;
+            float exit = float.PositiveInfinity;
+            int enterAxis = -1;
+            float enterSign = 0f;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float o = origin[axis];
+                float d = direction[axis];
+                float lo = min[axis];
+                float hi = max[axis];
+                if (Math.Abs(d) < 1e-9f)
+                {
+                    if (o < lo || o > hi)
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (lo - o) / d;
+                float t2 = (hi - o) / d;
+                float sign = -1f;
+                if (t1 > t2)
+                {
+                    float swap = t1;
+                    t1 = t2;
+                    t2 = swap;
+                    sign = 1f;
+                }
+                if (t1 > enter)
+                {
+                    enter = t1;
+                    enterAxis = axis;
+                    enterSign = sign;
+                }
+                exit = Math.Min(exit, t2);
+                if (enter > exit)
+                {
+                    return false;
+                }
+            }
+            if (exit < 0f)
+            {
+                return false;
+            }
+            // A ray that starts inside the box hits at its origin, as a ray starting inside does.
+            distance = Math.Max(enter, 0f);
+            if (enterAxis >= 0 && enter >= 0f)
+            {
+                Vector3 localNormal = Vector3.zero;
+                localNormal[enterAxis] = enterSign;
+                normal = (transform.rotation * localNormal).normalized;
+            }
+            return true;
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+
+        public Rigidbody2D attachedRigidbody
+        {
+            get { return GetComponentInParent<Rigidbody2D>(); }
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+    }
+
+    public struct ContactPoint
+    {
+        public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
+        {
+            this.point = point;
+            this.normal = normal;
+            this.thisCollider = thisCollider;
+            this.otherCollider = otherCollider;
+        }
+
+        public Vector3 point { get; private set; }
+        public Vector3 normal { get; private set; }
+        public Collider thisCollider { get; private set; }
+        public Collider otherCollider { get; private set; }
+    }
+
+    // Made by the host to send OnCollisionEnter: the other collider, its contacts and speed.
+    public class Collision
+    {
+        public Collision()
+        {
+            contacts = new ContactPoint[0];
+        }
+
+        public Collision(Collider collider, Vector3 relativeVelocity, params ContactPoint[] contacts)
+        {
+            this.collider = collider;
+            this.relativeVelocity = relativeVelocity;
+            this.contacts = contacts ?? new ContactPoint[0];
+        }
+
+        public Collider collider { get; set; }
+        public Vector3 relativeVelocity { get; set; }
+        public ContactPoint[] contacts { get; set; }
+
+        public Transform transform
+        {
+            get { return collider != null ? collider.transform : null; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return collider != null ? collider.gameObject : null; }
+        }
+
+        public Rigidbody rigidbody
+        {
+            get { return collider != null ? collider.attachedRigidbody : null; }
+        }
+    }
+
+    // Made by the host to send OnCollisionEnter2D.
+    public class Collision2D
+    {
+        public Collision2D()
+        {
+        }
+
+        public Collision2D(Collider2D collider, Vector2 relativeVelocity)
+        {
+            this.collider = collider;
+            this.relativeVelocity = relativeVelocity;
+        }
+
+        public Collider2D collider { get; set; }
+        public Vector2 relativeVelocity { get; set; }
+
+        public Transform transform
+        {
+            get { return collider != null ? collider.transform : null; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return collider != null ? collider.gameObject : null; }
+        }
+
+        public Rigidbody2D rigidbody
+        {
+            get { return collider != null ? collider.attachedRigidbody : null; }
+        }
+    }
+
+    public struct RaycastHit
+    {
+        internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+        {
+            this.collider = collider;
+            this.point = point;
+            this.normal = normal;
+            this.distance = distance;
+        }
+
+        public Collider collider { get; private set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+
+        public Transform transform
+        {
+            get { return collider != null ? collider.transform : null; }
+        }
+
+        public Rigidbody rigidbody
+        {
+            get { return collider != null ? collider.attachedRigidbody : null; }
+        }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; private set; }
+        public Vector2 point { get; private set; }
+
+        public Transform transform
+        {
+            get { return collider != null ? collider.transform : null; }
+        }
+    }
+
+    public class Joint : Component
+    {
+        public Rigidbody connectedBody { get; set; }
+        public Vector3 anchor { get; set; }
+    }
+
+    public class SpringJoint : Joint
+    {
+        public float spring { get; set; } = 2f;
+        public float damper { get; set; } = 0.2f;
+        public float maxDistance { get; set; }
+    }
+
+    // There is no physics world: scene raycasts hit nothing.
+    public static class Physics
+    {
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float distance)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2)
+        {
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
+        {
+        }
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+
+        public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance)
+        {
+            return new RaycastHit2D[0];
+        }
+
+        public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance, int layerMask)
+        {
+            return new RaycastHit2D[0];
+        }
+    }
+}
