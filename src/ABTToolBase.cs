@@ -789,7 +789,7 @@ public class ABTToolBase : MonoBehaviour {
 			OnTrackingLost ();
 		}
 
-		if(errorHandler != null && ABTManager.Instance.errorActive && PersistentData.abtMode == PersistentData.ABTMode.TANGRAM){
+		if(errorHandler != null && ABTManager.Instance.errorActive && PersistentData.abtMode == PersistentData.ABTMode.NORMAL){
 			ShowError();
 		}
 	}
@@ -801,7 +801,7 @@ public class ABTToolBase : MonoBehaviour {
 		}
 		trackingWasLost = false;
 
-		if(errorHandler != null && ABTManager.Instance.errorActive && PersistentData.abtMode == PersistentData.ABTMode.TANGRAM){
+		if(errorHandler != null && ABTManager.Instance.errorActive && PersistentData.abtMode == PersistentData.ABTMode.NORMAL){
 			HideError();
 		}
 	}

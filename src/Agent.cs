@@ -1,4 +1,3 @@
-using ZaldeVex.Utils;
 using UnityEngine;
 
 /// <summary>

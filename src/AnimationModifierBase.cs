@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Runs UpdateAnimation at a fixed rate of fps frames per second while isPlaying is set.
 /// </summary>
-public class AnimationModifierBase : MonoBase {
+public class AnimationModifierBase : BaseMono {
 
 	[HideInInspector]
 	public ModifierDurationType duration = ModifierDurationType.UNTIL_PANEL_END;

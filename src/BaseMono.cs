@@ -2,6 +2,10 @@ using UnityEngine;
 
 public class BaseMono : MonoBehaviour
 {
+	// Set while the subclass's animation runs; AnimationModifierBase reads it in its frame loop.
+	// PanelManagerBase declares its own public isPlaying, which hides this one.
+	protected bool isPlaying;
+
 	/// <summary>
 	/// Local position and scale are saved before parenting and restored after, so the prefab's own
 	/// values apply relative to the new parent.

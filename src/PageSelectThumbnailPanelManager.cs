@@ -104,7 +104,7 @@ public class PageSelectThumbnailPanelManager
 		}
 		else
 		{
-			if (PageSequenceController.Instance.pageSequence.pageObjects[pageNumber].pageType != ComicPage.PageType.Comic)
+			if (PageSequenceController.Instance.pageSequence.pageObjects[pageNumber].pageType != PageType.GAMEPLAY)
 			{
 				this.thumbNailArray[pageNumber].IntelNotFoundSprite.gameObject.SetActive(false);
 				this.thumbNailArray[pageNumber].NoIntelSprite.gameObject.SetActive(true);

@@ -1,5 +1,4 @@
 using System;
-using ZaldeVex;
 using UnityEngine;
 
 public class ShooterEndState : AbstractStateMachine.AbstractStates

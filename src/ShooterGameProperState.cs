@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using ZaldeVex;
-using ZaldeVex.AI;
 
 public class ShooterGameProperState : AbstractStateMachine.AbstractStates
 {

@@ -1,9 +1,5 @@
 using UnityEngine;
 using System;
-using ZaldeVex;
-using ZaldeVex.Utils;
-using ZaldeVex.DataModel;
-using ZaldeVex.AI;
 
 /// <summary>
 ///  Main component of Mini Game Controller Object.

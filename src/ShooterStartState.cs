@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using ZaldeVex;
-using ZaldeVex.Utils;
 
 public class ShooterStartState : AbstractStateMachine.AbstractStates
 {

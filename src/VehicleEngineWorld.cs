@@ -453,7 +453,7 @@ public class VehicleEngineWorld : MiniGame
 	{
 		switch(enumCallBack)
 		{
-		case Enums.EnvironmentCalls.ENVIRONMENT_EDGE_CROSSED:
+		case Enums.EnvironmentCalls.REACHED_ENVIRONMENT_EDGE:
 			break;
 			//no action plan for environment edge being crossed yet
 		}

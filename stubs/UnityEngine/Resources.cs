@@ -499,9 +499,31 @@ namespace UnityEngine
 
         // Missing content: a placeholder prefab for objects and components, a blank art asset; data (text,
         // ScriptableObject) stays missing.
+        private static Type ArtTypeFromFolders(string path)
+        {
+            foreach (string folder in path.Split('/'))
+            {
+                string f = folder.ToLowerInvariant();
+                if (f == "audio" || f == "sounds" || f == "sound")
+                {
+                    return typeof(AudioClip);
+                }
+                if (f == "images" || f == "textures" || f == "texture")
+                {
+                    return typeof(Texture2D);
+                }
+            }
+            return typeof(Object);
+        }
+
         private static Object Blank(string path, Type type)
         {
             string name = Path.GetFileName(path);
+            if (type == typeof(Object))
+            {
+                // An untyped load gets the asset's own type; with no file, a folder named for sounds or images says it.
+                type = ArtTypeFromFolders(path);
+            }
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 string prefabKey = typeof(GameObject).FullName + "|" + path;

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a PanelAnimationEvent does when its time comes.
+/// </summary>
+public enum AnimationEventType
+{
+	SOUND_EFFECT
+}

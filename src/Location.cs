@@ -1,0 +1,5 @@
+// Location of an episode on the map. The value of a location is the id of its comic episode
+// (PageSequenceObject.comicLocation), so episode N is (Location)N; HIDDEN is no episode.
+public enum Location {
+	HIDDEN
+}

@@ -1,0 +1,7 @@
+using System;
+
+// One zone of the episode intro map: the map location that the intro animates for its episode.
+[Serializable]
+public class LocationZone {
+	public MapLocation locationZone;
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Told when a sub-animation has finished playing.
+/// </summary>
+public delegate void OnCompleteCallback();
