@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +13,8 @@ public class EngineCollection
 }
 
 /// <summary>
-/// Base of the tests that run the frame loop: a fresh engine and a fresh persistentDataPath each.
+/// Base of the tests that run the frame loop: a fresh engine, a fresh persistentDataPath and the
+/// game's static state as at the program's start, each.
 /// </summary>
 [Collection("Engine")]
 public abstract class EngineTest : IDisposable
@@ -21,11 +26,81 @@ public abstract class EngineTest : IDisposable
         dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
         Host.Reset(dataPath);
+        GameStatics.Restart();
     }
 
     public void Dispose()
     {
         Host.Reset(dataPath);
         Directory.Delete(dataPath, true);
+    }
+
+    /// <summary>
+    /// A new launch of the program: the game's static fields back to the values they had after
+    /// their initializers ran (collections emptied back to their first content).
+    /// </summary>
+    protected static void RestartProgram()
+    {
+        GameStatics.Restart();
+    }
+
+    private static class GameStatics
+    {
+        private static List<KeyValuePair<FieldInfo, object>> initial;
+
+        public static void Restart()
+        {
+            if (initial == null)
+            {
+                initial = new List<KeyValuePair<FieldInfo, object>>();
+                foreach (Type type in typeof(MonoCountdownTimer).Assembly.GetTypes())
+                {
+                    if (type.IsGenericTypeDefinition)
+                    {
+                        continue;
+                    }
+                    RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!field.IsLiteral && !field.IsInitOnly)
+                        {
+                            initial.Add(new KeyValuePair<FieldInfo, object>(field, Copy(field.GetValue(null))));
+                        }
+                    }
+                }
+            }
+            foreach (KeyValuePair<FieldInfo, object> entry in initial)
+            {
+                entry.Key.SetValue(null, Copy(entry.Value));
+            }
+        }
+
+        private static object Copy(object value)
+        {
+            if (value is IList || value is IDictionary)
+            {
+                Type type = value.GetType();
+                if (type.IsArray)
+                {
+                    return ((Array)value).Clone();
+                }
+                ConstructorInfo fromItems = type.GetConstructor(new[] { type });
+                if (fromItems == null)
+                {
+                    foreach (Type face in type.GetInterfaces())
+                    {
+                        if (face.IsGenericType && (face.GetGenericTypeDefinition() == typeof(IEnumerable<>) || face.GetGenericTypeDefinition() == typeof(IDictionary<,>)))
+                        {
+                            fromItems = type.GetConstructor(new[] { face }) ?? fromItems;
+                        }
+                    }
+                }
+                if (fromItems != null)
+                {
+                    return fromItems.Invoke(new[] { value });
+                }
+            }
+            return value;
+        }
     }
 }
