@@ -1,0 +1,123 @@
+using UnityEngine;
+using Xunit;
+
+// J3 (episode select), J5 (agent profile), J8 (settings), played through the player.
+public class MenuScreensTest : PlayerTest
+{
+    [Fact]
+    public void EpisodeSelectShowsTheEpisodeAndSwipesToTheNext()
+    {
+        StartNamed("Bob");
+
+        Assert.Equal("AGENT BOB", Shown("header/agentNameLabel"));
+        Assert.Equal("Read episode 1", Shown("footer/comicTextLabel"));
+        Assert.Equal("Play game 1", Shown("footer/gameTextLabel"));
+
+        Do("swipe left");
+
+        Assert.Equal("Read episode 2", Shown("footer/comicTextLabel"));
+        Assert.Equal("Play game 2", Shown("footer/gameTextLabel"));
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void GameButtonIsOffUntilTheMiniGameWasPlayed()
+    {
+        StartNamed("Bob");
+
+        Do("tap gameButton");
+
+        Assert.Contains("gameButton cannot be touched", output.ToString());
+        Assert.Equal("Main Menu", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void ComicButtonStartsTheEpisodeAndLoadsItsComic()
+    {
+        StartNamed("Bob");
+
+        Do("tap comicButton", "wait 1");
+
+        // The comic's own page data are not in the repository; only the load is checked here.
+        Assert.Equal("Comic Episode 1", Application.loadedLevelName);
+        Assert.Equal("true", (string)SavedGame().Element("firstTimeTracker").Element("episodeOneStarted"));
+    }
+
+    [Fact]
+    public void ProfileShowsTheAgentAndTheChosenEpisode()
+    {
+        StartNamed("Bob");
+
+        Do("tap profileButton", "wait 1");
+
+        Assert.False(IsShowing("EpisodeSelectManager"));
+        Assert.Equal("BOB", Shown("profileCenter/agentNameLabel"));
+        Assert.Equal("Episode 1", Shown("profileCenter/episodeTitle"));
+        Assert.Equal("Game 1", Shown("profileCenter/miniGameNameLabel"));
+        Assert.Equal("0%", Shown("profileCenter/progressPercentLabel"));
+
+        Do("tap Episode2Button");
+
+        Assert.Equal("Episode 2", Shown("profileCenter/episodeTitle"));
+
+        Do("tap closeButton", "wait 1");
+
+        Assert.False(IsShowing("ProfileScreenManager"));
+        Assert.Equal("Read episode 1", Shown("footer/comicTextLabel"));
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void AfterAMiniGameTheMainMenuOpensOnTheProfileWithItsStars()
+    {
+        StartNamed("Bob");
+        // The episode 1 mini-game was played once, with two stars.
+        GameDataManager.Instance.SetMiniGameInfo(2, 1);
+
+        Do("tap profileButton", "wait 1", "tap playGameButton", "wait 1");
+        Assert.Equal(Scenes.MiniGameScenes[0], Application.loadedLevelName);
+        Do("key Escape");
+
+        Assert.Equal("Main Menu", Application.loadedLevelName);
+        Assert.Equal("Episode 1", Shown("ProfileScreenManager/profileCenter/episodeTitle"));
+        Assert.Equal(1f, Commands.Find("Star2").GetComponent<ProfileScreenStar>().sprite.alpha);
+        Assert.Equal(0.25f, Commands.Find("Star3").GetComponent<ProfileScreenStar>().sprite.alpha);
+        Assert.Equal(0, MainMenuManager.screenCheck);
+    }
+
+    [Fact]
+    public void LanguageChoiceIsSavedAndReloadsTheScene()
+    {
+        StartNamed("Bob");
+        MainMenuManager before = MainMenuManager.instance;
+
+        Do("tap settingsButton", "wait 1");
+        Assert.Equal("Settings", Shown("SettingsScreenManager/menuLabel"));
+        Do("tap languageButton");
+        Assert.Equal("Language", Shown("SettingsScreenManager/menuLabel"));
+        Do("tap germanButton", "wait 1");
+
+        Assert.Equal("German", PlayerPrefs.GetString(LanguageKey));
+        Assert.Equal("Main Menu", Application.loadedLevelName);
+        Assert.NotSame(before, MainMenuManager.instance);
+        Assert.False(IsShowing("SettingsScreenManager"));
+        Assert.Equal("Episode 1 lesen", Shown("footer/comicTextLabel"));
+
+        Restart();
+
+        Assert.Equal("German", PlayerPrefs.GetString(LanguageKey));
+        Assert.Equal("Spiel 1 spielen", Shown("footer/gameTextLabel"));
+    }
+
+    [Fact]
+    public void SettingsCloseButtonReturnsToTheMenuBelow()
+    {
+        StartNamed("Bob");
+
+        Do("tap settingsButton", "wait 1", "tap closeButton");
+
+        Assert.False(IsShowing("SettingsScreenManager"));
+        Assert.False(MainMenuManager.instance.settingsActive);
+        Assert.Equal("Read episode 1", Shown("footer/comicTextLabel"));
+    }
+}
