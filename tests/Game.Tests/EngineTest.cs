@@ -62,7 +62,7 @@ public abstract class EngineTest : IDisposable
                     RuntimeHelpers.RunClassConstructor(type.TypeHandle);
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!field.IsLiteral && !field.IsInitOnly)
+                        if (!field.IsLiteral && (!field.IsInitOnly || field.GetValue(null) is ICollection))
                         {
                             initial.Add(new KeyValuePair<FieldInfo, object>(field, Copy(field.GetValue(null))));
                         }
@@ -71,7 +71,28 @@ public abstract class EngineTest : IDisposable
             }
             foreach (KeyValuePair<FieldInfo, object> entry in initial)
             {
-                entry.Key.SetValue(null, Copy(entry.Value));
+                if (!entry.Key.IsInitOnly)
+                {
+                    entry.Key.SetValue(null, Copy(entry.Value));
+                }
+                else if (entry.Key.GetValue(null) is IDictionary)
+                {
+                    IDictionary kept = (IDictionary)entry.Key.GetValue(null);
+                    kept.Clear();
+                    foreach (DictionaryEntry item in (IDictionary)entry.Value)
+                    {
+                        kept.Add(item.Key, item.Value);
+                    }
+                }
+                else if (entry.Key.GetValue(null) is IList && !entry.Key.FieldType.IsArray)
+                {
+                    IList kept = (IList)entry.Key.GetValue(null);
+                    kept.Clear();
+                    foreach (object item in (IList)entry.Value)
+                    {
+                        kept.Add(item);
+                    }
+                }
             }
         }
 

@@ -15,6 +15,11 @@ public class MainMenuTest : PlayerTest
         Assert.Null(SavedGame().Element("agentName"));
         Assert.Equal("English", PlayerPrefs.GetString(LanguageKey));
         Assert.Empty(commands.Errors);
+        // The menu music loops on the BACKGROUND layer.
+        Assert.True(ElletecAudioController.IsSoundPlaying("MenuAmbient"));
+        ElletecAudioController.StopLayer(Enums.SoundLayers.BACKGROUND.ToString());
+        Do("wait 0.1");
+        Assert.False(ElletecAudioController.IsSoundPlaying("MenuAmbient"));
     }
 
     [Fact]
