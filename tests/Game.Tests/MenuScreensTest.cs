@@ -94,6 +94,24 @@ public class MenuScreensTest : PlayerTest
     }
 
     [Fact]
+    public void ProfileShowsTheAntimatterBadgeAndRenameGoesBackToNameEntry()
+    {
+        StartNamed("Bob");
+        // The antimatter badge of episode 1 was won in the comic.
+        GameDataManager.Instance.AntiMatterBadges[0] = true;
+
+        Do("tap profileButton", "wait 1");
+        Assert.True(IsShowing("AntimatterUnlockedGroup"));
+        Assert.False(IsShowing("AntimatterLockedGroup"));
+
+        Do("tap renameButton", "wait 1");
+
+        Assert.Equal("Main Menu", Application.loadedLevelName);
+        Assert.True(IsShowing("StartScreenManager/footer/doneButton"));
+        Assert.False(IsShowing("ProfileScreenManager"));
+    }
+
+    [Fact]
     public void AfterAMiniGameTheMainMenuOpensOnTheProfileWithItsStars()
     {
         StartNamed("Bob");
