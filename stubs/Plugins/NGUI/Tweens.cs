@@ -328,32 +328,14 @@ public class TweenHeight : UITweener
     public int from = 100;
     public int to = 100;
 
-    private UIWidget Target()
-    {
-        UIWidget[] widgets = GetComponents<UIWidget>();
-        return widgets.Length > 0 ? widgets[0] : null;
-    }
-
-    public int value
-    {
-        get
-        {
-            UIWidget w = Target();
-            return w != null ? w.height : 0;
-        }
-        set
-        {
-            UIWidget w = Target();
-            if (w != null)
-            {
-                w.height = value;
-            }
-        }
-    }
-
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        value = Mathf.RoundToInt(from * (1f - factor) + to * factor);
+        // GetComponents, not GetComponent: a placeholder object would gain a widget it never had.
+        UIWidget[] widgets = GetComponents<UIWidget>();
+        if (widgets.Length > 0)
+        {
+            widgets[0].height = Mathf.RoundToInt(from * (1f - factor) + to * factor);
+        }
     }
 }
 
@@ -362,31 +344,13 @@ public class TweenWidth : UITweener
     public int from = 100;
     public int to = 100;
 
-    private UIWidget Target()
-    {
-        UIWidget[] widgets = GetComponents<UIWidget>();
-        return widgets.Length > 0 ? widgets[0] : null;
-    }
-
-    public int value
-    {
-        get
-        {
-            UIWidget w = Target();
-            return w != null ? w.width : 0;
-        }
-        set
-        {
-            UIWidget w = Target();
-            if (w != null)
-            {
-                w.width = value;
-            }
-        }
-    }
-
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        value = Mathf.RoundToInt(from * (1f - factor) + to * factor);
+        // GetComponents, not GetComponent: a placeholder object would gain a widget it never had.
+        UIWidget[] widgets = GetComponents<UIWidget>();
+        if (widgets.Length > 0)
+        {
+            widgets[0].width = Mathf.RoundToInt(from * (1f - factor) + to * factor);
+        }
     }
 }
