@@ -28,7 +28,7 @@ public static class Program
             }
             else
             {
-                Console.Error.WriteLine("usage: Player [--data FOLDER]   (commands on standard input: tap, type, key, swipe, wait, show, quit)");
+                Console.Error.WriteLine("usage: Player [--data FOLDER]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
                 return 2;
             }
         }
@@ -45,6 +45,8 @@ public static class Program
         {
             commands.Execute(line);
         }
+        // The end of the input closes the program as quit does.
+        commands.Quit();
         return 0;
     }
 }

@@ -137,6 +137,12 @@ public static class Scenes
         root.scalingStyle = UIRoot.Scaling.FixedSize;
         root.manualHeight = (int)PersistentData.fixedScreenHeight;
         Replace(ref uiRoot.GetComponent<GameDataHelper>().mainCamera, mainCamera.GetComponent<Camera>());
+        // NGUI's camera sees the root's two units of height, on both sides of the UI's plane.
+        Camera guiCamera = uiRoot.GetComponent<GameDataHelper>().guiCamera;
+        guiCamera.orthographic = true;
+        guiCamera.orthographicSize = 1f;
+        guiCamera.nearClipPlane = -10f;
+        guiCamera.farClipPlane = 10f;
         wakeOrder.Add(uiRoot);
         wakeOrder.Add(mainCamera);
 

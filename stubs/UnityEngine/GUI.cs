@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIUtility): draws nothing, reports host clicks and keeps shown texts; not Unity's code.
+// Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIUtility): draws nothing, reports host clicks and typing and keeps shown texts; not Unity's code.
 using System;
 using System.Collections.Generic;
 
@@ -96,41 +96,74 @@ namespace UnityEngine
     }
 
     // Nothing is drawn. A button returns true once in the OnGUI pass after the host asked to click
-    // the button with that text; the texts drawn in the last pass are kept for the host to show.
+    // the button with that text (the K-th of that text in the pass); a text field or area returns
+    // what the host typed into the K-th field of the pass. The texts drawn in the last pass are kept
+    // for the host to show.
     public static class GUI
     {
-        private static readonly List<string> pendingClicks = new List<string>();
-        private static readonly List<string> armedClicks = new List<string>();
+        private static readonly List<KeyValuePair<string, int>> pendingClicks = new List<KeyValuePair<string, int>>();
+        private static readonly List<KeyValuePair<string, int>> armedClicks = new List<KeyValuePair<string, int>>();
+        private static readonly Dictionary<string, int> drawnButtons = new Dictionary<string, int>();
+        private static readonly Dictionary<int, string> pendingTexts = new Dictionary<int, string>();
+        private static readonly Dictionary<int, string> armedTexts = new Dictionary<int, string>();
         private static GUISkin currentSkin;
 
         // Host side
 
         public static void SimulateClick(string text)
         {
-            pendingClicks.Add(text);
+            SimulateClick(text, 1);
+        }
+
+        // A click on the index-th (from 1) button with that text in the next pass.
+        public static void SimulateClick(string text, int index)
+        {
+            pendingClicks.Add(new KeyValuePair<string, int>(text ?? "", index));
+        }
+
+        // The index-th (from 1) text field or area of the next pass gets that text, as if typed.
+        public static void SimulateType(int index, string text)
+        {
+            pendingTexts[index] = text ?? "";
         }
 
         public static List<string> ShownLabels { get; } = new List<string>();
 
+        // The texts of the text fields and areas of the last pass, in the order they were drawn.
+        public static List<string> ShownFields { get; } = new List<string>();
+
         internal static void BeginFrame()
         {
             ShownLabels.Clear();
+            ShownFields.Clear();
+            drawnButtons.Clear();
             armedClicks.Clear();
             armedClicks.AddRange(pendingClicks);
             pendingClicks.Clear();
+            armedTexts.Clear();
+            foreach (KeyValuePair<int, string> typed in pendingTexts)
+            {
+                armedTexts.Add(typed.Key, typed.Value);
+            }
+            pendingTexts.Clear();
             matrix = Matrix4x4.identity;
         }
 
         internal static void EndFrame()
         {
             armedClicks.Clear();
+            armedTexts.Clear();
         }
 
         internal static void Reset()
         {
             pendingClicks.Clear();
             armedClicks.Clear();
+            drawnButtons.Clear();
+            pendingTexts.Clear();
+            armedTexts.Clear();
             ShownLabels.Clear();
+            ShownFields.Clear();
             currentSkin = null;
             color = Color.white;
             contentColor = Color.white;
@@ -145,15 +178,26 @@ namespace UnityEngine
             ShownLabels.Add(text ?? "");
         }
 
+        // Counts the buttons of each text in the pass; true for the one that the host clicked.
         internal static bool TakeClick(string text)
         {
-            int index = armedClicks.IndexOf(text ?? "");
-            if (index < 0)
+            text = text ?? "";
+            int count;
+            drawnButtons.TryGetValue(text, out count);
+            drawnButtons[text] = ++count;
+            return armedClicks.Remove(new KeyValuePair<string, int>(text, count));
+        }
+
+        // The text that a field shows after this pass: what the host typed into it, else its own.
+        internal static string Field(string text)
+        {
+            string typed;
+            if (armedTexts.TryGetValue(ShownFields.Count + 1, out typed))
             {
-                return false;
+                text = typed;
             }
-            armedClicks.RemoveAt(index);
-            return true;
+            ShownFields.Add(text ?? "");
+            return text;
         }
 
         // What the code calls
@@ -212,12 +256,12 @@ namespace UnityEngine
 
         public static string TextArea(Rect position, string text)
         {
-            return text;
+            return Field(text);
         }
 
         public static string TextField(Rect position, string text)
         {
-            return text;
+            return Field(text);
         }
 
         public static void DrawTexture(Rect position, Texture image)
