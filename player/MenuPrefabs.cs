@@ -22,7 +22,7 @@ public static class MenuPrefabs
         Add(Gui + "Settings Screen Prefabs/SettingsScreenManager", SettingsScreen, typeof(SettingsScreenManager));
     }
 
-    private static void Add(string path, Action<GameObject> setUp, params Type[] scripts)
+    internal static void Add(string path, Action<GameObject> setUp, params Type[] scripts)
     {
         GameObject prefab = Host.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1), true);
         foreach (Type script in scripts)
@@ -151,7 +151,7 @@ public static class MenuPrefabs
     }
 
     // A placeholder part under parent carrying the script T (its own references filled in turn).
-    private static T Part<T>(GameObject parent, string name) where T : Component
+    internal static T Part<T>(GameObject parent, string name) where T : Component
     {
         GameObject go = Host.CreatePrefab(name, true);
         go.transform.SetParent(parent.transform, false);
@@ -168,7 +168,7 @@ public static class MenuPrefabs
         return children;
     }
 
-    private static void Label(Component button, string text)
+    internal static void Label(Component button, string text)
     {
         GameObject go = Host.CreatePrefab("Label", false);
         go.transform.SetParent(button.transform, false);
@@ -178,7 +178,7 @@ public static class MenuPrefabs
     // A part named "...button" is an NGUI button: NGUI reaches it through its collider (a disabled
     // button is one whose collider is off), and it shows a sprite. (GetComponents, as GetComponent
     // would add the component to a placeholder.)
-    private static void MakeButtons(Transform t)
+    internal static void MakeButtons(Transform t)
     {
         if (t.name.EndsWith("button", StringComparison.OrdinalIgnoreCase))
         {

@@ -60,6 +60,7 @@ public static class Scenes
         Host.SceneNames.AddRange(BuildList);
         Host.BuildScene = Build;
         MenuPrefabs.Register();
+        ComicScenes.Register();
     }
 
     // As the player starts: the first scene of the build list is loaded at the end of a frame.
@@ -86,12 +87,7 @@ public static class Scenes
         }
         else if (index <= 5)
         {
-            // The page list (pageSequence.pageObjects) and the intro's map are scene data that the
-            // repository does not hold.
-            wakeOrder.Add(Child(uiRoot, "EpisodeIntro", typeof(EpisodeIntro)));
-            GameObject comic = Root("PageSequenceController", typeof(PageSequenceController));
-            comic.GetComponent<PageSequenceController>().pageSequence.comicEpisodeID = index;
-            wakeOrder.Add(comic);
+            ComicScenes.Build(index, uiRoot, wakeOrder);
         }
         else
         {
@@ -168,7 +164,7 @@ public static class Scenes
         return go;
     }
 
-    private static GameObject Child(GameObject parent, string name, params Type[] scripts)
+    internal static GameObject Child(GameObject parent, string name, params Type[] scripts)
     {
         GameObject go = Root(name, scripts);
         go.transform.SetParent(parent.transform, false);

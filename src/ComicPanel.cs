@@ -1,17 +1,23 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
-//one panel of a ComicPanelGroup: it plays the panel players (PanelManagerBase) under it and reports
-//when they have all finished. A panel that holds a TwistObject also runs the antimatter mini twist.
+//one panel of a ComicPanelGroup: it plays the panel players (PanelManagerBase) under it and its timed
+//events (sounds on their layer, narration bubbles, modifiers, sub-animations), and reports when the
+//players and the events it waits for have all finished. A panel that holds a TwistObject also runs
+//the antimatter mini twist.
 public class ComicPanel : MonoBehaviour {
 
 	public event System.Action OnPanelComplete;
 	public static event System.Action OnAntimatterMiniTwistStarted;
 	public static event System.Action OnAntimatterMiniTwistComplete;
 
+	public List<PanelAnimationEvent> animationEvents = new List<PanelAnimationEvent>();
+
 	private System.Action panelEndCallback;
 	private PanelManagerBase[] players = new PanelManagerBase[0];
 	private int playersRunning;
+	private int eventsRunning;
 	private bool miniTwistComplete;
 
 	// Shows the panel and plays it; onPanelEnd is called once it has finished.
@@ -51,8 +57,18 @@ public class ComicPanel : MonoBehaviour {
 				players[i].Initialize();
 			}
 		}
-		while (playersRunning > 0) {
+		eventsRunning = 0;
+		for (int i = 0; i < animationEvents.Count; i++) {
+			StartCoroutine(PlayEvent(animationEvents[i]));
+		}
+		while (playersRunning > 0 || eventsRunning > 0) {
 			yield return null;
+		}
+		// the modifiers run until the panel ends (ModifierDurationType.UNTIL_PANEL_END)
+		for (int i = 0; i < animationEvents.Count; i++) {
+			if (animationEvents[i].modifier != null) {
+				animationEvents[i].modifier.StopModifier();
+			}
 		}
 
 		// The twist objects of the panel register with the twist manager, which twists the
@@ -78,6 +94,42 @@ public class ComicPanel : MonoBehaviour {
 			System.Action callback = panelEndCallback;
 			panelEndCallback = null;
 			callback();
+		}
+	}
+
+	// At its start time an event plays its sound on its layer, shows its narration bubble with its
+	// text, starts its modifier and plays its sub-animation; one that waits for completion holds the
+	// panel until its sound and its sub-animation have finished.
+	private IEnumerator PlayEvent(PanelAnimationEvent panelEvent) {
+		int parts = 0;
+		System.Action partComplete = () => parts--;
+		if (panelEvent.waitForCompletion) {
+			eventsRunning++;
+		}
+		yield return new WaitForSeconds(panelEvent.startTime);
+
+		if (!string.IsNullOrEmpty(panelEvent.audioID)) {
+			parts++;
+			ElletecAudioController.CreateSound(panelEvent.audioID, panelEvent.audioLayer, panelEvent.audioID, partComplete, transform, panelEvent.loop);
+		}
+		if (panelEvent.narrationObject != null) {
+			panelEvent.narrationObject.bubbleText.text = Localization.Localize(panelEvent.localizationKey);
+			panelEvent.narrationObject.Intro();
+			panelEvent.narrationObject.Init();
+		}
+		if (panelEvent.modifier != null) {
+			panelEvent.modifier.StartModifier();
+		}
+		if (panelEvent.subAnimation != null) {
+			parts++;
+			panelEvent.subAnimation.PlayAnimation(() => parts--);
+		}
+
+		if (panelEvent.waitForCompletion) {
+			while (parts > 0 && !panelEvent.loop) {
+				yield return null;
+			}
+			eventsRunning--;
 		}
 	}
 

@@ -291,6 +291,8 @@ public class IntelToolSelectGUIManager : SlideInMenuBaseClass
         menuOffScreenPosition = new Vector3(startDisplacement + buttonOffscreenPosition.x, menuOnScreenPosition.y, menuOnScreenPosition.z);
 
         AddToolsEventListeners();
+
+        SetupMenuOffscreen();
     }
 
     public void Enable()

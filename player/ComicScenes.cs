@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// The comic scenes ("Comic Episode N") and the prefabs that the comic loads, as the editor would hold
+// them; neither is in the repository. Each episode has the same five plain pages with blank
+// placeholder art, which between them hold every kind of step the reader plays:
+//   page 1: a tap group whose panel narrates (a bubble, a voice, a modifier), a swipe-left group and a
+//           page-turn group;
+//   page 2: the clue page (GAMEPLAY in the sequence): a tap group holding the page's IntelItem, then a
+//           page turn;
+//   page 3: the antimatter twist page: a tap group offering a hidden group, then a page turn;
+//   page 4: the mini-game page;
+//   page 5: one page-turn group, after which the end screen comes.
+// The prefab paths of pages and groups (PageObject.pageName, PanelGroupObject.panelGroupName) are
+// inspector values, chosen here. The UI lies under a UI root scaled as NGUI scales it (2 / 768 of a
+// unit a pixel), seen by orthographic cameras of size 1, so a touch finds the part under it.
+public static class ComicScenes
+{
+    private const string Gui = "General/Prefabs/General/GUI/";
+    private const string Instructions = Gui + "Insructions Screen Prefabs/";
+    private const float UIScale = 2f / 768f;
+
+    // The 1-based page of each episode that holds the hidden panel group (ABTTwistController.TwistPage).
+    public const int TwistPage = 3;
+
+    // The kind of each page in the episode's sequence: the clue page is GAMEPLAY there.
+    private static readonly PageType[] Sequence =
+    {
+        PageType.PANEL,
+        PageType.GAMEPLAY,
+        PageType.PANEL,
+        PageType.MINI_GAME,
+        PageType.PANEL,
+    };
+
+    public static string PagePath(int episode, int page)
+    {
+        return "Comic/Episode " + episode + "/Page " + page;
+    }
+
+    public static void Register()
+    {
+        for (int episode = 1; episode <= 5; episode++)
+        {
+            RegisterEpisode(episode);
+        }
+        MenuPrefabs.Add("General/Prefabs/General/Gestures/ComicPageTurn", PageTurn, typeof(ScreenRaycaster), typeof(DragRecognizer), typeof(PageTurnSlider));
+        MenuPrefabs.Add(Gui + "End Game Screen Prefabs/EndGameScreen", EndScreen, typeof(EndGameScreenManager));
+        MenuPrefabs.Add("General/Prefabs/General/ReviewRating/ReviewRating", null, typeof(ReviewRating));
+        MenuPrefabs.Add("General/Prefabs/General/LinkTo2014/LinkTo2014", null, typeof(LinkTo2014));
+        MenuPrefabs.Add(Instructions + "InstructionScreenManager", null, typeof(InstructionsScreenManager));
+        MenuPrefabs.Add(Instructions + "Instructions Page Select/InstructionsPageSelect", PageSelectCoachMark, typeof(InstructionsPageSelect), typeof(TapRecognizer));
+        MenuPrefabs.Add(Instructions + "Instructions Pinch To Zoom/InstructionsPinchToZoom", null, typeof(UIPanel), typeof(InstructionsPinchToZoom), typeof(TapRecognizer));
+    }
+
+    private static void RegisterEpisode(int episode)
+    {
+        Page(episode, 1, typeof(ComicPage), null,
+            Group(episode, 1, 1, ProgressInteraction.Tap, panel => Narration(panel, episode)),
+            Group(episode, 1, 2, ProgressInteraction.Left, null),
+            Group(episode, 1, 3, ProgressInteraction.PageTurn, null));
+        Page(episode, 2, typeof(ComicPage), null,
+            Group(episode, 2, 1, ProgressInteraction.Tap, Clue),
+            Group(episode, 2, 2, ProgressInteraction.PageTurn, null));
+        string hidden = PagePath(episode, 3) + " Hidden Group";
+        MenuPrefabs.Add(hidden, prefab => GroupContent(prefab, ProgressInteraction.PageTurn, null), typeof(HiddenPanelGroup));
+        Page(episode, 3, typeof(ComicPage), page => HiddenPanels(page, hidden),
+            Group(episode, 3, 1, ProgressInteraction.Tap, null),
+            Group(episode, 3, 2, ProgressInteraction.PageTurn, null));
+        Page(episode, 4, typeof(ComicPageMiniGame), null);
+        Page(episode, 5, typeof(ComicPage), null,
+            Group(episode, 5, 1, ProgressInteraction.PageTurn, null));
+    }
+
+    // A page prefab with its panel groups in order; a clipped panel, as ComicPage.Awake needs.
+    private static void Page(int episode, int number, Type pageScript, Action<ComicPage> setUp, params string[] groups)
+    {
+        MenuPrefabs.Add(PagePath(episode, number), prefab =>
+        {
+            ComicPage page = (ComicPage)prefab.GetComponent(pageScript);
+            page.pageType = Sequence[number - 1] == PageType.GAMEPLAY ? PageType.PANEL : Sequence[number - 1];
+            foreach (string group in groups)
+            {
+                page.panelGroupObjects.Add(new PanelGroupObject { panelGroupName = group });
+            }
+            if (setUp != null)
+            {
+                setUp(page);
+            }
+        }, typeof(UIPanel), pageScript);
+    }
+
+    private static string Group(int episode, int page, int number, ProgressInteraction interaction, Action<GameObject> panelSetUp)
+    {
+        string path = PagePath(episode, page) + " Group " + number;
+        MenuPrefabs.Add(path, prefab => GroupContent(prefab, interaction, panelSetUp), typeof(ComicPanelGroup));
+        return path;
+    }
+
+    // One panel, and the prompt of the group's interaction: a tap button, or the area named
+    // "ComicSwipeGesture" where a swipe must start (ComicPage.HandleOnGestureEvent).
+    private static void GroupContent(GameObject prefab, ProgressInteraction interaction, Action<GameObject> panelSetUp)
+    {
+        prefab.GetComponent<ComicPanelGroup>().interactionOnComplete = interaction;
+        ComicPanel panel = MenuPrefabs.Part<ComicPanel>(prefab, "Panel 1");
+        panel.gameObject.AddComponent<UISprite>();
+        if (panelSetUp != null)
+        {
+            panelSetUp(panel.gameObject);
+        }
+        if (interaction == ProgressInteraction.Tap)
+        {
+            ComicTapGesture tap = MenuPrefabs.Part<ComicTapGesture>(prefab, "ComicTapGesture");
+            tap.tapButton.transform.localPosition = new Vector3(400f, -250f, 0f);
+        }
+        else if (interaction != ProgressInteraction.PageTurn)
+        {
+            ComicSwipeGesture swipe = MenuPrefabs.Part<ComicSwipeGesture>(prefab, "ComicSwipeGesture");
+            swipe.gameObject.AddComponent<BoxCollider>().size = new Vector3(800f, 400f, 1f);
+        }
+    }
+
+    // The panel's event: a narration bubble with its text, its voice on the VO layer and a rumble,
+    // played when the panel starts; the panel waits for the voice.
+    private static void Narration(GameObject panel, int episode)
+    {
+        NarationBubble bubble = MenuPrefabs.Part<NarationBubble>(panel, "NarationBubble");
+        AnimationModifierRumble rumble = MenuPrefabs.Part<AnimationModifierRumble>(panel, "Rumble");
+        panel.GetComponent<ComicPanel>().animationEvents.Add(new PanelAnimationEvent
+        {
+            audioID = "General/Audio/Comic/Episode " + episode + "/e" + episode + "p1narration",
+            audioLayer = Enums.SoundLayers.VO.ToString(),
+            narrationObject = bubble,
+            localizationKey = "e" + episode + "p1narration",
+            modifier = rumble,
+            waitForCompletion = true,
+        });
+    }
+
+    // The page's clue: an IntelItem whose picture (e{N}p{P}.jpg in src/Resources) is drawn with a
+    // material of its own.
+    private static void Clue(GameObject panel)
+    {
+        IntelItem item = MenuPrefabs.Part<IntelItem>(panel, "IntelItem");
+        item.intelImage.material = new Material();
+    }
+
+    // The twist page: its first group offers the hidden group; the page's background art has a
+    // material that the twist shades.
+    private static void HiddenPanels(ComicPage page, string hiddenGroup)
+    {
+        page.hiddenPanels = true;
+        page.hiddenPanelGroupObjects.Add(new PanelGroupObject { panelGroupName = hiddenGroup });
+        page.backgroundTexture.material = new Material();
+    }
+
+    // The page-turn arrow is dragged from its start to the fill's end (300 units to the right).
+    private static void PageTurn(GameObject prefab)
+    {
+        PageTurnSlider slider = prefab.GetComponent<PageTurnSlider>();
+        slider.transform.localPosition = new Vector3(0f, -300f, 0f);
+        slider.arrowButton.transform.localPosition = new Vector3(100f, 0f, 0f);
+        slider.pageTurnFill.transform.localPosition = new Vector3(400f, 0f, 0f);
+        slider.arrowButton.gameObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+        if (slider.arrowAnimation.animationArrow == null)
+        {
+            slider.arrowAnimation.animationArrow = MenuPrefabs.Part<UISprite>(prefab, "animationArrow");
+        }
+    }
+
+    private static void EndScreen(GameObject prefab)
+    {
+        EndGameScreenManager screen = prefab.GetComponent<EndGameScreenManager>();
+        screen.centerScreen.gameObject.AddComponent<UIPanel>();
+        screen.episodeAtlasLoaderResourcePath = new string[5];
+        for (int i = 0; i < screen.episodeAtlasLoaderResourcePath.Length; i++)
+        {
+            screen.episodeAtlasLoaderResourcePath[i] = Gui + "End Game Screen Prefabs/Atlases/EndScreenAtlas_" + (i + 1);
+        }
+        MenuPrefabs.Label(screen.centerScreen.buildButton.transform, "Build");
+    }
+
+    // The coach mark's panel is scaled by its anchor over its reference position.
+    private static void PageSelectCoachMark(GameObject prefab)
+    {
+        InstructionsPageSelect coachMark = prefab.GetComponent<InstructionsPageSelect>();
+        coachMark.scaleAnchor.localPosition = new Vector3(400f, 0f, 0f);
+        coachMark.scaleOrignalPostion.localPosition = new Vector3(400f, 0f, 0f);
+    }
+
+    // The comic's root objects under the UI root, in the order their Awake needs.
+    public static void Build(int episode, GameObject uiRoot, List<GameObject> wakeOrder)
+    {
+        GameDataHelper helper = uiRoot.GetComponent<GameDataHelper>();
+        uiRoot.transform.localScale = new Vector3(UIScale, UIScale, UIScale);
+        // The main camera stands 10 units before the pages; NGUI's camera sees from 10 units behind
+        // its own place.
+        helper.mainCamera.transform.position = new Vector3(0f, 0f, -10f);
+        Orthographic(helper.mainCamera, helper.mainCamera.nearClipPlane);
+        Orthographic(helper.guiCamera, -10f);
+
+        // The comic's pause screen plays in no mini-game.
+        GameObject pause = Scenes.Child(uiRoot, "ComicPause", typeof(ComicPause), typeof(ComicPauseScreen));
+        Scenes.Replace(ref pause.GetComponent<ComicPauseScreen>().animationPlay, null);
+        MenuPrefabs.MakeButtons(pause.transform);
+        wakeOrder.Add(pause);
+
+        GameObject twist = Scenes.Child(uiRoot, "ABTTwistController", typeof(ABTTwistController));
+        twist.GetComponent<ABTTwistController>().TwistPage = TwistPage;
+        wakeOrder.Add(twist);
+
+        GameObject intelFinder = Scenes.Child(uiRoot, "ABTIntelFinderController", typeof(ABTIntelFinderController));
+        intelFinder.GetComponent<ABTIntelFinderController>().abtResources = new IntelFinderResources[] { new IntelFinderResources() };
+        wakeOrder.Add(intelFinder);
+
+        GameObject zoom = Scenes.Child(uiRoot, "CameraPinchToZoom", typeof(CameraPinchToZoom));
+        Scenes.Replace(ref zoom.GetComponent<CameraPinchToZoom>().mainCamera, helper.mainCamera);
+        wakeOrder.Add(zoom);
+
+        // The pages' swipes are recognised here, starting on the object under the finger.
+        GameObject comic = Scenes.Child(uiRoot, "PageSequenceController", typeof(PageSequenceController), typeof(ScreenRaycaster), typeof(SwipeRecognizer));
+        PageSequenceController sequence = comic.GetComponent<PageSequenceController>();
+        sequence.pageSequence.comicLocation = (Location)episode;
+        for (int page = 1; page <= Sequence.Length; page++)
+        {
+            sequence.pageSequence.pageObjects.Add(new PageObject { pageName = PagePath(episode, page), pageType = Sequence[page - 1] });
+        }
+        sequence.MusicBedPath = "General/Audio/Comic/Episode " + episode + "/musicbed";
+        wakeOrder.Add(comic);
+
+        wakeOrder.Add(PageSelect(uiRoot, pause));
+
+        GameObject intro = Scenes.Child(uiRoot, "EpisodeIntro", typeof(EpisodeIntro));
+        EpisodeIntro episodeIntro = intro.GetComponent<EpisodeIntro>();
+        episodeIntro.gameTitleAudioPrefix = "General/Audio/Comic/episode_title_";
+        GameObject location = Scenes.Child(intro, "Location " + episode, typeof(MapLocation));
+        location.GetComponent<MapLocation>().location = (Location)episode;
+        episodeIntro.locationZones = new LocationZone[] { new LocationZone { locationZone = location.GetComponent<MapLocation>() } };
+        wakeOrder.Add(location);
+        wakeOrder.Add(intro);
+    }
+
+    // The page-select tray: a collider for its drags, tap and drag recognisers, and the thumbnail
+    // that it copies for each page, on the strip that slides.
+    private static GameObject PageSelect(GameObject uiRoot, GameObject pause)
+    {
+        GameObject tray = Scenes.Child(uiRoot, "PageSelectGUIManager", typeof(BoxCollider), typeof(TapRecognizer), typeof(DragRecognizer), typeof(PageSelectGUIManager));
+        PageSelectGUIManager manager = tray.GetComponent<PageSelectGUIManager>();
+        Scenes.Replace(ref manager.comicPause, pause.GetComponent<ComicPause>());
+        Scenes.Replace(ref manager.comicPauseScreen, pause.GetComponent<ComicPauseScreen>());
+        GameObject thumbnail = manager.firstThumbnail;
+        thumbnail.transform.SetParent(manager.thumbNailGroupSlider.transform, false);
+        thumbnail.tag = "Thumbnail";
+        thumbnail.AddComponent<BoxCollider>().size = new Vector3(200f, 150f, 1f);
+        thumbnail.AddComponent<PageSelectThumbnail>();
+        MenuPrefabs.MakeButtons(tray.transform);
+        return tray;
+    }
+
+    private static void Orthographic(Camera camera, float near)
+    {
+        camera.orthographic = true;
+        camera.orthographicSize = 1f;
+        camera.nearClipPlane = near;
+    }
+}
