@@ -120,6 +120,8 @@ namespace UnityEngine
                     GUI.EndFrame();
                 }
 
+                // Objects destroyed in the frame are gone before its end-of-frame coroutines run.
+                ProcessDestroys();
                 Coroutines.RunEndOfFramePass();
                 ProcessDestroys();
                 ProcessLevelLoad();
@@ -156,6 +158,7 @@ namespace UnityEngine
             _inFrame = false;
             Coroutines.Clear();
             Invokes.Clear();
+            PhysicsWorld.Clear();
             Resources.Clear();
             Time.Reset();
             Input.Reset();
@@ -480,6 +483,7 @@ namespace UnityEngine
                 try
                 {
                     RunPass(t => t.FixedUpdate);
+                    PhysicsWorld.Step(Time._fixedDeltaTime);
                     Coroutines.RunFixedPass();
                 }
                 finally

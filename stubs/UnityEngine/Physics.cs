@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's physics types (Rigidbody, Rigidbody2D, colliders, collisions, joints, Physics, Physics2D, hits): plain state, no simulation, scene raycasts hit nothing; not Unity's code.
+// Stand-in for the Unity engine's physics types (Rigidbody, Rigidbody2D, colliders, collisions, joints, Physics, Physics2D, hits): raycasts against the scene's colliders; the step is in PhysicsWorld.cs; not Unity's code.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,8 +18,8 @@ namespace UnityEngine
         Impulse
     }
 
-    // Forces change the velocity at once (Force and Acceleration over one frame step); the body is
-    // never moved by the stand-in.
+    // Forces change the velocity at once (Force and Acceleration over one frame step); each fixed
+    // step moves the body by its velocity (PhysicsWorld).
     public class Rigidbody : Component
     {
         private bool sleeping;
@@ -312,24 +313,63 @@ namespace UnityEngine
         }
     }
 
+    // The shape in the world, in the xy plane: a convex outline (one point for a circle) and a
+    // radius around it.
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
 
+        // Its bounciness bounces bodies off this collider (the greater of the two sides').
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+
         public Rigidbody2D attachedRigidbody
         {
             get { return GetComponentInParent<Rigidbody2D>(); }
+        }
+
+        internal virtual Vector2[] WorldOutline()
+        {
+            return new Vector2[] { transform.position };
+        }
+
+        internal virtual float WorldRadius()
+        {
+            return 0f;
+        }
+
+        internal bool OverlapPoint(Vector2 point)
+        {
+            return Shape2D.Overlap(WorldOutline(), WorldRadius(), new Vector2[] { point }, 0f);
         }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
+
+        internal override Vector2[] WorldOutline()
+        {
+            float x = size.x * 0.5f;
+            float y = size.y * 0.5f;
+            return new Vector2[]
+            {
+                transform.TransformPoint(-x, -y, 0f),
+                transform.TransformPoint(x, -y, 0f),
+                transform.TransformPoint(x, y, 0f),
+                transform.TransformPoint(-x, y, 0f)
+            };
+        }
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius { get; set; } = 0.5f;
+
+        internal override float WorldRadius()
+        {
+            Vector3 scale = transform.lossyScale;
+            return radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
+        }
     }
 
     public struct ContactPoint
@@ -443,6 +483,12 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
+        internal RaycastHit2D(Collider2D collider, Vector2 point)
+        {
+            this.collider = collider;
+            this.point = point;
+        }
+
         public Collider2D collider { get; private set; }
         public Vector2 point { get; private set; }
 
@@ -465,60 +511,103 @@ namespace UnityEngine
         public float maxDistance { get; set; }
     }
 
-    // There is no physics world: scene raycasts hit nothing.
+    // Raycasts test the enabled colliders of the active objects in the scene (triggers too, as in
+    // Unity 4); a layer mask keeps the colliders whose object's layer bit is set.
     public static class Physics
     {
+        private const int DefaultRaycastLayers = ~(1 << 2);
+
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
         }
 
+        // The nearest hit.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+            return hits.Length > 0;
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float distance)
         {
-            return new RaycastHit[0];
+            return RaycastAll(ray, distance, DefaultRaycastLayers);
         }
 
+        // Every hit, nearest first.
         public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
         {
-            return new RaycastHit[0];
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Object o in Host.FindSceneObjects(typeof(Collider), false))
+            {
+                Collider c = (Collider)o;
+                RaycastHit hit;
+                if (InMask(c, layerMask) && c.Raycast(ray, out hit, distance))
+                {
+                    hits.Add(hit);
+                }
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+
+        internal static bool InMask(Component c, int layerMask)
+        {
+            return (layerMask & (1 << c.gameObject.layer)) != 0;
         }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2)
         {
+            IgnoreCollision(collider1, collider2, true);
         }
 
+        // The two colliders stop (or start again) touching each other in the step.
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
         {
+            PhysicsWorld.Ignore(collider1, collider2, ignore);
         }
     }
 
+    // A 3D ray meets each 2D collider in the plane z of its object.
     public static class Physics2D
     {
+        private const int DefaultRaycastLayers = ~(1 << 2);
+
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
         public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance)
         {
-            return new RaycastHit2D[0];
+            return GetRayIntersectionAll(ray, distance, DefaultRaycastLayers);
         }
 
+        // Every hit, nearest first.
         public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance, int layerMask)
         {
-            return new RaycastHit2D[0];
+            List<KeyValuePair<float, RaycastHit2D>> hits = new List<KeyValuePair<float, RaycastHit2D>>();
+            foreach (Object o in Host.FindSceneObjects(typeof(Collider2D), false))
+            {
+                Collider2D c = (Collider2D)o;
+                if (!c.enabled || !Physics.InMask(c, layerMask) || Math.Abs(ray.direction.z) < 1e-9f)
+                {
+                    continue;
+                }
+                float along = (c.transform.position.z - ray.origin.z) / ray.direction.z;
+                Vector3 point = ray.GetPoint(along);
+                if (along >= 0f && along <= distance && c.OverlapPoint(point))
+                {
+                    hits.Add(new KeyValuePair<float, RaycastHit2D>(along, new RaycastHit2D(c, point)));
+                }
+            }
+            hits.Sort((a, b) => a.Key.CompareTo(b.Key));
+            return hits.ConvertAll(h => h.Value).ToArray();
         }
     }
 }
