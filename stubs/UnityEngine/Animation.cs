@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's animation types (Animation, AnimationState, AnimationClip, Motion, AnimationEvent, WrapMode, Animator, AnimatorStateInfo): they keep play state over game time, nothing is animated; not Unity's code.
+// Stand-in for the Unity engine's animation types (Animation, AnimationState, AnimationClip, Motion, AnimationEvent, WrapMode, Animator, AnimatorStateInfo): they keep play state over game time and send the clips' events, nothing is animated; not Unity's code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,10 +21,52 @@ namespace UnityEngine
 
     public class AnimationClip : Motion
     {
+        private List<AnimationEvent> eventList = new List<AnimationEvent>();
+
         // Seconds; a placeholder clip is 0 s long. The host may give a clip a length.
         public float length { get; set; }
         public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
+
+        // The host gives a clip its events as the editor would (AddEvent or events).
+        public AnimationEvent[] events
+        {
+            get { return eventList.ToArray(); }
+            set { eventList = new List<AnimationEvent>(value ?? new AnimationEvent[0]); }
+        }
+
+        public void AddEvent(AnimationEvent evt)
+        {
+            eventList.Add(evt);
+        }
+
+        // Sends each event whose time the clip passed, after from up to to, as a message to the
+        // animated object; a looping clip passes them again each cycle.
+        internal void SendEvents(GameObject target, float from, float to, bool loops)
+        {
+            if (to <= from || eventList.Count == 0)
+            {
+                return;
+            }
+            List<AnimationEvent> due = new List<AnimationEvent>(eventList);
+            due.Sort((a, b) => a.time.CompareTo(b.time));
+            float cycle = loops && length > 0f ? Math.Max(Mathf.Floor(from / length), 0f) * length : 0f;
+            for (; cycle <= to; cycle += length)
+            {
+                foreach (AnimationEvent e in due)
+                {
+                    float t = cycle + e.time;
+                    if (t > from && t <= to)
+                    {
+                        e.Send(target);
+                    }
+                }
+                if (!loops || length <= 0f)
+                {
+                    break;
+                }
+            }
+        }
     }
 
     public class AnimationEvent
@@ -35,17 +77,40 @@ namespace UnityEngine
         public float floatParameter;
         public int intParameter;
         public Object objectReferenceParameter;
+
+        // With the parameter that the event was given, if any.
+        internal void Send(GameObject target)
+        {
+            object value = objectReferenceParameter;
+            if (value == null && !string.IsNullOrEmpty(stringParameter))
+            {
+                value = stringParameter;
+            }
+            else if (value == null && intParameter != 0)
+            {
+                value = intParameter;
+            }
+            else if (value == null && floatParameter != 0f)
+            {
+                value = floatParameter;
+            }
+            Messages.Send(target, functionName, value, value != null, SendMessageOptions.RequireReceiver);
+        }
     }
 
     // One clip on an Animation. Its time runs on Time.time at its speed while it plays and the
     // Animation is enabled (read when the state is asked or changed).
     public class AnimationState
     {
+        // Just before the start, so that an event at time 0 is sent.
+        internal const float BeforeStart = -1e-6f;
+
         private readonly Animation owner;
         private float timeAtStamp;
         private float stamp;
         private bool playing;
         private float speedValue = 1f;
+        private float sentTo = BeforeStart;
 
         internal AnimationState(Animation owner, string name, AnimationClip clip)
         {
@@ -139,6 +204,7 @@ namespace UnityEngine
             {
                 timeAtStamp = value;
                 stamp = Time.time;
+                sentTo = value;
             }
         }
 
@@ -159,11 +225,34 @@ namespace UnityEngine
             }
         }
 
+        private bool Loops
+        {
+            get
+            {
+                WrapMode mode = EffectiveWrapMode;
+                return mode == WrapMode.Loop || mode == WrapMode.PingPong;
+            }
+        }
+
+        // Sends the clip's events that the time passed since the last frame.
+        internal void SendEvents()
+        {
+            if (!playing || clip == null)
+            {
+                return;
+            }
+            float now = Loops ? RawTime : Math.Min(RawTime, length);
+            float from = sentTo;
+            sentTo = now;
+            clip.SendEvents(owner.gameObject, from, now, Loops);
+        }
+
         internal void Start(bool rewindIfStopped)
         {
             if (!enabled && rewindIfStopped)
             {
                 timeAtStamp = 0f;
+                sentTo = BeforeStart;
             }
             else
             {
@@ -344,6 +433,31 @@ namespace UnityEngine
         {
             return new List<AnimationState>(states).GetEnumerator();
         }
+
+        // Once a frame, after Update: the clips' events of every enabled Animation and Animator in the
+        // active scene.
+        internal static void SendAllEvents()
+        {
+            foreach (Object o in new List<Object>(Host.FindSceneObjects(typeof(Animation), false)))
+            {
+                Animation animation = (Animation)o;
+                foreach (AnimationState state in animation.states.ToArray())
+                {
+                    if (animation.enabled && Object.IsAlive(animation))
+                    {
+                        state.SendEvents();
+                    }
+                }
+            }
+            foreach (Object o in new List<Object>(Host.FindSceneObjects(typeof(Animator), false)))
+            {
+                Animator animator = (Animator)o;
+                if (animator.enabled)
+                {
+                    animator.Advance();
+                }
+            }
+        }
     }
 
     public struct AnimatorStateInfo
@@ -369,8 +483,11 @@ namespace UnityEngine
         }
     }
 
-    // There is no state machine: parameters are kept by name hash, Play sets a layer's current state,
-    // and triggers stay set until ResetTrigger (the host can read them with IsTriggerSet).
+    // No state machine is built: parameters are kept by name hash and Play sets a layer's current
+    // state. The host may give the controller's content: states with their clips (the first of a
+    // layer is where it starts) and triggers that lead from any state to one. The current state's clip
+    // runs at the Animator's speed and sends its events. A trigger with no transition stays set until
+    // ResetTrigger (the host can read it with IsTriggerSet).
     public class Animator : Behaviour
     {
         private class LayerState
@@ -378,6 +495,16 @@ namespace UnityEngine
             public int fullHash;
             public int shortHash;
             public float weight = 1f;
+            public AnimationClip clip;
+            public float time;
+            public float sentTo;
+        }
+
+        private class StateEntry
+        {
+            public string name;
+            public int layer;
+            public AnimationClip clip;
         }
 
         private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
@@ -385,6 +512,8 @@ namespace UnityEngine
         private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         private readonly HashSet<int> triggers = new HashSet<int>();
         private readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
+        private readonly List<StateEntry> states = new List<StateEntry>();
+        private readonly List<KeyValuePair<int, StateEntry>> transitions = new List<KeyValuePair<int, StateEntry>>();
 
         public float speed { get; set; } = 1f;
 
@@ -430,6 +559,64 @@ namespace UnityEngine
         private static string LayerName(int index)
         {
             return index == 0 ? "Base Layer" : "Layer " + index;
+        }
+
+        // Host side: a state of the layer that plays the clip (null for none).
+        public void AddState(string stateName, AnimationClip clip, int layer = 0)
+        {
+            bool first = !states.Exists(s => s.layer == layer);
+            StateEntry state = FindState(stateName, layer);
+            if (state == null)
+            {
+                state = new StateEntry { name = stateName, layer = layer };
+                states.Add(state);
+            }
+            state.clip = clip;
+            if (first)
+            {
+                Play(stateName, layer);
+            }
+        }
+
+        // Host side: the trigger takes the layer from any state to the named one (a state not added
+        // yet is added without a clip).
+        public void AddTransition(string trigger, string stateName, int layer = 0)
+        {
+            if (FindState(stateName, layer) == null)
+            {
+                AddState(stateName, null, layer);
+            }
+            transitions.Add(new KeyValuePair<int, StateEntry>(StringToHash(trigger), FindState(stateName, layer)));
+        }
+
+        private StateEntry FindState(string shortName, int layer)
+        {
+            return states.Find(s => s.layer == layer && s.name == shortName);
+        }
+
+        // Once a frame: triggers with a transition are taken, then each layer's clip runs on.
+        internal void Advance()
+        {
+            foreach (KeyValuePair<int, StateEntry> transition in transitions)
+            {
+                if (triggers.Remove(transition.Key))
+                {
+                    Play(transition.Value.name, transition.Value.layer);
+                }
+            }
+            foreach (LayerState layer in new List<LayerState>(layers.Values))
+            {
+                if (layer.clip == null)
+                {
+                    continue;
+                }
+                bool loops = layer.clip.wrapMode == WrapMode.Loop || layer.clip.wrapMode == WrapMode.PingPong;
+                layer.time += Time.deltaTime * speed;
+                float now = loops ? layer.time : Math.Min(layer.time, layer.clip.length);
+                float from = layer.sentTo;
+                layer.sentTo = now;
+                layer.clip.SendEvents(gameObject, from, now, loops);
+            }
         }
 
         public void SetTrigger(int id)
@@ -548,6 +735,10 @@ namespace UnityEngine
             }
             state.fullHash = StringToHash(fullName);
             state.shortHash = StringToHash(shortName);
+            StateEntry entry = FindState(shortName, index);
+            state.clip = entry != null ? entry.clip : null;
+            state.time = 0f;
+            state.sentTo = AnimationState.BeforeStart;
         }
 
         public void SetLayerWeight(int layerIndex, float weight)
@@ -560,11 +751,12 @@ namespace UnityEngine
             return Layer(layerIndex).weight;
         }
 
-        // States have no clips here, so a state counts as played through (normalizedTime 1).
+        // A state without a clip (or with a 0 s one) counts as played through (normalizedTime 1).
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             LayerState state = Layer(layerIndex);
-            return new AnimatorStateInfo(state.fullHash, state.shortHash, 1f, 0f);
+            float length = state.clip != null ? state.clip.length : 0f;
+            return new AnimatorStateInfo(state.fullHash, state.shortHash, length > 0f ? state.time / length : 1f, length);
         }
     }
 }

@@ -108,6 +108,7 @@ namespace UnityEngine
                 RunPass(t => t.Update);
                 Coroutines.RunUpdatePass();
                 Invokes.RunPass();
+                Animation.SendAllEvents();
                 RunPass(t => t.LateUpdate);
 
                 GUI.BeginFrame();
