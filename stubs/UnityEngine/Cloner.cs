@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -36,7 +35,8 @@ namespace UnityEngine
             foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
             {
                 Component from = pair.Key as Component;
-                if ((object)from != null && !(from is Transform))
+                Component to = pair.Value as Component;
+                if ((object)from != null && !(from is Transform) && (object)to != null && !to._gameObject._inScene)
                 {
                     CopyFields(from, pair.Value, from.GetType(), map);
                 }
@@ -71,14 +71,14 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component cc = (Component)NewInstance(c.GetType());
+                Component cc = (Component)Serialization.NewInstance(c.GetType());
                 cc._gameObject = copy;
                 copy._components.Add(cc);
                 map[c] = cc;
             }
             foreach (Transform child in source.transform._children)
             {
-                if (child._destroyed)
+                if (child._destroyed || GivesWay(child._gameObject, map))
                 {
                     continue;
                 }
@@ -89,21 +89,28 @@ namespace UnityEngine
             return copy;
         }
 
-        private static object NewInstance(Type type)
+        // A prefab's part made for a script that a root object of the scene already carries is not copied: the
+        // references to it point at that object, or at nothing where it carries another script of that kind.
+        private static bool GivesWay(GameObject part, Dictionary<object, object> map)
         {
-            try
+            Component carrier = part._sceneKind == null ? null : Placeholders.SceneCarrier(part._sceneKind);
+            if ((object)carrier == null)
             {
-                return Activator.CreateInstance(type, true);
+                return false;
             }
-            catch (Exception)
+            Component script = part.FindComponent(part._sceneKind);
+            GameObject standIn = (object)script != null && script.GetType().IsInstanceOfType(carrier) ? carrier._gameObject : null;
+            map[part] = standIn;
+            foreach (Component c in part._components)
             {
-                return RuntimeHelpers.GetUninitializedObject(type);
+                map[c] = (object)standIn == null ? null : standIn.FindComponent(c.GetType());
             }
+            return true;
         }
 
         private static Object CloneAsset(Object original)
         {
-            Object copy = (Object)NewInstance(original.GetType());
+            Object copy = (Object)Serialization.NewInstance(original.GetType());
             CopyFields(original, copy, original.GetType(), new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
             copy.name = original.name + "(Clone)";
             return copy;
@@ -211,7 +218,7 @@ namespace UnityEngine
             }
             if (Serialization.IsSerializableClass(type))
             {
-                object instance = NewInstance(type);
+                object instance = Serialization.NewInstance(type);
                 map[value] = instance;
                 CopyFields(value, instance, type, map);
                 copied = instance;

@@ -15,6 +15,8 @@ namespace UnityEngine
         // Blank placeholder (see DESIGN.md): answers GetComponent of a missing type by adding it.
         internal bool _placeholder;
         internal int _placeholderDepth;
+        // A prefab's placeholder part made for a script of this kind: its clone gives way to the scene's own (Cloner).
+        internal Type _sceneKind;
         private string _tag = "Untagged";
         private int _layer;
 

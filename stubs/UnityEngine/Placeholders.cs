@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -58,7 +59,7 @@ namespace UnityEngine
         }
 
         // As Unity's deserializer leaves a new script: null strings are "", null arrays and lists are empty,
-        // null [Serializable] class fields hold a new instance.
+        // null [Serializable] class fields hold a new instance, and those already made are filled the same way.
         internal static void InitializeFields(Component c)
         {
             if (!(c is MonoBehaviour) || !IsScriptType(c.GetType()))
@@ -72,14 +73,18 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in SerializedFields(type))
             {
-                if (f.GetValue(target) != null)
+                object value = f.GetValue(target);
+                if (value == null)
                 {
-                    continue;
+                    value = EmptyValue(f.FieldType, depth);
+                    if (value != null)
+                    {
+                        f.SetValue(target, value);
+                    }
                 }
-                object value = EmptyValue(f.FieldType, depth);
-                if (value != null)
+                else if (depth < Placeholders.MaxDepth && IsSerializableClass(value.GetType()))
                 {
-                    f.SetValue(target, value);
+                    InitializeFields(value, value.GetType(), depth + 1);
                 }
             }
         }
@@ -98,29 +103,31 @@ namespace UnityEngine
             {
                 return Activator.CreateInstance(type);
             }
-            if (depth < 3 && IsSerializableClass(type))
+            if (depth < Placeholders.MaxDepth && IsSerializableClass(type))
             {
-                object instance;
-                try
-                {
-                    instance = Activator.CreateInstance(type, true);
-                }
-                catch (Exception)
-                {
-                    return null;
-                }
+                object instance = NewInstance(type);
                 InitializeFields(instance, type, depth + 1);
                 return instance;
             }
             return null;
         }
 
+        // As Unity makes a serialized object: by its parameterless constructor, or without a constructor where
+        // the class has none.
+        internal static object NewInstance(Type type)
+        {
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+            {
+                return RuntimeHelpers.GetUninitializedObject(type);
+            }
+            return Activator.CreateInstance(type, true);
+        }
+
         internal static bool IsSerializableClass(Type type)
         {
             return type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) &&
                 !typeof(Delegate).IsAssignableFrom(type) && type != typeof(string) && !type.IsArray &&
-                type.IsDefined(typeof(SerializableAttribute), false) && IsScriptType(type) &&
-                type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+                type.IsDefined(typeof(SerializableAttribute), false) && IsScriptType(type);
         }
     }
 
@@ -171,56 +178,113 @@ namespace UnityEngine
             return Host.AddComponent(go, concrete);
         }
 
-        // Fills each null serialized reference to GameObject, Transform or a component: a component of that type
-        // on the object or an ancestor, else a new placeholder child named after the field.
+        // Fills each null serialized reference to GameObject, Transform or a component, in the script and in its
+        // [Serializable] class fields (DESIGN.md): a component of that type on the object or an ancestor; for one of
+        // the script's own code, the scene's root object that carries it; else a new placeholder child named after
+        // the field.
         internal static void FillFields(GameObject go, Component c)
         {
             if (!Serialization.IsScriptType(c.GetType()))
             {
                 return;
             }
-            foreach (FieldInfo f in Serialization.SerializedFields(c.GetType()))
+            FillFields(go, c, c, c.GetType(), 0);
+        }
+
+        private static void FillFields(GameObject go, Component c, object target, Type type, int depth)
+        {
+            foreach (FieldInfo f in Serialization.SerializedFields(type))
             {
                 if (c._destroyed || go._destroyed)
                 {
                     return;
                 }
-                if (f.GetValue(c) != null)
+                object value = f.GetValue(target);
+                if (value == null)
                 {
-                    continue;
-                }
-                Type ft = f.FieldType;
-                if (ft == typeof(GameObject) || ft == typeof(Transform))
-                {
-                    GameObject child = NewChild(go, f.Name);
-                    if ((object)child != null)
+                    value = Part(go, c, f.Name, f.FieldType);
+                    if (value != null)
                     {
-                        f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.transform);
+                        f.SetValue(target, value);
                     }
                 }
-                else if (typeof(Component).IsAssignableFrom(ft))
+                else if (depth < MaxDepth && Serialization.IsSerializableClass(value.GetType()))
                 {
-                    Component found = FindOnSelfOrAncestors(go, ft);
-                    if ((object)found == null)
-                    {
-                        Type concrete = ConcreteType(ft);
-                        if (concrete == null)
-                        {
-                            continue;
-                        }
-                        GameObject child = NewChild(go, f.Name);
-                        if ((object)child == null)
-                        {
-                            continue;
-                        }
-                        found = Host.AddComponent(child, concrete);
-                    }
-                    if ((object)found != null)
-                    {
-                        f.SetValue(c, found);
-                    }
+                    FillFields(go, c, value, value.GetType(), depth + 1);
                 }
             }
+        }
+
+        private static object Part(GameObject go, Component c, string name, Type type)
+        {
+            if (type == typeof(GameObject) || type == typeof(Transform))
+            {
+                GameObject child = NewChild(go, name);
+                if ((object)child == null)
+                {
+                    return null;
+                }
+                return type == typeof(GameObject) ? (object)child : child.transform;
+            }
+            if (!typeof(Component).IsAssignableFrom(type))
+            {
+                return null;
+            }
+            Component found = FindOnSelfOrAncestors(go, type);
+            if ((object)found != null)
+            {
+                return found;
+            }
+            Type kind = SceneKind(type, c);
+            Component carrier = kind != null && go._inScene ? SceneCarrier(kind) : null;
+            if ((object)carrier != null)
+            {
+                return type.IsInstanceOfType(carrier) ? carrier : null;
+            }
+            Type concrete = ConcreteType(type);
+            GameObject part = concrete == null ? null : NewChild(go, name);
+            if ((object)part == null)
+            {
+                return null;
+            }
+            if (!go._inScene)
+            {
+                part._sceneKind = kind;
+            }
+            return Host.AddComponent(part, concrete);
+        }
+
+        // For a field of a script of the same code as the filled one, the kind that a scene holds once: the
+        // script's outermost abstract base of that code (a MiniGame), else the script itself.
+        private static Type SceneKind(Type type, Component c)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly != c.GetType().Assembly)
+            {
+                return null;
+            }
+            Type kind = type;
+            for (Type t = type.BaseType; t != null && t.Assembly == type.Assembly; t = t.BaseType)
+            {
+                if (t.IsAbstract)
+                {
+                    kind = t;
+                }
+            }
+            return kind;
+        }
+
+        // The first root object of the scene that carries a script of that kind.
+        internal static Component SceneCarrier(Type kind)
+        {
+            foreach (GameObject root in Host.SceneObjects())
+            {
+                Component found = (object)root.transform._parent == null ? root.FindComponent(kind) : null;
+                if ((object)found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         private static Component FindOnSelfOrAncestors(GameObject go, Type type)
