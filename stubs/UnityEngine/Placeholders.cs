@@ -241,8 +241,7 @@ namespace UnityEngine
             {
                 return type.IsInstanceOfType(carrier) ? carrier : null;
             }
-            Type concrete = ConcreteType(type);
-            GameObject part = concrete == null ? null : NewChild(go, name);
+            GameObject part = type.IsAbstract ? null : NewChild(go, name);
             if ((object)part == null)
             {
                 return null;
@@ -251,7 +250,7 @@ namespace UnityEngine
             {
                 part._sceneKind = kind;
             }
-            return Host.AddComponent(part, concrete);
+            return Host.AddComponent(part, type);
         }
 
         // For a field of a script of the same code as the filled one, the kind that a scene holds once: the
