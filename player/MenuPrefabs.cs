@@ -178,7 +178,7 @@ public static class MenuPrefabs
     // A part named "...button" is an NGUI button: NGUI reaches it through its collider (a disabled
     // button is one whose collider is off), and it shows a sprite. (GetComponents, as GetComponent
     // would add the component to a placeholder.)
-    private static void MakeButtons(Transform t)
+    internal static void MakeButtons(Transform t)
     {
         if (t.name.EndsWith("button", StringComparison.OrdinalIgnoreCase))
         {

@@ -60,6 +60,7 @@ public static class Scenes
         Host.SceneNames.AddRange(BuildList);
         Host.BuildScene = Build;
         MenuPrefabs.Register();
+        global::MiniGameScenes.Register();
     }
 
     // As the player starts: the first scene of the build list is loaded at the end of a frame.
@@ -95,15 +96,7 @@ public static class Scenes
         }
         else
         {
-            int episode = index - 5;
-            Type gameType = MiniGames[episode - 1];
-            GameObject instructions = Child(uiRoot, "InstructionsScreen", typeof(InstructionsScreen));
-            instructions.GetComponent<InstructionsScreen>().episodeID = episode;
-            instructions.GetComponent<InstructionsScreen>().isDeflector = gameType == typeof(DeflectorMinigame);
-            GameObject game = Root(gameType.Name, gameType);
-            ((MiniGame)game.GetComponent(gameType)).EpisodeID = episode;
-            wakeOrder.Add(instructions);
-            wakeOrder.Add(game);
+            global::MiniGameScenes.Build(uiRoot, index - 5, MiniGames[index - 6], wakeOrder);
         }
 
         foreach (GameObject go in wakeOrder)
