@@ -62,6 +62,7 @@ public static class Scenes
         MenuPrefabs.Register();
         ComicScenes.Register();
         global::MiniGameScenes.Register();
+        ToolPrefabs.Register();
     }
 
     // As the player starts: the first scene of the build list is loaded at the end of a frame.

@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// The deflector's content (DeflectorMinigame, episode 3): balls fall from a spawn point at the top
+// onto the paddle, which the brick (or two fingers) holds; a paddle turned 45 degrees sends them
+// sideways into a hit zone, and a ball that nobody deflects falls into the miss zone at the bottom.
+// The field is in the UI's units (1024 by 768 about the screen's centre), under the game's root
+// scaled as NGUI scales its root, so the game's gravity (2 units a second squared) is 768 of them.
+public static partial class MiniGameScenes
+{
+    private const string DeflectorSounds = "General/Audio/MiniGames/Deflector";
+
+    static partial void SetUpDeflector(MiniGameScene scene)
+    {
+        DeflectorMinigame game = (DeflectorMinigame)scene.Game;
+        GameObject root = game.gameObject;
+        root.transform.localScale = Vector3.one * (2f / PersistentData.fixedScreenHeight);
+
+        // The brick's banner, shown while the brick is lost.
+        ABTManagerDeflector manager = root.GetComponent<ABTManagerDeflector>();
+        manager.errorHeadder = Plain<UIPanel>(root, "errorHeadder").gameObject;
+
+        // The two bricks that the calibration offers; the drillex is the one that finger mode uses.
+        ToolPrefabs.Brick(root, ABTType.SPYDER);
+        game.Tool = ToolPrefabs.Brick(root, ABTType.DRILLEX);
+
+        Rigidbody2D paddle = Plain<Rigidbody2D>(root, "Paddle");
+        paddle.isKinematic = true;
+        paddle.gameObject.tag = "Player";
+        paddle.gameObject.AddComponent<UISprite>();
+        paddle.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(200f, 20f);
+        game.Paddle = paddle;
+
+        game.BallContainer = Plain<Transform>(root, "BallContainer");
+        game.BallPrefabs = new List<GameObject> { BallPrefab() };
+        game.SpawnPoints = new List<Transform> { Plain<Transform>(root, "SpawnPoint") };
+        game.SpawnPoints[0].localPosition = new Vector3(0f, 350f, 0f);
+        game.HitZones = new List<Zone> { DeflectorZone(root, "HitZoneLeft", -380f, 0f, 260f, 768f), DeflectorZone(root, "HitZoneRight", 380f, 0f, 260f, 768f) };
+        game.MissZones = new List<Zone> { DeflectorZone(root, "MissZone", 0f, -350f, 500f, 60f) };
+        game.RedZones = new List<Zone> { DeflectorZone(root, "RedZone", 0f, -250f, 500f, 100f) };
+
+        // A turning blocker in the top corner, out of the balls' way.
+        Blocker blocker = Plain<Blocker>(root, "Blocker");
+        blocker.transform.localPosition = new Vector3(-450f, 330f, 0f);
+        blocker.RotationSpeed = 90f;
+        blocker.rigidbody2D.isKinematic = true;
+        blocker.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(60f, 20f);
+        blocker.sound = DeflectorSound("blocker_hit");
+        game.Blockers = new List<Blocker> { blocker };
+
+        game.HitLabel = Plain<UILabel>(root, "HitLabel");
+        game.MissLabel = Plain<UILabel>(root, "MissLabel");
+        game.HitBackground = Plain<Animation>(root, "HitBackground");
+        game.MissBackground = Plain<Animation>(root, "MissBackground");
+        game.GamePause = Part<DeflectorGamePause>(scene.UIRoot, "DeflectorGamePause", typeof(UIPanel));
+        MenuPrefabs.MakeButtons(game.GamePause.transform);
+
+        Set(game, "soundsPath", DeflectorSounds);
+        game.ambientSound = DeflectorSound("ambient");
+        game.winSound = DeflectorSound("win");
+        game.lostSound = DeflectorSound("lost");
+        game.introSound = DeflectorSound("intro");
+        game.BackgroundMusic = DeflectorSound("music");
+        game.SuccessVO = new[] { DeflectorSound("success_vo1"), DeflectorSound("success_vo2") };
+        game.FailureVO = new[] { DeflectorSound("fail_vo1"), DeflectorSound("fail_vo2") };
+        game.EndWinVO = DeflectorSound("end_win_vo");
+        game.EndLoseVO = DeflectorSound("end_lose_vo");
+
+        // The brick's calibration screen is loaded under this controller.
+        GameObject controller = Scenes.Child(scene.UIRoot, "ABTDeflectorController", typeof(ABTDeflectorController));
+        scene.WakeOrder.Add(controller);
+    }
+
+    private static GameObject BallPrefab()
+    {
+        GameObject prefab = Host.CreatePrefab("Ball");
+        prefab.AddComponent<UISprite>();
+        prefab.AddComponent<Rigidbody2D>();
+        PhysicsMaterial2D bouncy = new PhysicsMaterial2D();
+        bouncy.bounciness = 1f;
+        CircleCollider2D circle = prefab.AddComponent<CircleCollider2D>();
+        circle.radius = 20f;
+        circle.sharedMaterial = bouncy;
+        Ball ball = prefab.AddComponent<Ball>();
+        ball.spawnSound = DeflectorSound("ball_spawn");
+        ball.playerHitSound = DeflectorSound("ball_hit");
+        return prefab;
+    }
+
+    // A zone: a trigger box at (x, y) of that size, with its background.
+    private static Zone DeflectorZone(GameObject root, string name, float x, float y, float width, float height)
+    {
+        BoxCollider2D box = Plain<BoxCollider2D>(root, name);
+        box.isTrigger = true;
+        box.size = new Vector2(width, height);
+        box.transform.localPosition = new Vector3(x, y, 0f);
+        Zone zone = box.gameObject.AddComponent<Zone>();
+        zone.Background = Plain<UITexture>(zone.gameObject, "Background");
+        zone.soundsPath = DeflectorSound(name.ToLowerInvariant());
+        return zone;
+    }
+
+    private static SoundID_Path DeflectorSound(string name)
+    {
+        SoundID_Path sound = new SoundID_Path();
+        sound.soundID = name;
+        sound.soundPath = name;
+        return sound;
+    }
+}
