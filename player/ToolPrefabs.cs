@@ -95,7 +95,8 @@ public static partial class ToolPrefabs
     }
 
     // A brick under parent: its three feet, the side that places it (the long one) and the side that
-    // turns it (first foot to second), and the virtual tool that follows it.
+    // turns it (first foot to second), the virtual tool that follows it, the sign shown while it is
+    // lost and the one shown in finger mode.
     public static ABTToolBase Brick(GameObject parent, ABTType type)
     {
         ABTToolBase tool = MiniGameScenes.Plain<ABTToolBase>(parent, type.ToString().ToLowerInvariant() + "Tool");
@@ -108,6 +109,8 @@ public static partial class ToolPrefabs
         tool.targetEdges.Add(new TargetEdgeID { point1 = 1, point2 = 2 });
         tool.orientationEdges.Add(new TargetEdgeID { point1 = 0, point2 = 1 });
         tool.virtualTool = MiniGameScenes.Plain<UISprite>(tool.gameObject, "virtualTool").gameObject;
+        tool.errorHandler = MiniGameScenes.Plain<UISprite>(tool.gameObject, "errorHandler").gameObject;
+        tool.twoFingerDisplay = MiniGameScenes.Plain<UISprite>(tool.gameObject, "twoFingerDisplay").gameObject;
         return tool;
     }
 }
