@@ -67,6 +67,7 @@ public static partial class ToolPrefabs
             tool.calibrationFrame = MiniGameScenes.Plain<UISprite>(prefab, name + "Frame");
             screen.calibrationTools[i] = tool;
         }
+        screen.errorScreen.continueButton.transform.SetParent(screen.errorScreen.container.transform, false);
         screen.highlightAnimations = new ABTHighlighAnimation[4];
         for (int i = 0; i < screen.highlightAnimations.Length; i++)
         {

@@ -21,10 +21,12 @@ public class DeflectorTest : PlayerTest
     // Two fingers on the same line as the drillex's first side.
     private const string TwoFingers = "441,263 583,405";
 
-    // The game of episode 3 was started before (in its comic), so the profile offers it.
-    private void OpenDeflector()
+    // The game of episode 3 was started before (in its comic), so the profile offers it; finger mode
+    // is the debug menu's switch.
+    private void OpenDeflector(bool fingerMode = false)
     {
         StartNamed("Bob");
+        PersistentData.SetABTMode(fingerMode);
         GameDataManager.Instance.SetMiniGameInfo(-1, 3);
         Do("tap profileButton", "wait 2", "tap Episode3Button", "wait 2", "tap playGameButton", "wait 4", "tap playButton", "wait 2");
     }
@@ -62,6 +64,53 @@ public class DeflectorTest : PlayerTest
         Assert.Equal("Mission failed", Shown("StarRating/msgLabelUILocalize"));
         Assert.Equal(0.25f, StarAlpha(1));
         Assert.Equal(3, SavedRating());
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void CalibrationMatchesTheBrickToItsToolWithHelpAndErrorAndShowsTheTutorialOnce()
+    {
+        OpenDeflector();
+        Do("tap questionButton", "wait 1");
+        Assert.True(IsShowing("Calibration Help"));
+        Assert.False(IsShowing("ABTCalibrationDeflector/closeButton"));
+        Do("tap closeButton", "wait 1");
+        Assert.False(IsShowing("Calibration Help"));
+        Assert.True(IsShowing("ABTCalibrationDeflector/closeButton"));
+
+        // Another brick's feet do not match the drillex: the error screen, then a new try.
+        Do("touch drillexButton", "wait 1", "fingers 2 " + Spyder);
+        Assert.True(IsShowing("continueButton"));
+        Assert.Equal("100%", Shown("progressLabel"));
+        Assert.Null(ABTManager.activeTool);
+        Do("tap continueButton", "wait 1");
+        Assert.False(IsShowing("continueButton"));
+        Do("fingers 2 " + Drillex);
+        Assert.Equal("drillexTool", ABTManager.activeTool.name);
+        Assert.Equal("Move the brick onto the picture", Shown("progressLabel"));
+        Assert.True(PlayerPrefs.HasKey("DeflectorTutorialComplete"));
+
+        // Closed before play; the next time the success stays and no tutorial follows.
+        Do("tap closeButton", "wait 4", "tap Episode3Button", "wait 2", "tap playGameButton", "wait 4", "tap playButton", "wait 2");
+        Do("touch drillexButton", "wait 1", "fingers 2 " + Drillex);
+        Assert.Equal("Drillex ready!", Shown("progressLabel"));
+        Do("fingers 6 " + Drillex);
+        Assert.False(IsShowing("ABTDeflectorTutorial"));
+        Assert.NotEqual("00", Shown("HitLabel"));
+    }
+
+    [Fact]
+    public void InFingerModeTheTwoFingerPopupStandsForCalibrationAndTwoFingersHoldThePaddle()
+    {
+        OpenDeflector(true);
+        Assert.True(IsShowing("ABT 2 Finger Popup"));
+        Assert.False(IsShowing("ABTCalibrationDeflector"));
+
+        // Tracking starts once the fingers come back after the first placing.
+        Do("touch confirmButton", "wait 2", "fingers 1 " + TwoFingers, "fingers 20 " + TwoFingers);
+        Assert.False(IsShowing("ABT 2 Finger Popup"));
+        Assert.Equal("drillexTool", ABTManager.activeTool.name);
+        Assert.NotEqual("00", Shown("HitLabel"));
         Assert.Empty(commands.Errors);
     }
 }
