@@ -25,6 +25,7 @@ public static partial class MiniGameScenes
         // on; layer 1 the camera.
         Animator fighters = Plain<Animator>(root, "Fighters");
         AnimateState animate = fighters.gameObject.AddComponent<AnimateState>();
+        FightMoves(fighters);
         DDRAnimationController animations = Plain<DDRAnimationController>(root, "Animations");
         Set(animations, "gameAnimators", new[] { fighters, Plain<Animator>(root, "Camera") });
         Set(animations, "tweenSource", ui.gameObject);
@@ -39,8 +40,8 @@ public static partial class MiniGameScenes
         InputState input = machine.gameObject.AddComponent<InputState>();
         Set(input, "joypadLeft", left);
         Set(input, "joypadRight", right);
-        Set(input, "inputDuration", 4f);
-        Set(input, "fastestDuration", 2f);
+        Set(input, "inputDuration", 5f);
+        Set(input, "fastestDuration", 3f);
         GenerateState generate = machine.gameObject.AddComponent<GenerateState>();
         Set(generate, "delay", 1f);
         machine.stateObjects = new[]
@@ -59,6 +60,39 @@ public static partial class MiniGameScenes
         Set(game, "audioController", audio);
         Set(game, "ui", ui);
         Set(game, "animController", animations);
+    }
+
+    // The fighters' moves: a hit (five kinds), a blow taken (three), the last fall, each ending in
+    // OnAnimationComplete; then the celebration or the reload, ending in OnResultAnimated; then idle.
+    private static void FightMoves(Animator fighters)
+    {
+        fighters.AddState("Idle", null);
+        for (int i = 1; i <= 5; i++)
+        {
+            FightMove(fighters, "Correct" + i, "OnAnimationComplete");
+        }
+        for (int i = 1; i <= 3; i++)
+        {
+            FightMove(fighters, "Wrong" + i, "OnAnimationComplete");
+        }
+        FightMove(fighters, "JuggleDroop", "OnAnimationComplete");
+        FightMove(fighters, "Celebrate", "OnResultAnimated");
+        FightMove(fighters, "Reload", "OnResultAnimated");
+        fighters.AddTransition("TriggerIdle", "Idle");
+    }
+
+    // A state reached by "Trigger" + its name, whose one-second clip sends the event at its end.
+    private static void FightMove(Animator fighters, string move, string endEvent)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = move;
+        clip.length = 1f;
+        AnimationEvent end = new AnimationEvent();
+        end.functionName = endEvent;
+        end.time = clip.length;
+        clip.AddEvent(end);
+        fighters.AddState(move, clip);
+        fighters.AddTransition("Trigger" + move, move);
     }
 
     private static AbstractStateMachine.State FightState(DDRStateMachine.GameStates id, MonoBehaviour state)

@@ -187,7 +187,7 @@ public class InstructionPanel : MonoBehaviour
 				// Position arrow back to default if instructions are about to be swapped
 				instruction.transform.parent.transform.localPosition = new Vector3(0.0F, 240.0F, 0.0F);
 				// Removes the rotation tween that MoveToNextInstruction added.
-				Destroy(instruction.gameObject.GetComponent<TweenRotation>());
+				DestroyImmediate(instruction.gameObject.GetComponent<TweenRotation>());
 			}
 			else if (k < instructions.Length - 1)
 			{
