@@ -500,10 +500,30 @@ namespace UnityEngine
 
     public class Joint : Component
     {
-        public Rigidbody connectedBody { get; set; }
+        private Rigidbody connected;
+
+        // The connected body's point that the joint holds, in the body's space: where the anchor was
+        // when the body was connected.
+        internal Vector3 connectedAnchor;
+
+        public Rigidbody connectedBody
+        {
+            get { return connected; }
+            set
+            {
+                connected = value;
+                if (value != null)
+                {
+                    connectedAnchor = value.transform.InverseTransformPoint(transform.TransformPoint(anchor));
+                }
+            }
+        }
+
         public Vector3 anchor { get; set; }
     }
 
+    // Pulls the connected body towards the anchor, by spring times the stretch beyond maxDistance,
+    // less damper times the body's speed along the pull (PhysicsWorld).
     public class SpringJoint : Joint
     {
         public float spring { get; set; } = 2f;

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's physics step: rigidbodies moved by velocity and gravity, trigger and
-// collision messages when colliders begin and end to touch, 2D bodies pushed apart and bounced; not Unity's code.
+// Stand-in for the Unity engine's physics step: rigidbodies moved by velocity, gravity and spring joints,
+// trigger and collision messages when colliders begin and end to touch, bodies kept out of solid colliders; not Unity's code.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,8 @@ namespace UnityEngine
     // collisions with a non-kinematic one. Each side's object gets the message about the other
     // collider, and so does the rigidbody's object where the body is on a parent. A pair that ends
     // because an object is destroyed, deactivated or its collider disabled gets no Exit message.
+    // Colliding bodies that move by forces are pushed apart and lose their speed towards each other
+    // (2D ones bounce back by their PhysicsMaterial2D's bounciness).
     internal static class PhysicsWorld
     {
         private sealed class Contact
@@ -69,6 +71,23 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
+            foreach (Object o in new List<Object>(Host.FindSceneObjects(typeof(SpringJoint), false)))
+            {
+                SpringJoint joint = (SpringJoint)o;
+                Rigidbody body = joint.connectedBody;
+                if (body == null || body.isKinematic)
+                {
+                    continue;
+                }
+                Vector3 apart = joint.transform.TransformPoint(joint.anchor) - body.transform.TransformPoint(joint.connectedAnchor);
+                float stretch = apart.magnitude - joint.maxDistance;
+                if (stretch > 0f)
+                {
+                    Vector3 direction = apart.normalized;
+                    float pull = joint.spring * stretch - joint.damper * Vector3.Dot(body.velocity, direction);
+                    body.velocity += direction * (pull * dt / Math.Max(body.mass, 1e-4f));
+                }
+            }
             foreach (Object o in new List<Object>(Host.FindSceneObjects(typeof(Rigidbody), false)))
             {
                 Rigidbody body = (Rigidbody)o;
@@ -176,9 +195,24 @@ namespace UnityEngine
             }
         }
 
+        // Solid boxes are parted along the axis where they overlap least.
         private static bool Touch3D(Part a, Part b)
         {
-            return ((Collider)a.collider).bounds.Intersects(((Collider)b.collider).bounds);
+            Bounds boxA = ((Collider)a.collider).bounds;
+            Bounds boxB = ((Collider)b.collider).bounds;
+            if (!boxA.Intersects(boxB))
+            {
+                return false;
+            }
+            if (!a.trigger && !b.trigger)
+            {
+                Vector3 overlap = Vector3.Min(boxA.max, boxB.max) - Vector3.Max(boxA.min, boxB.min);
+                int axis = overlap.x <= overlap.y && overlap.x <= overlap.z ? 0 : overlap.y <= overlap.z ? 1 : 2;
+                Vector3 normal = Vector3.zero;
+                normal[axis] = boxA.center[axis] >= boxB.center[axis] ? 1f : -1f;
+                Bounce(a, b, normal, overlap[axis], 0f);
+            }
+            return true;
         }
 
         // Non-trigger pairs that touch are pushed apart and bounced.
@@ -197,7 +231,7 @@ namespace UnityEngine
                 Vector2 normal;
                 float depth;
                 Shape2D.Separation(outlineA, ca.WorldRadius(), outlineB, cb.WorldRadius(), out normal, out depth);
-                Bounce((Rigidbody2D)a.body, (Rigidbody2D)b.body, a.dynamic, b.dynamic, normal, depth, Math.Max(Bounciness(ca), Bounciness(cb)));
+                Bounce(a, b, normal, depth, Math.Max(Bounciness(ca), Bounciness(cb)));
             }
             return true;
         }
@@ -208,25 +242,50 @@ namespace UnityEngine
         }
 
         // normal points from b to a; a body that does not move by forces is not moved.
-        private static void Bounce(Rigidbody2D a, Rigidbody2D b, bool aMoves, bool bMoves, Vector2 normal, float depth, float bounciness)
+        private static void Bounce(Part a, Part b, Vector3 normal, float depth, float bounciness)
         {
-            float inverseA = aMoves ? 1f / Math.Max(a.mass, 1e-4f) : 0f;
-            float inverseB = bMoves ? 1f / Math.Max(b.mass, 1e-4f) : 0f;
+            float inverseA = InverseMass(a);
+            float inverseB = InverseMass(b);
             float total = inverseA + inverseB;
-            Vector2 velocityA = a != null ? a.velocity : Vector2.zero;
-            Vector2 velocityB = b != null ? b.velocity : Vector2.zero;
-            float approach = Vector2.Dot(velocityA - velocityB, normal);
+            float approach = Vector3.Dot(Velocity(a.body) - Velocity(b.body), normal);
             float impulse = approach < 0f ? -(1f + bounciness) * approach / total : 0f;
-            if (aMoves)
+            Push(a, normal * (depth * inverseA / total), normal * (impulse * inverseA));
+            Push(b, normal * (-depth * inverseB / total), normal * (-impulse * inverseB));
+        }
+
+        private static float InverseMass(Part part)
+        {
+            if (!part.dynamic)
             {
-                a.position += normal * (depth * inverseA / total);
-                a.velocity += normal * (impulse * inverseA);
+                return 0f;
             }
-            if (bMoves)
+            Rigidbody body = part.body as Rigidbody;
+            return 1f / Math.Max(body != null ? body.mass : ((Rigidbody2D)part.body).mass, 1e-4f);
+        }
+
+        private static Vector3 Velocity(Component body)
+        {
+            Rigidbody body3 = body as Rigidbody;
+            Rigidbody2D body2 = body as Rigidbody2D;
+            return body3 != null ? body3.velocity : body2 != null ? (Vector3)body2.velocity : Vector3.zero;
+        }
+
+        private static void Push(Part part, Vector3 move, Vector3 kick)
+        {
+            if (!part.dynamic)
             {
-                b.position -= normal * (depth * inverseB / total);
-                b.velocity -= normal * (impulse * inverseB);
+                return;
             }
+            Rigidbody body = part.body as Rigidbody;
+            if (body != null)
+            {
+                body.transform.position += move;
+                body.velocity += kick;
+                return;
+            }
+            Rigidbody2D body2 = (Rigidbody2D)part.body;
+            body2.position += (Vector2)move;
+            body2.velocity += (Vector2)kick;
         }
 
         private static bool TakesPart(Component c)
