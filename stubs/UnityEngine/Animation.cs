@@ -105,7 +105,7 @@ namespace UnityEngine
         // Just before the start, so that an event at time 0 is sent.
         internal const float BeforeStart = -1e-6f;
 
-        private readonly Animation owner;
+        internal readonly Animation owner;
         private float timeAtStamp;
         private float stamp;
         private bool playing;
@@ -117,6 +117,11 @@ namespace UnityEngine
             this.owner = owner;
             this.name = name;
             this.clip = clip;
+        }
+
+        internal AnimationState CopyFor(Animation clone)
+        {
+            return new AnimationState(clone, name, clip) { wrapMode = wrapMode, speedValue = speedValue, weight = weight, layer = layer };
         }
 
         public string name { get; set; }
@@ -274,7 +279,21 @@ namespace UnityEngine
     // code asks for it, as the missing art would have given one.
     public class Animation : Behaviour, IEnumerable
     {
-        private readonly List<AnimationState> states = new List<AnimationState>();
+        private List<AnimationState> states = new List<AnimationState>();
+
+        // A clone made by Instantiate starts with the original's states: it takes its own, with the
+        // same clips, when it first uses them.
+        private List<AnimationState> States
+        {
+            get
+            {
+                if (states.Count > 0 && (object)states[0].owner != this)
+                {
+                    states = states.ConvertAll(s => s.CopyFor(this));
+                }
+                return states;
+            }
+        }
 
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
@@ -282,7 +301,7 @@ namespace UnityEngine
 
         private AnimationState Find(string name)
         {
-            foreach (AnimationState state in states)
+            foreach (AnimationState state in States)
             {
                 if (state.name == name)
                 {
@@ -302,7 +321,7 @@ namespace UnityEngine
             AnimationClip placeholder = clip != null && clip.name == name ? clip : new AnimationClip();
             placeholder.name = name;
             state = new AnimationState(this, name, placeholder);
-            states.Add(state);
+            States.Add(state);
             return state;
         }
 
@@ -313,7 +332,7 @@ namespace UnityEngine
 
         public int GetClipCount()
         {
-            return states.Count;
+            return States.Count;
         }
 
         public AnimationClip GetClip(string name)
@@ -330,9 +349,9 @@ namespace UnityEngine
             AnimationState old = Find(newName);
             if (old != null)
             {
-                states.Remove(old);
+                States.Remove(old);
             }
-            states.Add(new AnimationState(this, newName, clip));
+            States.Add(new AnimationState(this, newName, clip));
         }
 
         public void RemoveClip(string clipName)
@@ -340,7 +359,7 @@ namespace UnityEngine
             AnimationState old = Find(clipName);
             if (old != null)
             {
-                states.Remove(old);
+                States.Remove(old);
             }
         }
 
@@ -358,7 +377,7 @@ namespace UnityEngine
         public bool Play(string animation)
         {
             AnimationState target = FindOrMake(animation);
-            foreach (AnimationState state in states)
+            foreach (AnimationState state in States)
             {
                 if (state != target)
                 {
@@ -381,7 +400,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            foreach (AnimationState state in states)
+            foreach (AnimationState state in States)
             {
                 state.Halt();
             }
@@ -398,7 +417,7 @@ namespace UnityEngine
 
         public void Rewind()
         {
-            foreach (AnimationState state in states)
+            foreach (AnimationState state in States)
             {
                 state.time = 0f;
             }
@@ -418,7 +437,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (AnimationState state in states)
+                foreach (AnimationState state in States)
                 {
                     if (state.enabled)
                     {
@@ -431,7 +450,7 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator()
         {
-            return new List<AnimationState>(states).GetEnumerator();
+            return new List<AnimationState>(States).GetEnumerator();
         }
 
         // Once a frame, after Update: the clips' events of every enabled Animation and Animator in the
@@ -441,7 +460,7 @@ namespace UnityEngine
             foreach (Object o in new List<Object>(Host.FindSceneObjects(typeof(Animation), false)))
             {
                 Animation animation = (Animation)o;
-                foreach (AnimationState state in animation.states.ToArray())
+                foreach (AnimationState state in animation.States.ToArray())
                 {
                     if (animation.enabled && Object.IsAlive(animation))
                     {
@@ -545,6 +564,7 @@ namespace UnityEngine
             return unchecked((int)(crc ^ 0xFFFFFFFFu));
         }
 
+        // A layer starts in its first state.
         private LayerState Layer(int index)
         {
             LayerState layer;
@@ -552,6 +572,11 @@ namespace UnityEngine
             {
                 layer = new LayerState();
                 layers[index] = layer;
+                StateEntry start = states.Find(s => s.layer == index);
+                if (start != null)
+                {
+                    Play(start.name, index);
+                }
             }
             return layer;
         }
@@ -564,7 +589,6 @@ namespace UnityEngine
         // Host side: a state of the layer that plays the clip (null for none).
         public void AddState(string stateName, AnimationClip clip, int layer = 0)
         {
-            bool first = !states.Exists(s => s.layer == layer);
             StateEntry state = FindState(stateName, layer);
             if (state == null)
             {
@@ -572,10 +596,6 @@ namespace UnityEngine
                 states.Add(state);
             }
             state.clip = clip;
-            if (first)
-            {
-                Play(stateName, layer);
-            }
         }
 
         // Host side: the trigger takes the layer from any state to the named one (a state not added
@@ -597,6 +617,10 @@ namespace UnityEngine
         // Once a frame: triggers with a transition are taken, then each layer's clip runs on.
         internal void Advance()
         {
+            foreach (StateEntry state in states)
+            {
+                Layer(state.layer);
+            }
             foreach (KeyValuePair<int, StateEntry> transition in transitions)
             {
                 if (triggers.Remove(transition.Key))

@@ -88,7 +88,9 @@ namespace UnityEngine
                     body.velocity += direction * (pull * dt / Math.Max(body.mass, 1e-4f));
                 }
             }
-            foreach (Object o in new List<Object>(Host.FindSceneObjects(typeof(Rigidbody), false)))
+            List<Object> bodies = new List<Object>(Host.FindSceneObjects(typeof(Rigidbody), false));
+            List<Object> bodies2D = new List<Object>(Host.FindSceneObjects(typeof(Rigidbody2D), false));
+            foreach (Object o in bodies)
             {
                 Rigidbody body = (Rigidbody)o;
                 if (body.isKinematic || body.IsSleeping())
@@ -104,7 +106,7 @@ namespace UnityEngine
                 body.velocity = velocity;
                 body.transform.position += velocity * dt;
             }
-            foreach (Object o in new List<Object>(Host.FindSceneObjects(typeof(Rigidbody2D), false)))
+            foreach (Object o in bodies2D)
             {
                 Rigidbody2D body = (Rigidbody2D)o;
                 if (body.isKinematic || !body.simulated)
@@ -118,8 +120,15 @@ namespace UnityEngine
 
             Dictionary<(int, int), Contact> now = new Dictionary<(int, int), Contact>();
             List<Contact> began = new List<Contact>();
-            FindContacts(Parts3D(), now, began, Touch3D);
-            FindContacts(Parts2D(), now, began, Touch2D);
+            // Without a rigidbody no pair takes part.
+            if (bodies.Count > 0)
+            {
+                FindContacts(Parts3D(), now, began, Touch3D);
+            }
+            if (bodies2D.Count > 0)
+            {
+                FindContacts(Parts2D(), now, began, Touch2D);
+            }
             List<Contact> ended = new List<Contact>();
             foreach (KeyValuePair<(int, int), Contact> pair in contacts)
             {
