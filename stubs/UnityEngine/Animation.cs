@@ -41,7 +41,7 @@ namespace UnityEngine
         }
 
         // Sends each event whose time the clip passed, after from up to to, as a message to the
-        // animated object; a looping clip passes them again each cycle.
+        // animated object; a looping clip passes them again each cycle (at most one cycle a frame).
         internal void SendEvents(GameObject target, float from, float to, bool loops)
         {
             if (to <= from || eventList.Count == 0)
@@ -50,6 +50,10 @@ namespace UnityEngine
             }
             List<AnimationEvent> due = new List<AnimationEvent>(eventList);
             due.Sort((a, b) => a.time.CompareTo(b.time));
+            if (loops && length > 0f)
+            {
+                from = Math.Max(from, to - length);
+            }
             float cycle = loops && length > 0f ? Math.Max(Mathf.Floor(from / length), 0f) * length : 0f;
             for (; cycle <= to; cycle += length)
             {

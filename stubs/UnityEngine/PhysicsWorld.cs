@@ -115,7 +115,10 @@ namespace UnityEngine
                 }
                 body.velocity += Physics2D.gravity * (body.gravityScale * dt);
                 body.position += body.velocity * dt;
-                body.rotation += body.angularVelocity * dt;
+                if (body.angularVelocity != 0f)
+                {
+                    body.rotation += body.angularVelocity * dt;
+                }
             }
 
             Dictionary<(int, int), Contact> now = new Dictionary<(int, int), Contact>();
