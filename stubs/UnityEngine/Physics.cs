@@ -18,8 +18,8 @@ namespace UnityEngine
         Impulse
     }
 
-    // Forces change the velocity at once (Force and Acceleration over one frame step); each fixed
-    // step moves the body by its velocity (PhysicsWorld).
+    // Forces change the velocity at once (Force and Acceleration as over one fixed step, as Unity
+    // applies them in its next step); each fixed step moves the body by its velocity (PhysicsWorld).
     public class Rigidbody : Component
     {
         private bool sleeping;
@@ -39,9 +39,9 @@ namespace UnityEngine
             switch (mode)
             {
                 case ForceMode.Force:
-                    return amount * (Time.deltaTime / m);
+                    return amount * (Time.fixedDeltaTime / m);
                 case ForceMode.Acceleration:
-                    return amount * Time.deltaTime;
+                    return amount * Time.fixedDeltaTime;
                 case ForceMode.Impulse:
                     return amount / m;
                 default:
@@ -161,7 +161,7 @@ namespace UnityEngine
                 return;
             }
             float m = mass > 0f ? mass : 1f;
-            float scale = mode == ForceMode2D.Impulse ? 1f / m : Time.deltaTime / m;
+            float scale = mode == ForceMode2D.Impulse ? 1f / m : Time.fixedDeltaTime / m;
             velocity = velocity + force * scale;
         }
     }
