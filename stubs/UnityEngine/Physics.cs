@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's physics types (Rigidbody, Rigidbody2D, colliders, collisions, joints, Physics, Physics2D, hits): raycasts against the scene's colliders; the step is in PhysicsWorld.cs; not Unity's code.
+// Stand-in for the Unity engine's physics types (Rigidbody, Rigidbody2D, colliders, PhysicsMaterial2D, collisions, joints, Physics, Physics2D, hits): raycasts against the scene's colliders; the step is in PhysicsWorld.cs; not Unity's code.
 using System;
 using System.Collections.Generic;
 
@@ -313,6 +313,11 @@ namespace UnityEngine
         }
     }
 
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness { get; set; }
+    }
+
     // The shape in the world, in the xy plane: a convex outline (one point for a circle) and a
     // radius around it.
     public class Collider2D : Behaviour
@@ -535,7 +540,8 @@ namespace UnityEngine
     // Unity 4); a layer mask keeps the colliders whose object's layer bit is set.
     public static class Physics
     {
-        private const int DefaultRaycastLayers = ~(1 << 2);
+        // Every layer but "Ignore Raycast".
+        internal const int DefaultRaycastLayers = ~(1 << 2);
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -599,13 +605,11 @@ namespace UnityEngine
     // A 3D ray meets each 2D collider in the plane z of its object.
     public static class Physics2D
     {
-        private const int DefaultRaycastLayers = ~(1 << 2);
-
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
         public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance)
         {
-            return GetRayIntersectionAll(ray, distance, DefaultRaycastLayers);
+            return GetRayIntersectionAll(ray, distance, Physics.DefaultRaycastLayers);
         }
 
         // Every hit, nearest first.

@@ -1,16 +1,11 @@
-// Stand-in for the Unity engine's physics step: rigidbodies moved by velocity, gravity and spring joints,
-// trigger and collision messages when colliders begin and end to touch, bodies kept out of solid colliders; not Unity's code.
+// Stand-in for the Unity engine's physics step: rigidbodies moved by velocity, gravity and spring
+// joints, trigger and collision messages when colliders begin and end to touch, bodies kept out of
+// solid colliders; not Unity's code.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class PhysicsMaterial2D : Object
-    {
-        public float bounciness { get; set; }
-        public float friction { get; set; } = 0.4f;
-    }
-
     // One fixed step, after FixedUpdate. Colliders touch as world boxes (3D, their bounds) or as their
     // 2D shapes. As in Unity, a pair takes part only with a rigidbody on one side: triggers with any,
     // collisions with a non-kinematic one. Each side's object gets the message about the other
