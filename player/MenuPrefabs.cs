@@ -8,7 +8,7 @@ using UnityEngine;
 // that the code reads (arrays it indexes, scripts on objects that its fields only name as a
 // Transform). Prefabs with no entry here (episode pictures, digital panels, backgrounds) are blank
 // placeholders that gain the scripts asked of them.
-public static class MenuPrefabs
+public static partial class MenuPrefabs
 {
     private const string Gui = "General/Prefabs/General/GUI/";
 
@@ -18,8 +18,8 @@ public static class MenuPrefabs
         Add(Gui + "Start Screen Prefabs/StartScreenManager", StartScreen, typeof(StartScreenManager));
         Add(Gui + "Episode Select Prefabs/EpisodeSelectManager", EpisodeSelect, typeof(EpisodeSelectScreenManager));
         Add(Gui + "Profile Screen Prefabs/ProfileScreenManager", ProfileScreen, typeof(ProfileScreenManager));
-        Add(Gui + "Dossier Menu Prefabs/Question Group", null, typeof(DossierQuestionPanel));
         Add(Gui + "Settings Screen Prefabs/SettingsScreenManager", SettingsScreen, typeof(SettingsScreenManager));
+        RegisterMenuScreens();
     }
 
     private static void Add(string path, Action<GameObject> setUp, params Type[] scripts)
@@ -55,6 +55,7 @@ public static class MenuPrefabs
         // One title voice per episode; no clip is in the repository, and an empty path plays none.
         screen.episodeTitleAudioClipResourcePath = new string[] { "", "", "", "", "" };
         screen.footer.miniGameScene = (string[])Scenes.MiniGameScenes.Clone();
+        DownloadDialogs(screen);
 
         EpisodeSelectHeader header = screen.header;
         header.PortraitObjects = new EpisodeSelectPortrait[5];
@@ -94,14 +95,7 @@ public static class MenuPrefabs
         // The dossier asks its questions from question panels; the count and the voice clips (intro,
         // then one per question) are inspector values, chosen here.
         DossierManager dossier = screen.dossierCenter;
-        // Its parts sit on the panel that slides in and out (mainPanel); the portrait moves on its own.
-        foreach (Transform part in Children(dossier.transform))
-        {
-            if (part != dossier.mainPanel.transform && part != dossier.portraitPanel.transform)
-            {
-                part.SetParent(dossier.mainPanel.transform, false);
-            }
-        }
+        DossierGroups(dossier);
         dossier.numberOfQuestions = 3;
         dossier.audioClipResourcePath = new string[]
         {
@@ -117,10 +111,11 @@ public static class MenuPrefabs
         SettingsScreenManager screen = prefab.GetComponent<SettingsScreenManager>();
         // The sliders are Transform fields; each slider's script sits on that object.
         screen.mainSlider.gameObject.AddComponent<SettingsScreenMainSlider>();
-        screen.creditsSlider.gameObject.AddComponent<SettingsScreenCreditsSlider>();
+        SettingsScreenCreditsSlider credits = screen.creditsSlider.gameObject.AddComponent<SettingsScreenCreditsSlider>();
         screen.termsOfUseSlider.gameObject.AddComponent<SettingsTermsOfUseSlider>();
         SettingsScreenLanguageSlider language = screen.languageSlider.gameObject.AddComponent<SettingsScreenLanguageSlider>();
         SettingsScreenEpisodesSlider episodes = screen.episodesSlider.gameObject.AddComponent<SettingsScreenEpisodesSlider>();
+        CreditsFrames(credits);
 
         // The screen opens on the main list, titled as BackToSettingsClicked titles it.
         screen.menuLabel.gameObject.AddComponent<UILocalize>().key = "settings_screen_settings";

@@ -14,13 +14,13 @@
 // SettingsScreenEpisodesSlider.cs.)
 //
 // A download whose URL is a file: URL or a local path copies that file into the folder
-// "Downloads" under Application.persistentDataPath, one step in each frame (Time.frameCount):
-// queued in the frame of StartDownload (progress 0); Downloading one frame later (0); then each
-// frame copies a quarter of the file (0.25, 0.5, 0.75), and the frame that copies the last part
-// makes it Downloaded (1), five frames after the start. StartInstall makes a downloaded file
-// Installing, and the next frame Installed. Any other URL (no network here), or a file that is
-// not there, is Failed one frame after StartDownload. The steps are taken when any member is
-// called, as many as frames have passed, so the download goes on while nobody asks. What is
+// "Downloads" under Application.persistentDataPath, one step in each frame (Time.frameCount), at
+// the rate of a home connection: queued in the frame of StartDownload (progress 0); Downloading one
+// frame later (0); then each frame copies BytesPerFrame more (about 1 MB a second at 30 frames a
+// second), and the frame that copies the last part makes it Downloaded (1). StartInstall makes a
+// downloaded file Installing, and the next frame Installed. Any other URL (no network here), or a
+// file that is not there, is Failed one frame after StartDownload. The steps are taken when any
+// member is called, as many as frames have passed, so the download goes on while nobody asks. What is
 // downloaded is listed in Downloads/index.txt, so it is still there at the next start, as on a
 // device; the state belongs to the persistentDataPath folder it was made in.
 using System;
@@ -56,7 +56,7 @@ namespace Trigger.Download
             Failed = 6
         }
 
-        private const int CopySteps = 4;
+        private const long BytesPerFrame = 32 * 1024;
         private const string FolderName = "Downloads";
         private const string IndexName = "index.txt";
 
@@ -203,27 +203,29 @@ namespace Trigger.Download
             }
         }
 
-        // Takes one step for each frame since the last call (a few at most: more change nothing).
+        // Takes one step for each frame since the last call, until no download is under way.
         private static void Advance()
         {
             int frame = Time.frameCount;
-            int steps = Math.Min(frame - _lastFrame, CopySteps + 4);
+            int steps = frame - _lastFrame;
             _lastFrame = frame;
-            for (int i = 0; i < steps; i++)
+            for (int i = 0; i < steps && Step(); i++)
             {
-                Step();
             }
         }
 
-        // One frame of the download manager's work: each download moves on by one step.
-        private static void Step()
+        // One frame of the download manager's work: each download moves on by one step. False once
+        // none is under way.
+        private static bool Step()
         {
             bool changed = false;
+            bool underWay = false;
             foreach (Entry entry in new List<Entry>(_entries.Values))
             {
                 switch (entry.Status)
                 {
                     case Status.Queued:
+                        underWay = true;
                         if (entry.SourcePath == null || !File.Exists(entry.SourcePath))
                         {
                             entry.Status = Status.Failed;
@@ -238,6 +240,7 @@ namespace Trigger.Download
                         }
                         break;
                     case Status.Downloading:
+                        underWay = true;
                         CopyPart(entry);
                         if (entry.Status == Status.Downloaded)
                         {
@@ -245,6 +248,7 @@ namespace Trigger.Download
                         }
                         break;
                     case Status.Installing:
+                        underWay = true;
                         entry.Status = Status.Installed;
                         Debug.Log("NativeDownload: installed " + entry.InstallPath);
                         changed = true;
@@ -255,12 +259,13 @@ namespace Trigger.Download
             {
                 SaveIndex();
             }
+            return underWay;
         }
 
         private static void CopyPart(Entry entry)
         {
             string partPath = entry.InstallPath + ".part";
-            long chunk = Math.Max(1, (entry.Size + CopySteps - 1) / CopySteps);
+            long chunk = BytesPerFrame;
             try
             {
                 Directory.CreateDirectory(_folder);
@@ -268,7 +273,7 @@ namespace Trigger.Download
                 using (FileStream part = new FileStream(partPath, FileMode.Append, FileAccess.Write))
                 {
                     source.Seek(entry.Copied, SeekOrigin.Begin);
-                    byte[] buffer = new byte[Math.Min(chunk, 1 << 20)];
+                    byte[] buffer = new byte[chunk];
                     long left = Math.Min(chunk, entry.Size - entry.Copied);
                     while (left > 0)
                     {
