@@ -7,15 +7,17 @@ using UnityEngine;
 // commands from standard input (see Commands). Time passes only through the commands, so a script
 // of commands always plays the same way.
 //
-//   Player [--data FOLDER]
+//   Player [--data FOLDER] [--offline]
 //
 // Application.persistentDataPath (save files, PlayerPrefs) is FOLDER, else the environment variable
-// GAME_DATA_PATH, else the folder "data" beside the program.
+// GAME_DATA_PATH, else the folder "data" beside the program. --offline: the device has no network
+// (Application.internetReachability is NotReachable).
 public static class Program
 {
     public static int Main(string[] args)
     {
         string dataPath = null;
+        bool offline = false;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length)
@@ -26,14 +28,22 @@ public static class Program
             {
                 dataPath = args[i].Substring("--data=".Length);
             }
+            else if (args[i] == "--offline")
+            {
+                offline = true;
+            }
             else
             {
-                Console.Error.WriteLine("usage: Player [--data FOLDER]   (commands on standard input: tap, type, key, swipe, wait, show, quit)");
+                Console.Error.WriteLine("usage: Player [--data FOLDER] [--offline]   (commands on standard input: tap, type, key, swipe, wait, show, quit)");
                 return 2;
             }
         }
 
         Host.Reset(string.IsNullOrEmpty(dataPath) ? Host.PersistentDataPath : Path.GetFullPath(dataPath));
+        if (offline)
+        {
+            Host.InternetReachability = NetworkReachability.NotReachable;
+        }
         Scenes.Install();
 
         Commands commands = new Commands(Console.Out);

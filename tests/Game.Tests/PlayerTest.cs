@@ -39,7 +39,7 @@ public abstract class PlayerTest : EngineTest
     protected void StartNamed(string agentName)
     {
         Start();
-        Do("type agentNameText " + agentName, "tap doneButton", "wait 1", "tap cancelButton");
+        Do("type agentNameText " + agentName, "tap doneButton", "wait 1", "tap downloadWelcome/cancelButton");
     }
 
     protected void Do(params string[] lines)

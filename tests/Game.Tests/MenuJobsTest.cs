@@ -1,0 +1,85 @@
+using System.IO;
+using Trigger.Download;
+using UnityEngine;
+using Xunit;
+
+// J4 (episode downloads), J6 (dossier), J7 (rewards), J9 (comic instructions), played through the player.
+public class MenuJobsTest : PlayerTest
+{
+    [Fact]
+    public void EpisodeIsDownloadedUpdatedAndDeletedInSettings()
+    {
+        // The episode manifest, as cached from an earlier launch, names episode 2's bundle, 3 MB.
+        string v1 = Bundle("episode2-v1.bundle", 3 << 20);
+        Manifest("\"android-episode2-v1\": \"" + v1 + "\"");
+        StartNamed("Bob");
+
+        Do("swipe left", "wait 1");
+        Assert.Equal("This episode is not on your device yet.", Shown("downloadStart/messageLabel"));
+        Assert.Equal("Download episode 2", Shown("downloadStart/episodeButton/Label"));
+        Assert.True(IsShowing("footer/notDownloadedOverlay"));
+
+        Do("tap downloadStart/episodeButton");
+        Assert.Equal("Downloading...", Shown("downloadProgress/messageLabel"));
+        Assert.Equal("30%", Shown("downloadProgress/progressBar/PercentLabel"));
+
+        Do("wait 3");
+        Assert.Equal(NativeDownload.Status.STATUS_INSTALLED, NativeDownload.GetStatus(v1));
+        Assert.False(IsShowing("footer/notDownloadedOverlay"));
+
+        // A newer version is listed at the next launch: it replaces the one installed.
+        string v2 = Bundle("episode2-v2.bundle", 10);
+        Manifest("\"android-episode2-v1\": \"" + v1 + "\", \"android-episode2-v2\": \"" + v2 + "\"");
+        PlayerPrefs.Save();
+        Restart();
+        Do("swipe left", "wait 1");
+        Assert.Equal("A new version of this episode is ready.", Shown("downloadUpdate/messageLabel"));
+        string oldFile = NativeDownload.GetInstallPath(v1);
+        Do("tap updateButton", "wait 1");
+        Assert.Equal(NativeDownload.Status.STATUS_NEVER_DOWNLOADED, NativeDownload.GetStatus(v1));
+        Assert.False(File.Exists(oldFile));
+        Assert.Equal(NativeDownload.Status.STATUS_INSTALLED, NativeDownload.GetStatus(v2));
+        Assert.Null(Shown("downloadUpdate/messageLabel"));
+
+        Do("tap settingsButton", "wait 1", "tap episodesButton", "wait 1");
+        string newFile = NativeDownload.GetInstallPath(v2);
+        Do("tap episode2Button");
+        Assert.Equal(NativeDownload.Status.STATUS_NEVER_DOWNLOADED, NativeDownload.GetStatus(v2));
+        Assert.False(File.Exists(newFile));
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void DownloadWithNoNetworkShowsTheWifiErrorAndAMissingFileFails()
+    {
+        string missing = Path.Combine(dataPath, "episode2.bundle");
+        Manifest("\"android-episode2-v1\": \"" + missing + "\"");
+        StartNamed("Bob");
+        // The player's --offline start.
+        Host.InternetReachability = NetworkReachability.NotReachable;
+        Do("swipe left", "wait 1", "tap downloadStart/episodeButton");
+
+        Assert.Equal("Downloads need a wifi connection.", Shown("downloadWifiError/messageLabel"));
+        Do("tap downloadWifiError/continueButton");
+        Assert.Null(Shown("downloadWifiError/messageLabel"));
+        Assert.Equal("This episode is not on your device yet.", Shown("downloadStart/messageLabel"));
+
+        Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Do("tap downloadStart/episodeButton");
+        Assert.Equal(NativeDownload.Status.Failed, NativeDownload.GetStatus(missing));
+        Assert.Null(NativeDownload.GetInstallPath(missing));
+    }
+
+    // A file of that size in the data folder; its path.
+    private string Bundle(string name, int size)
+    {
+        string path = Path.Combine(dataPath, name);
+        File.WriteAllBytes(path, new byte[size]);
+        return path;
+    }
+
+    private static void Manifest(string endpoints)
+    {
+        PlayerPrefs.SetString("EpisodeDownloadManifest", "{ \"configuration\": { \"endpoints\": { " + endpoints + " } } }");
+    }
+}
