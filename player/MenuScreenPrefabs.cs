@@ -100,7 +100,7 @@ public static partial class MenuPrefabs
         EpisodeRewards[] rewards = new EpisodeRewards[8];
         for (int i = 0; i < 8; i++)
         {
-            RewardButton button = Part<RewardButton>(prefab, "RewardButton" + (i + 1));
+            RewardButton button = Part<RewardButton>(prefab, "Reward" + (i + 1) + "Button");
             button.gameObject.AddComponent<UIImageButton>();
             button.epID = i + 1;
             button.Number.AddComponent<UILabel>().text = (i + 1).ToString();

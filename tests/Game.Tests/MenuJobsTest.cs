@@ -70,6 +70,53 @@ public class MenuJobsTest : PlayerTest
         Assert.Null(NativeDownload.GetInstallPath(missing));
     }
 
+    [Fact]
+    public void RewardOfAnEpisodeWithAllItsCluesIsOpenAndPaged()
+    {
+        StartNamed("Bob");
+        // Every clue of episode 1 was found in the comic; episode 2 has none.
+        GameDataManager.Instance.collectedIntelProgress[0] = 100;
+        Do("tap profileButton", "wait 1", "tap rewardsButton", "wait 1");
+
+        Assert.True(GameDataManager.Instance.firstTimeTracker.rewardsUnlocked[0]);
+        Assert.Equal("1", Shown("Reward1Button/Number"));
+        Assert.Equal("Reward 1", Shown("RewardsSection/rewardLabel"));
+        Do("tap Reward2Button");
+        Assert.Contains("Reward2Button cannot be touched", output.ToString());
+
+        // The start page, then pages 1 to 3; the count shows from page 2 ("1/2").
+        Do("tap startButton", "tap rightButton");
+        Assert.Equal("1/2", Shown("RewardsSection/sequenceLabel"));
+        Do("swipe left");
+        Assert.Equal("2/2", Shown("RewardsSection/sequenceLabel"));
+        Do("swipe left", "tap leftButton");
+        Assert.Equal("1/2", Shown("RewardsSection/sequenceLabel"));
+        Do("swipe right");
+        Assert.Null(Shown("RewardsSection/sequenceLabel"));
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void InstructionTabsSwitchAndCloseReturnsToSettings()
+    {
+        StartNamed("Bob");
+        Do("tap settingsButton", "wait 1", "tap comicInstructionsButton", "wait 1");
+        Assert.Equal("Instructions", Shown("InstructionScreenManagerHub/headerPanel"));
+
+        // The tab shown stands in the active area; the others wait below the screen.
+        Do("tap hubButton");
+        Assert.Equal(new Vector3(0f, -105f, 0f), Commands.Find("agentHubTab").transform.localPosition);
+        Assert.Equal(new Vector3(0f, -650f, 0f), Commands.Find("comicTab").transform.localPosition);
+        Do("tap toolButton");
+        Assert.Equal(new Vector3(0f, -105f, 0f), Commands.Find("intelToolsTab").transform.localPosition);
+        Assert.Equal(new Vector3(0f, -650f, 0f), Commands.Find("agentHubTab").transform.localPosition);
+
+        Do("tap InstructionScreenManagerHub/header/closeButton", "wait 1");
+        Assert.False(IsShowing("InstructionScreenManagerHub"));
+        Assert.Equal("Settings", Shown("SettingsScreenManager/menuLabel"));
+        Assert.Empty(commands.Errors);
+    }
+
     // A file of that size in the data folder; its path.
     private string Bundle(string name, int size)
     {
