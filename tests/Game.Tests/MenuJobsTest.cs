@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Trigger.Download;
 using UnityEngine;
 using Xunit;
@@ -71,6 +72,27 @@ public class MenuJobsTest : PlayerTest
     }
 
     [Fact]
+    public void DossierAnswersAreSavedUpperCaseAndToldInTheStory()
+    {
+        StartNamed("Bob");
+        Do("tap profileButton", "wait 1", "tap dossierButton", "wait 1", "tap startButton", "wait 1");
+
+        // An empty answer is not taken; the first question stays.
+        Do("type userAnswer#1");
+        Assert.Equal(0, GameDataManager.Instance.dossierProfileStory.answers.Count);
+        Do("type userAnswer#1 red", "type userAnswer#2 owl", "type userAnswer#3 magic");
+
+        Assert.Equal(new[] { "RED", "OWL", "MAGIC" }, Answers());
+        Assert.Equal("Agent [FFF000]BOB[-] goes on every mission dressed in [FFF000]RED[-], works with a trusted [FFF000]OWL[-] and is feared for [FFF000]MAGIC[-].",
+            Shown("dossierProfileViewGroup/dossierProfileStory"));
+        Assert.False(IsShowing("dossierProfileCreationGroup"));
+
+        Do("tap editButton", "wait 1", "tap startButton", "wait 1", "type userAnswer#1 blue", "wait 1");
+        Assert.Equal(new[] { "BLUE", "OWL", "MAGIC" }, Answers());
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
     public void RewardOfAnEpisodeWithAllItsCluesIsOpenAndPaged()
     {
         StartNamed("Bob");
@@ -115,6 +137,12 @@ public class MenuJobsTest : PlayerTest
         Assert.False(IsShowing("InstructionScreenManagerHub"));
         Assert.Equal("Settings", Shown("SettingsScreenManager/menuLabel"));
         Assert.Empty(commands.Errors);
+    }
+
+    // The dossier's answers as saved in GameDataManager.xml.
+    private string[] Answers()
+    {
+        return SavedGame().Element("dossierProfileStory").Element("answers").Elements().Select(e => e.Value).ToArray();
     }
 
     // A file of that size in the data folder; its path.
