@@ -4,7 +4,8 @@ using Trigger.Download;
 using UnityEngine;
 using Xunit;
 
-// J4 (episode downloads), J6 (dossier), J7 (rewards), J9 (comic instructions), played through the player.
+// J4 (episode downloads), J6 (dossier), J7 (rewards), J8 (the credits' frames), J9 (comic instructions),
+// played through the player.
 public class MenuJobsTest : PlayerTest
 {
     [Fact]
@@ -116,6 +117,20 @@ public class MenuJobsTest : PlayerTest
         Do("swipe right");
         Assert.Null(Shown("RewardsSection/sequenceLabel"));
         Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void CreditsAreSwipedThroughTheirFrames()
+    {
+        StartNamed("Bob");
+        Do("tap settingsButton", "wait 1", "tap creditsButton", "wait 1");
+        Transform frames = Commands.Find("creditsSlider/frameContainerSlider").transform;
+
+        Do("swipe left", "wait 1", "swipe left", "wait 1");
+        Assert.Equal(new Vector3(-1950f, 0f, 0f), frames.localPosition);
+        Do("swipe right", "wait 1");
+        Assert.Equal(new Vector3(-975f, 0f, 0f), frames.localPosition);
+        Assert.Equal(Commands.Find("buttonLocator2").transform.localPosition, Commands.Find("activeButton").transform.localPosition);
     }
 
     [Fact]
