@@ -56,16 +56,21 @@ public class MenuJobsTest : PlayerTest
     {
         string missing = Path.Combine(dataPath, "episode2.bundle");
         Manifest("\"android-episode2-v1\": \"" + missing + "\"");
-        StartNamed("Bob");
         // The player's --offline start.
         Host.InternetReachability = NetworkReachability.NotReachable;
-        Do("swipe left", "wait 1", "tap downloadStart/episodeButton");
+        Start();
+        Do("type agentNameText Bob", "tap doneButton", "wait 1");
 
+        // The first visit offers to download every episode, and shows no other dialog.
+        Assert.Equal("New episodes are ready. Download them all now?", Shown("downloadWelcome/messageLabel"));
+        Assert.Null(Shown("downloadWifiError/messageLabel"));
+        Do("tap downloadWelcome/okayButton");
         Assert.Equal("Downloads need a wifi connection.", Shown("downloadWifiError/messageLabel"));
         Do("tap downloadWifiError/continueButton");
         Assert.Null(Shown("downloadWifiError/messageLabel"));
-        Assert.Equal("This episode is not on your device yet.", Shown("downloadStart/messageLabel"));
 
+        Do("swipe left", "wait 1");
+        Assert.Equal("This episode is not on your device yet.", Shown("downloadStart/messageLabel"));
         Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Do("tap downloadStart/episodeButton");
         Assert.Equal(NativeDownload.Status.Failed, NativeDownload.GetStatus(missing));
