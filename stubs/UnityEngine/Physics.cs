@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's physics types (Rigidbody, Rigidbody2D, colliders, collisions, joints, Physics, Physics2D, hits): raycasts against the scene's colliders; the step is in PhysicsWorld.cs; not Unity's code.
+// Stand-in for the Unity engine's physics types (Rigidbody, Rigidbody2D, colliders, PhysicsMaterial2D, collisions, joints, Physics, Physics2D, hits): raycasts against the scene's colliders; the step is in PhysicsWorld.cs; not Unity's code.
 using System;
 using System.Collections.Generic;
 
@@ -18,8 +18,8 @@ namespace UnityEngine
         Impulse
     }
 
-    // Forces change the velocity at once (Force and Acceleration over one frame step); each fixed
-    // step moves the body by its velocity (PhysicsWorld).
+    // Forces change the velocity at once (Force and Acceleration as over one fixed step, as Unity
+    // applies them in its next step); each fixed step moves the body by its velocity (PhysicsWorld).
     public class Rigidbody : Component
     {
         private bool sleeping;
@@ -39,9 +39,9 @@ namespace UnityEngine
             switch (mode)
             {
                 case ForceMode.Force:
-                    return amount * (Time.deltaTime / m);
+                    return amount * (Time.fixedDeltaTime / m);
                 case ForceMode.Acceleration:
-                    return amount * Time.deltaTime;
+                    return amount * Time.fixedDeltaTime;
                 case ForceMode.Impulse:
                     return amount / m;
                 default:
@@ -161,7 +161,7 @@ namespace UnityEngine
                 return;
             }
             float m = mass > 0f ? mass : 1f;
-            float scale = mode == ForceMode2D.Impulse ? 1f / m : Time.deltaTime / m;
+            float scale = mode == ForceMode2D.Impulse ? 1f / m : Time.fixedDeltaTime / m;
             velocity = velocity + force * scale;
         }
     }
@@ -311,6 +311,11 @@ namespace UnityEngine
             }
             return true;
         }
+    }
+
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness { get; set; }
     }
 
     // The shape in the world, in the xy plane: a convex outline (one point for a circle) and a
@@ -500,10 +505,30 @@ namespace UnityEngine
 
     public class Joint : Component
     {
-        public Rigidbody connectedBody { get; set; }
+        private Rigidbody connected;
+
+        // The connected body's point that the joint holds, in the body's space: where the anchor was
+        // when the body was connected.
+        internal Vector3 connectedAnchor;
+
+        public Rigidbody connectedBody
+        {
+            get { return connected; }
+            set
+            {
+                connected = value;
+                if (value != null)
+                {
+                    connectedAnchor = value.transform.InverseTransformPoint(transform.TransformPoint(anchor));
+                }
+            }
+        }
+
         public Vector3 anchor { get; set; }
     }
 
+    // Pulls the connected body towards the anchor, by spring times the stretch beyond maxDistance,
+    // less damper times the body's speed along the pull (PhysicsWorld).
     public class SpringJoint : Joint
     {
         public float spring { get; set; } = 2f;
@@ -515,7 +540,8 @@ namespace UnityEngine
     // Unity 4); a layer mask keeps the colliders whose object's layer bit is set.
     public static class Physics
     {
-        private const int DefaultRaycastLayers = ~(1 << 2);
+        // Every layer but "Ignore Raycast".
+        internal const int DefaultRaycastLayers = ~(1 << 2);
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -579,13 +605,11 @@ namespace UnityEngine
     // A 3D ray meets each 2D collider in the plane z of its object.
     public static class Physics2D
     {
-        private const int DefaultRaycastLayers = ~(1 << 2);
-
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
         public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance)
         {
-            return GetRayIntersectionAll(ray, distance, DefaultRaycastLayers);
+            return GetRayIntersectionAll(ray, distance, Physics.DefaultRaycastLayers);
         }
 
         // Every hit, nearest first.
