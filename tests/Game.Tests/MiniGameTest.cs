@@ -81,8 +81,8 @@ public class MiniGameTest : PlayerTest
         Rounds(1, false);
         Assert.Equal(1, game.Player.Score);
         Assert.Equal(2, game.Player.Life);
-        Assert.True(IsShowing("FightHUD/health2"));
-        Assert.False(IsShowing("FightHUD/health3"));
+        Assert.Equal("[sprite Health]", Shown("FightHUD/health2"));
+        Assert.Null(Shown("FightHUD/health3"));
         Rounds(4, true);
         Assert.Equal("Mission complete", Shown("StarRating/msgLabelUILocalize"));
         Assert.Equal(new[] { 1f, 1f, 0.25f }, Stars("StarRating"));
@@ -122,11 +122,12 @@ public class MiniGameTest : PlayerTest
     }
 
     // The button that a player's current prompt shows: its arrow turned 0 (up), 90 (left), 180
-    // (down) or 270 degrees (right).
-    private static string Prompted(string side)
+    // (down) or 270 degrees (right), e.g. "[sprite Instruction 90°]".
+    private string Prompted(string side)
     {
-        float angle = Commands.Find("instructions" + side + "/slot3/arrow").transform.eulerAngles.z;
-        return new[] { "up", "left", "down", "right" }[Mathf.RoundToInt(angle / 90f) % 4] + "Button";
+        string seen = Shown("instructions" + side + "/slot3/arrow").TrimEnd(']', '\u00b0');
+        int turn = seen.EndsWith("Instruction") ? 0 : int.Parse(seen.Substring(seen.LastIndexOf(' ') + 1));
+        return new[] { "up", "left", "down", "right" }[turn / 90] + "Button";
     }
 
     private static float[] Stars(string screen)
