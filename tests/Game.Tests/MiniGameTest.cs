@@ -1,8 +1,9 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 // J18 (the mini-game shell: intro, countdown, result's stars, pause) and J20 (the direction-prompt
-// fight), played through the player from the profile's play button.
+// fight), played through the player from the profile's play button and the episode select's game button.
 public class MiniGameTest : PlayerTest
 {
     [Fact]
@@ -41,12 +42,20 @@ public class MiniGameTest : PlayerTest
     [Fact]
     public void MiniGameIsSkippedPausedResumedAndQuit()
     {
-        OpenFight();
+        // Episode 2 is downloaded (its bundle named by the cached manifest as a local file); its game
+        // was played once, so the episode select's game button is on.
+        string bundle = Path.Combine(dataPath, "episode2.bundle");
+        File.WriteAllText(bundle, "bundle");
+        PlayerPrefs.SetString("EpisodeDownloadManifest", "{ \"configuration\": { \"endpoints\": { \"android-episode2-v1\": \"file://" + bundle + "\" } } }");
+        StartNamed("Bob");
+        GameDataManager.Instance.SetMiniGameInfo(-1, 2);
+        Do("swipe left", "wait 1", "tap downloadStart/episodeButton", "wait 1", "tap gameButton", "wait 2");
+        Assert.Equal("Play game 2", Shown("InstructionsScreen/startScreen/titleLabel"));
         Do("tap skipButton", "wait 2");
         Assert.Equal("Main Menu", Application.loadedLevelName);
-        Assert.True(IsShowing("ProfileScreenManager"));
+        Assert.True(IsShowing("EpisodeSelectManager"));
 
-        Do("tap Episode2Button", "wait 1", "tap playGameButton", "wait 2", "tap playButton", "wait 3");
+        Do("tap profileButton", "wait 1", "tap Episode2Button", "wait 1", "tap playGameButton", "wait 2", "tap playButton", "wait 3");
         GameController game = (GameController)MiniGame.Instance;
         Do("tap pauseButton");
         Assert.True(game.IsPaused);
