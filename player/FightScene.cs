@@ -17,9 +17,9 @@ public static partial class MiniGameScenes
         Set(game, "invokeOnStart", false);
         Set(game, "instructionCount", FightRounds);
 
-        JoypadHandler left = Pad(scene.UIRoot, "joypadLeft", 1);
-        JoypadHandler right = Pad(scene.UIRoot, "joypadRight", 2);
         UIController ui = FightHud(scene.UIRoot, root);
+        JoypadHandler left = Pad(ui.gameObject, "joypadLeft", 1);
+        JoypadHandler right = Pad(ui.gameObject, "joypadRight", 2);
 
         // Layer 0 of the game's animations is the fighters, whose clips' events move AnimateState
         // on; layer 1 the camera.
@@ -104,9 +104,9 @@ public static partial class MiniGameScenes
     }
 
     // A pad of four arrow buttons; joypadKey 1 is the left player's, 2 the right's.
-    private static JoypadHandler Pad(GameObject uiRoot, string name, int joypadKey)
+    private static JoypadHandler Pad(GameObject hud, string name, int joypadKey)
     {
-        JoypadHandler pad = Plain<JoypadHandler>(uiRoot, name);
+        JoypadHandler pad = Plain<JoypadHandler>(hud, name);
         Set(pad, "joypadKey", joypadKey);
         foreach (string button in new[] { "upButton", "downButton", "leftButton", "rightButton" })
         {
@@ -116,11 +116,11 @@ public static partial class MiniGameScenes
         return pad;
     }
 
-    // The HUD: three health bars, a column of prompts per player, the timer bar and the pause button,
-    // which sends PauseGame to the game.
+    // The HUD, faded out until the countdown: three health bars, a column of prompts per player, the
+    // timer bar, the pads and the pause button, which sends PauseGame to the game.
     private static UIController FightHud(GameObject uiRoot, GameObject game)
     {
-        UIController ui = Part<UIController>(uiRoot, "FightHUD", typeof(UIPanel));
+        UIController ui = Part<UIController>(uiRoot, "FightHUD", typeof(UIPanel), typeof(CustomNGUIFade));
         UISprite[] bars = new UISprite[PlayerStatus.MAX_LIFE];
         for (int i = 0; i < bars.Length; i++)
         {
