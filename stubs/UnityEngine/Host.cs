@@ -678,13 +678,22 @@ namespace UnityEngine
             _pendingLevel = null;
             _pendingLevelOperation = null;
 
-            foreach (GameObject go in _sceneObjects.ToArray())
+            // Roots that scripts make while the scene closes (from OnDestroy) close with it, as Unity
+            // cleans them up.
+            bool closed;
+            do
             {
-                if (Object.IsAlive(go) && (object)go.transform._parent == null && !go._dontDestroyOnLoad)
+                closed = false;
+                foreach (GameObject go in _sceneObjects.ToArray())
                 {
-                    DestroyNow(go);
+                    if (Object.IsAlive(go) && (object)go.transform._parent == null && !go._dontDestroyOnLoad)
+                    {
+                        DestroyNow(go);
+                        closed = true;
+                    }
                 }
             }
+            while (closed);
             ProcessDestroys();
 
             Application.SetLoadedLevel(name);
