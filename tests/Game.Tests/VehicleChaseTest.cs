@@ -36,5 +36,6 @@ public class VehicleChaseTest : PlayerTest
 
         Do("tap continueButton", "wait 1");
         Assert.Equal("Main Menu", Application.loadedLevelName);
+        Assert.Empty(commands.Errors);
     }
 }
