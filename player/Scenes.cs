@@ -102,6 +102,10 @@ public static class Scenes
             instructions.GetComponent<InstructionsScreen>().isDeflector = gameType == typeof(DeflectorMinigame);
             GameObject game = Root(gameType.Name, gameType);
             ((MiniGame)game.GetComponent(gameType)).EpisodeID = episode;
+            if (gameType == typeof(ShooterGameplayManager))
+            {
+                ShooterScene.SetUp(game, uiRoot);
+            }
             wakeOrder.Add(instructions);
             wakeOrder.Add(game);
         }
