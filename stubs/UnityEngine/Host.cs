@@ -108,6 +108,7 @@ namespace UnityEngine
                 RunPass(t => t.Update);
                 Coroutines.RunUpdatePass();
                 Invokes.RunPass();
+                Animation.SendAllEvents();
                 RunPass(t => t.LateUpdate);
 
                 GUI.BeginFrame();
@@ -120,6 +121,8 @@ namespace UnityEngine
                     GUI.EndFrame();
                 }
 
+                // Objects destroyed in the frame are gone before its end-of-frame coroutines run.
+                ProcessDestroys();
                 Coroutines.RunEndOfFramePass();
                 ProcessDestroys();
                 ProcessLevelLoad();
@@ -156,6 +159,7 @@ namespace UnityEngine
             _inFrame = false;
             Coroutines.Clear();
             Invokes.Clear();
+            PhysicsWorld.Clear();
             Resources.Clear();
             Time.Reset();
             Input.Reset();
@@ -480,6 +484,7 @@ namespace UnityEngine
                 try
                 {
                     RunPass(t => t.FixedUpdate);
+                    PhysicsWorld.Step(Time._fixedDeltaTime);
                     Coroutines.RunFixedPass();
                 }
                 finally
