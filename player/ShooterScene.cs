@@ -152,6 +152,8 @@ public static class ShooterScene
         Set(bullet.AddComponent<Projectile>(), "key", ShooterStringConstants.TempProjectileKey);
         GameObject projectiles = Part(agentObject, "Projectiles", typeof(ProjectileManager));
         Set(projectiles.GetComponent<ProjectileManager>(), "prefabList", Entries(typeof(ProjectileManager), "ProjectileObject", bullet));
+        // Only the prewarm registers the prefab with the pool (ProjectileManager.PreWarm).
+        Set(projectiles.GetComponent<ProjectileManager>(), "preWarm", true);
         Set(agent, "projectileManager", projectiles.GetComponent<ProjectileManager>());
         return agentObject;
     }
