@@ -65,6 +65,25 @@ public static class ShooterScene
         manager.SpyclopsShotController = Part(game, "SpyclopsShotController", typeof(SpyclopsShotController)).GetComponent<SpyclopsShotController>();
     }
 
+    // The developer harness that the debug build's scene holds too: the frame rate, the developer
+    // text (both drawn with IMGUI), the version object that DebugManager finds by name, and the keys
+    // and touches of DebugKeyboardInputHandler. The scene has its own star rating, so none is made.
+    public static void SetUpDebug(GameObject game)
+    {
+        Part(game, "DebugVersion");
+        GameObject debug = Part(game, "DebugManager", typeof(DebugManager), typeof(DebugKeyboardInputHandler));
+        debug.GetComponent<DebugManager>().createStarRatingsObject = false;
+        Part(debug, "FrameRateView", typeof(FrameRateView));
+        GameObject text = Part(debug, "DebugInstructionText", typeof(SimpleOnGUIText), typeof(DebugInstructionText));
+        SimpleOnGUIText onGUIText = text.GetComponent<SimpleOnGUIText>();
+        Set(onGUIText, "textSize", 20);
+        Set(onGUIText, "textColor", Color.white);
+        Set(onGUIText, "baseScreenWidth", 1024f);
+        Set(onGUIText, "baseScreenHeight", 768f);
+        Set(onGUIText, "rectPosition", new Rect(10f, 10f, 1000f, 30f));
+        Set(text.GetComponent<DebugInstructionText>(), "simpleOnGUIText", onGUIText);
+    }
+
     // The tank: a path between two waypoints, the AI's one difficulty level, and the weak spots in
     // the order they must be destroyed.
     private static GameObject Tank(GameObject game)
