@@ -3,101 +3,107 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-// The tank shooter's scene content ("Mini Game Episode 5"), as the editor would hold it: the game
-// state manager (GSM) with the state machine and its seven states, the timer, the particle and
-// audio players and the touch input; the tank that drives between two waypoints with its three weak
-// spots (colliders on the layer that a touch's ray tests), the turret (Agent) with its four guns,
-// its weapon and projectile pool; and the HUD under the NGUI root. The numbers the game reads are in
-// src/Resources/ShooterGameConstants.json. Art is blank.
+// The tank shooter's content (ShooterGameplayManager, episode 5): the game state manager (GSM) with
+// the state machine and its seven states, the timer, the particle and audio players and the touch
+// input; the tank that drives between two waypoints with its three weak spots (colliders on the layer
+// that a touch's ray tests), the turret (Agent) with its four guns, its weapon and projectile pool;
+// the HUD under the NGUI root; and, in the debug build, the developer harness. The numbers that the
+// game reads are in src/Resources/ShooterGameConstants.json.
 //
-// The scene, seen from the turret at the origin (the main camera's place): the tank stands 20 units
-// ahead, its weak spots side by side, low enough that the projectile's lob formula
-// (Projectile.Blast) lands on the spot that was touched.
-public static class ShooterScene
+// Seen from the turret at the origin (the main camera's place), the tank stands 20 units ahead with
+// its weak spots side by side, low enough that the projectile's lob (Projectile.Blast) lands on the
+// spot that was touched.
+public static partial class MiniGameScenes
 {
-    // The layer of the weak spots; ShooterGameProperState's touchTargetLayer holds only this one.
-    public const int TargetLayer = 8;
+    // The layer of the weak spots, the one that ShooterGameProperState's touchTargetLayer holds.
+    private const int ShooterTargetLayer = 8;
 
     private static readonly string[] WeakSpotNames = { "WeakSpot1 - Knob", "WeakSpot2 - Fist", "WeakSpot3 - Tracks" };
     private static readonly WeakSpot.PartType[] WeakSpotTypes = { WeakSpot.PartType.Knob, WeakSpot.PartType.Fist, WeakSpot.PartType.Tracks };
 
-    // Fills the game's root (inactive, carrying ShooterGameplayManager) and puts the HUD under uiRoot.
-    public static void SetUp(GameObject game, GameObject uiRoot)
+    static partial void SetUpShooter(MiniGameScene scene)
     {
-        ShooterGameplayManager manager = game.GetComponent<ShooterGameplayManager>();
+        ShooterGameplayManager manager = (ShooterGameplayManager)scene.Game;
+        GameObject root = manager.gameObject;
 
         // GSM wakes first: the other parts reach it in their Awake.
-        GameObject gsmObject = Part(game, "GSM", typeof(GSM));
-        GameObject fsmObject = Part(gsmObject, "StateMachine", typeof(ShooterGameFSM));
-        ShooterGameFSM fsm = fsmObject.GetComponent<ShooterGameFSM>();
+        GSM gsm = Plain<GSM>(root, "GSM");
+        ShooterGameFSM fsm = Plain<ShooterGameFSM>(gsm.gameObject, "StateMachine");
         fsm.stateObjects = new[]
         {
-            State(fsmObject, ShooterGameFSM.GameStates.Initialize, typeof(ShooterInitState)),
-            State(fsmObject, ShooterGameFSM.GameStates.Start, typeof(ShooterStartState)),
-            State(fsmObject, ShooterGameFSM.GameStates.GameProper, typeof(ShooterGameProperState)),
-            State(fsmObject, ShooterGameFSM.GameStates.Pause, typeof(ShooterPauseState)),
-            State(fsmObject, ShooterGameFSM.GameStates.End, typeof(ShooterEndState)),
-            State(fsmObject, ShooterGameFSM.GameStates.Unpause, typeof(ShooterUnpauseState)),
-            State(fsmObject, ShooterGameFSM.GameStates.CountDown, typeof(ShooterCountDownState)),
+            ShooterState(fsm, ShooterGameFSM.GameStates.Initialize, typeof(ShooterInitState)),
+            ShooterState(fsm, ShooterGameFSM.GameStates.Start, typeof(ShooterStartState)),
+            ShooterState(fsm, ShooterGameFSM.GameStates.GameProper, typeof(ShooterGameProperState)),
+            ShooterState(fsm, ShooterGameFSM.GameStates.Pause, typeof(ShooterPauseState)),
+            ShooterState(fsm, ShooterGameFSM.GameStates.End, typeof(ShooterEndState)),
+            ShooterState(fsm, ShooterGameFSM.GameStates.Unpause, typeof(ShooterUnpauseState)),
+            ShooterState(fsm, ShooterGameFSM.GameStates.CountDown, typeof(ShooterCountDownState)),
         };
-        Set(fsmObject.GetComponent<ShooterGameProperState>(), "touchTargetLayer", (LayerMask)(1 << TargetLayer));
+        Set(fsm.GetComponent<ShooterGameProperState>(), "touchTargetLayer", (LayerMask)(1 << ShooterTargetLayer));
 
-        GameObject particles = Part(gsmObject, "Particles", typeof(ParticleFXManager));
-        Set(particles.GetComponent<ParticleFXManager>(), "prefabList",
-            Entries(typeof(ParticleFXManager), "ParticleObject", Effect("Explosion1"), Effect("ProjectileHit1")));
-        Part(gsmObject, "InputManager", typeof(InputManager));
+        ParticleFXManager particles = Plain<ParticleFXManager>(gsm.gameObject, "Particles");
+        Set(particles, "prefabList", ShooterEntries(typeof(ParticleFXManager), "ParticleObject", ShooterEffect("Explosion1"), ShooterEffect("ProjectileHit1")));
+        Plain<InputManager>(gsm.gameObject, "InputManager");
 
-        GSM gsm = gsmObject.GetComponent<GSM>();
         Set(gsm, "shooterFSM", fsm);
         Set(gsm, "gameplayManager", manager);
-        Set(gsm, "timer", Part(gsmObject, "Timer", typeof(MonoCountdownTimer)).GetComponent<MonoCountdownTimer>());
-        Set(gsm, "particleManager", particles.GetComponent<ParticleFXManager>());
-        Set(gsm, "bgmPlayer", Part(gsmObject, "BGM", typeof(AudioPlayer)).GetComponent<AudioPlayer>());
-        Set(gsm, "sfxPlayer", Part(gsmObject, "SFX", typeof(AudioPlayer)).GetComponent<AudioPlayer>());
-        Set(gsm, "ui", Hud(uiRoot, manager));
+        Set(gsm, "timer", Plain<MonoCountdownTimer>(gsm.gameObject, "Timer"));
+        Set(gsm, "particleManager", particles);
+        Set(gsm, "bgmPlayer", Plain<AudioPlayer>(gsm.gameObject, "BGM"));
+        Set(gsm, "sfxPlayer", Plain<AudioPlayer>(gsm.gameObject, "SFX"));
+        Set(gsm, "ui", ShooterHud(scene.UIRoot, manager));
 
-        GameObject tank = Tank(game);
-        GameObject agent = Turret(game);
+        GameObject tank = Tank(root);
+        Animator turret = Turret(root);
 
         Set(manager, "stateMachine", fsm);
-        manager.gameAnimators = new[] { tank.GetComponent<Animator>(), agent.GetComponent<Animator>() };
+        manager.gameAnimators = new[] { tank.GetComponent<Animator>(), turret };
         manager.EnemyGameObject = tank;
-        manager.SpyclopsShotController = Part(game, "SpyclopsShotController", typeof(SpyclopsShotController)).GetComponent<SpyclopsShotController>();
+        manager.SpyclopsShotController = Plain<SpyclopsShotController>(root, "SpyclopsShotController");
+
+        // Play and Replay move the camera to its first place and start the turret's intro.
+        Animator cameraMove = scene.UIRoot.GetComponent<GameDataHelper>().mainCamera.gameObject.AddComponent<Animator>();
+        scene.Instructions.camara_Move_First_Pos = cameraMove;
+        scene.Rating.camara_Move_First_Pos = cameraMove;
+        scene.Rating.PlayerAnimator = turret;
     }
 
-    // The developer harness that the debug build's scene holds too: the frame rate, the developer
-    // text (both drawn with IMGUI), the version object that DebugManager finds by name, and the keys
-    // and touches of DebugKeyboardInputHandler. The scene has its own star rating, so none is made.
-    public static void SetUpDebug(GameObject game)
+    // The developer harness: the frame rate and the developer text (drawn with IMGUI), the version
+    // object that DebugManager finds by name, and DebugKeyboardInputHandler's keys and touches. The
+    // scene has its star rating, so none is made.
+    private static void ShooterHarness(GameObject root)
     {
-        Part(game, "DebugVersion");
-        GameObject debug = Part(game, "DebugManager", typeof(DebugManager), typeof(DebugKeyboardInputHandler));
-        debug.GetComponent<DebugManager>().createStarRatingsObject = false;
-        Part(debug, "FrameRateView", typeof(FrameRateView));
-        GameObject text = Part(debug, "DebugInstructionText", typeof(SimpleOnGUIText), typeof(DebugInstructionText));
-        SimpleOnGUIText onGUIText = text.GetComponent<SimpleOnGUIText>();
-        Set(onGUIText, "textSize", 20);
-        Set(onGUIText, "textColor", Color.white);
-        Set(onGUIText, "baseScreenWidth", 1024f);
-        Set(onGUIText, "baseScreenHeight", 768f);
-        Set(onGUIText, "rectPosition", new Rect(10f, 10f, 1000f, 30f));
-        Set(text.GetComponent<DebugInstructionText>(), "simpleOnGUIText", onGUIText);
+        Plain<Transform>(root, "DebugVersion");
+        DebugManager debug = Plain<DebugManager>(root, "DebugManager");
+        debug.createStarRatingsObject = false;
+        debug.gameObject.AddComponent<DebugKeyboardInputHandler>();
+        Plain<FrameRateView>(debug.gameObject, "FrameRateView");
+        SimpleOnGUIText text = Plain<SimpleOnGUIText>(debug.gameObject, "DebugInstructionText");
+        Set(text, "textSize", 20);
+        Set(text, "textColor", Color.white);
+        Set(text, "baseScreenWidth", 1024f);
+        Set(text, "baseScreenHeight", 768f);
+        Set(text, "rectPosition", new Rect(10f, 10f, 1000f, 30f));
+        Set(text.gameObject.AddComponent<DebugInstructionText>(), "simpleOnGUIText", text);
     }
 
     // The tank: a path between two waypoints, the AI's one difficulty level, and the weak spots in
-    // the order they must be destroyed.
-    private static GameObject Tank(GameObject game)
+    // the order that they must be destroyed.
+    private static GameObject Tank(GameObject root)
     {
-        GameObject waypoints = Part(game, "Waypoints");
+        GameObject waypoints = Plain<Transform>(root, "Waypoints").gameObject;
         Transform[] path =
         {
-            At(Part(waypoints, "Waypoint1"), new Vector3(-2f, 0f, 20f)).transform,
-            At(Part(waypoints, "Waypoint2"), new Vector3(2f, 0f, 20f)).transform,
+            ShooterAt(Plain<Transform>(waypoints, "Waypoint1"), new Vector3(-2f, 0f, 20f)),
+            ShooterAt(Plain<Transform>(waypoints, "Waypoint2"), new Vector3(2f, 0f, 20f)),
         };
 
         // The path puts the tank on the first waypoint.
-        GameObject tank = Part(game, "Tank", typeof(Animator), typeof(Vehicle), typeof(SimplePath), typeof(VehicleAI), typeof(DamageManager));
-        SimplePath simplePath = tank.GetComponent<SimplePath>();
+        GameObject tank = Plain<Animator>(root, "Tank").gameObject;
+        Vehicle vehicle = tank.AddComponent<Vehicle>();
+        SimplePath simplePath = tank.AddComponent<SimplePath>();
+        VehicleAI ai = tank.AddComponent<VehicleAI>();
+        DamageManager damage = tank.AddComponent<DamageManager>();
         Set(simplePath, "path", path);
         Set(simplePath, "constantSpeed", true);
 
@@ -107,86 +113,86 @@ public static class ShooterScene
         difficulty.pummelWallChance = 100f;
         difficulty.moveSpeed = 0.5f;
         difficulty.crazyMoveSpeed = 1f;
-        Set(tank.GetComponent<VehicleAI>(), "difficultySettings", new[] { difficulty });
+        Set(ai, "difficultySettings", new[] { difficulty });
 
-        Vehicle vehicle = tank.GetComponent<Vehicle>();
-        Set(vehicle, "damageManager", tank.GetComponent<DamageManager>());
-        Set(vehicle, "ai", tank.GetComponent<VehicleAI>());
+        Set(vehicle, "damageManager", damage);
+        Set(vehicle, "ai", ai);
         Set(vehicle, "animatorRef", tank.GetComponent<Animator>());
-        Set(vehicle, "anim", Part(tank, "Driver", typeof(Animator)).GetComponent<Animator>());
+        Set(vehicle, "anim", Plain<Animator>(tank, "Driver"));
         Set(vehicle, "path", simplePath);
 
         WeakSpot[] spots = new WeakSpot[WeakSpotNames.Length];
         Transform[] destroyedFX = new Transform[WeakSpotNames.Length];
         for (int i = 0; i < spots.Length; i++)
         {
-            // Side by side, 4.5 units apart; the box reaches below the height (1.5) under which the
-            // lob formula aims alike, and above where the shots come down.
-            GameObject spot = At(Part(tank, WeakSpotNames[i], typeof(BoxCollider), typeof(Animator), typeof(WeakSpot)), new Vector3(4.5f * (i - 1), 1.5f, 0f));
-            spot.GetComponent<BoxCollider>().size = new Vector3(4.5f, 5f, 2f);
-            spot.tag = ShooterStringConstants.TagShooterWeakSpot;
-            spot.layer = TargetLayer;
-            WeakSpot weakSpot = spot.GetComponent<WeakSpot>();
-            Set(weakSpot, "type", WeakSpotTypes[i]);
-            Set(weakSpot, "hp", 2);
-            Set(weakSpot, "sfxDestroyed", new[] { "Vo_e5p4g" + (6 + i) });
-            weakSpot.anim = spot.GetComponent<Animator>();
-            weakSpot.ExplosionParticle = Part(spot, "Explosion");
-            spots[i] = weakSpot;
-            destroyedFX[i] = Part(tank, "DestroyedFX" + (i + 1)).transform;
+            // 4.5 units apart; each box reaches below the height (1.5) under which the lob aims
+            // alike, and above where the shots come down.
+            BoxCollider box = Plain<BoxCollider>(tank, WeakSpotNames[i]);
+            ShooterAt(box.transform, new Vector3(4.5f * (i - 1), 1.5f, 0f));
+            box.size = new Vector3(4.5f, 5f, 2f);
+            box.tag = ShooterStringConstants.TagShooterWeakSpot;
+            box.gameObject.layer = ShooterTargetLayer;
+            WeakSpot spot = box.gameObject.AddComponent<WeakSpot>();
+            Set(spot, "type", WeakSpotTypes[i]);
+            Set(spot, "hp", 2);
+            Set(spot, "sfxDestroyed", new[] { "Vo_e5p4g" + (6 + i) });
+            spot.anim = box.gameObject.AddComponent<Animator>();
+            spot.ExplosionParticle = Plain<Transform>(box.gameObject, "Explosion").gameObject;
+            spots[i] = spot;
+            destroyedFX[i] = Plain<Transform>(tank, "DestroyedFX" + (i + 1));
         }
-        Set(tank.GetComponent<DamageManager>(), "weakSpots", spots);
-        Set(tank.GetComponent<DamageManager>(), "destroyedFX", destroyedFX);
+        Set(damage, "weakSpots", spots);
+        Set(damage, "destroyedFX", destroyedFX);
         return tank;
     }
 
     // The turret at the origin: four guns (at heights that keep the crossing shots apart), the weapon
-    // and the projectile pool.
-    private static GameObject Turret(GameObject game)
+    // and the projectile pool; returns its animator.
+    private static Animator Turret(GameObject root)
     {
-        GameObject agentObject = Part(game, "Agent", typeof(Animator), typeof(Agent));
-        Agent agent = agentObject.GetComponent<Agent>();
-        agent.leftGunTop = At(Part(agentObject, "LeftGunTop"), new Vector3(-1f, 1f, 0.5f)).transform;
-        agent.LeftGunDown = At(Part(agentObject, "LeftGunDown"), new Vector3(-1f, 0.4f, 0.5f)).transform;
-        agent.rightGunTop = At(Part(agentObject, "RightGunTop"), new Vector3(1f, 0.7f, 0.5f)).transform;
-        agent.rightGunDown = At(Part(agentObject, "RightGunDown"), new Vector3(1f, 0.1f, 0.5f)).transform;
-        agent.MuzzileFire = Part(agentObject, "MuzzleFire");
+        Animator animator = Plain<Animator>(root, "Agent");
+        Agent agent = animator.gameObject.AddComponent<Agent>();
+        agent.leftGunTop = ShooterAt(Plain<Transform>(agent.gameObject, "LeftGunTop"), new Vector3(-1f, 1f, 0.5f));
+        agent.LeftGunDown = ShooterAt(Plain<Transform>(agent.gameObject, "LeftGunDown"), new Vector3(-1f, 0.4f, 0.5f));
+        agent.rightGunTop = ShooterAt(Plain<Transform>(agent.gameObject, "RightGunTop"), new Vector3(1f, 0.7f, 0.5f));
+        agent.rightGunDown = ShooterAt(Plain<Transform>(agent.gameObject, "RightGunDown"), new Vector3(1f, 0.1f, 0.5f));
+        agent.MuzzileFire = Plain<Transform>(agent.gameObject, "MuzzleFire").gameObject;
         agent.MuzzileFire.SetActive(false);
-        agent.GunJamParticle = Part(agentObject, "GunJam");
+        agent.GunJamParticle = Plain<Transform>(agent.gameObject, "GunJam").gameObject;
         agent.GunJamParticle.SetActive(false);
-        Set(agent, "animatorRef", agentObject.GetComponent<Animator>());
+        Set(agent, "animatorRef", animator);
 
-        GameObject weaponObject = Part(agentObject, "Weapon", typeof(Weapon), typeof(WeaponSystem));
-        Weapon weapon = weaponObject.GetComponent<Weapon>();
-        Set(weapon, "exitPoint", agent.leftGunTop);
-        GameObject flash = Part(weaponObject, "MuzzleFlash", typeof(ParticleSystem), typeof(MuzzleFlashEffect));
-        Set(flash.GetComponent<MuzzleFlashEffect>(), "reticule", flash.GetComponent<ParticleSystem>());
+        Weapon weapon = Plain<Weapon>(agent.gameObject, "Weapon");
+        ParticleSystem flash = Plain<ParticleSystem>(weapon.gameObject, "MuzzleFlash");
+        Set(flash.gameObject.AddComponent<MuzzleFlashEffect>(), "reticule", flash);
         Set(weapon, "muzzleFlash", flash.GetComponent<MuzzleFlashEffect>());
+        Set(weapon, "exitPoint", agent.leftGunTop);
         Set(weapon, "audioKey", "SFX_Tank_Shot");
-        Set(weaponObject.GetComponent<WeaponSystem>(), "currentWeapon", weapon);
-        Set(agent, "weaponSystem", weaponObject.GetComponent<WeaponSystem>());
+        WeaponSystem weapons = weapon.gameObject.AddComponent<WeaponSystem>();
+        Set(weapons, "currentWeapon", weapon);
+        Set(agent, "weaponSystem", weapons);
 
         GameObject bullet = Host.CreatePrefab(ShooterStringConstants.TempProjectileName);
         bullet.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
         Set(bullet.AddComponent<Projectile>(), "key", ShooterStringConstants.TempProjectileKey);
-        GameObject projectiles = Part(agentObject, "Projectiles", typeof(ProjectileManager));
-        Set(projectiles.GetComponent<ProjectileManager>(), "prefabList", Entries(typeof(ProjectileManager), "ProjectileObject", bullet));
+        ProjectileManager projectiles = Plain<ProjectileManager>(agent.gameObject, "Projectiles");
+        Set(projectiles, "prefabList", ShooterEntries(typeof(ProjectileManager), "ProjectileObject", bullet));
         // Only the prewarm registers the prefab with the pool (ProjectileManager.PreWarm).
-        Set(projectiles.GetComponent<ProjectileManager>(), "preWarm", true);
-        Set(agent, "projectileManager", projectiles.GetComponent<ProjectileManager>());
-        return agentObject;
+        Set(projectiles, "preWarm", true);
+        Set(agent, "projectileManager", projectiles);
+        return animator;
     }
 
     // The HUD: the timer's fill, the overheat and hits gauges, the icon of the weak spot to hit (its
     // fade is the tween that swaps the icon), the fade of the whole HUD and the pause button.
-    private static AgShooterHud Hud(GameObject uiRoot, ShooterGameplayManager manager)
+    private static AgShooterHud ShooterHud(GameObject uiRoot, ShooterGameplayManager manager)
     {
-        GameObject hudObject = Part(uiRoot, "ShooterHud", typeof(UIPanel), typeof(CustomNGUIFade), typeof(AgShooterHud));
-        AgShooterHud hud = hudObject.GetComponent<AgShooterHud>();
-        Set(hud, "timerFillSprite", Sprite(hudObject, "TimerFill", "timer_fill"));
-        Set(hud, "overheatGauge", Gauge(hudObject, "OverheatGauge", "heat_bar", 12));
-        Set(hud, "hitsGauge", Gauge(hudObject, "HitsGauge", "hits_bar", 2));
-        UISprite icon = Sprite(hudObject, "HitTarget", "_none_");
+        AgShooterHud hud = Plain<UIPanel>(uiRoot, "ShooterHud").gameObject.AddComponent<AgShooterHud>();
+        Set(hud, "customFade", hud.gameObject.AddComponent<CustomNGUIFade>());
+        Set(hud, "timerFillSprite", ShooterSprite(hud.gameObject, "TimerFill", "timer_fill"));
+        Set(hud, "overheatGauge", ShooterGauge(hud.gameObject, "OverheatGauge", "heat_bar", 12));
+        Set(hud, "hitsGauge", ShooterGauge(hud.gameObject, "HitsGauge", "hits_bar", 2));
+        UISprite icon = ShooterSprite(hud.gameObject, "HitTarget", "_none_");
         TweenAlpha iconFade = icon.gameObject.AddComponent<TweenAlpha>();
         iconFade.from = 1f;
         iconFade.to = 0f;
@@ -194,39 +200,36 @@ public static class ShooterScene
         iconFade.enabled = false;
         Set(hud, "hitTargetIcon", icon);
         Set(hud, "targetAlphaTweener", iconFade);
-        Set(hud, "customFade", hudObject.GetComponent<CustomNGUIFade>());
-        GameDataHelper helper = uiRoot.GetComponent<GameDataHelper>();
-        Set(hud, "uiCam", helper != null ? helper.guiCamera : null);
+        Set(hud, "uiCam", uiRoot.GetComponent<GameDataHelper>().guiCamera);
 
-        UISprite pause = Sprite(hudObject, "PauseButton", "pause_button");
+        UISprite pause = ShooterSprite(hud.gameObject, "PauseButton", "pause_button");
         pause.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(hud.Pause));
         Set(hud, "pauseButton", pause.gameObject);
         hud.animationPlay = manager;
         return hud;
     }
 
-    private static AgSegmentedGauge Gauge(GameObject parent, string name, string spriteName, int segments)
+    private static AgSegmentedGauge ShooterGauge(GameObject parent, string name, string spriteName, int segments)
     {
-        GameObject gaugeObject = Part(parent, name);
+        AgSegmentedGauge gauge = Plain<AgSegmentedGauge>(parent, name);
         List<GameObject> list = new List<GameObject>();
         for (int i = 0; i < segments; i++)
         {
-            list.Add(Sprite(gaugeObject, "Segment" + (i + 1), spriteName).gameObject);
+            list.Add(ShooterSprite(gauge.gameObject, "Segment" + (i + 1), spriteName).gameObject);
         }
-        AgSegmentedGauge gauge = gaugeObject.AddComponent<AgSegmentedGauge>();
         Set(gauge, "segments", list);
         return gauge;
     }
 
-    private static UISprite Sprite(GameObject parent, string name, string spriteName)
+    private static UISprite ShooterSprite(GameObject parent, string name, string spriteName)
     {
-        UISprite sprite = Part(parent, name, typeof(UISprite)).GetComponent<UISprite>();
+        UISprite sprite = Plain<UISprite>(parent, name);
         sprite.spriteName = spriteName;
         return sprite;
     }
 
     // A particle prefab that ParticleFXManager knows by its key.
-    private static GameObject Effect(string key)
+    private static GameObject ShooterEffect(string key)
     {
         GameObject prefab = Host.CreatePrefab(key);
         prefab.AddComponent<ParticleSystem>();
@@ -234,59 +237,31 @@ public static class ShooterScene
         return prefab;
     }
 
-    private static AbstractStateMachine.State State(GameObject fsmObject, ShooterGameFSM.GameStates id, Type script)
+    private static AbstractStateMachine.State ShooterState(ShooterGameFSM fsm, ShooterGameFSM.GameStates id, Type script)
     {
         AbstractStateMachine.State state = new AbstractStateMachine.State();
         state.stateID = (int)id;
-        state.stateObject = (MonoBehaviour)fsmObject.AddComponent(script);
+        state.stateObject = (MonoBehaviour)fsm.gameObject.AddComponent(script);
         return state;
     }
 
-    // The pools' prefab lists: entries of their private [Serializable] class, one copy each.
-    private static Array Entries(Type owner, string entryClass, params GameObject[] prefabs)
+    // A pool's prefab list: entries of its private [Serializable] class, one copy of each prefab.
+    private static Array ShooterEntries(Type pool, string entryClass, params GameObject[] prefabs)
     {
-        Type entryType = owner.GetNestedType(entryClass, BindingFlags.NonPublic);
+        Type entryType = pool.GetNestedType(entryClass, BindingFlags.NonPublic);
         Array entries = Array.CreateInstance(entryType, prefabs.Length);
         for (int i = 0; i < prefabs.Length; i++)
         {
             object entry = Activator.CreateInstance(entryType, true);
-            entryType.GetField("prefab").SetValue(entry, prefabs[i]);
+            Set(entry, "prefab", prefabs[i]);
             entries.SetValue(entry, i);
         }
         return entries;
     }
 
-    // A child object, placed under its parent before its scripts are added, so that they wake with
-    // the scene.
-    private static GameObject Part(GameObject parent, string name, params Type[] scripts)
+    private static Transform ShooterAt(Transform part, Vector3 localPosition)
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        foreach (Type script in scripts)
-        {
-            go.AddComponent(script);
-        }
-        return go;
-    }
-
-    private static GameObject At(GameObject go, Vector3 localPosition)
-    {
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
-    // A serialized field as the inspector sets it, private ones included.
-    private static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
+        part.localPosition = localPosition;
+        return part;
     }
 }
