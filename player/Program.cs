@@ -7,10 +7,11 @@ using UnityEngine;
 // commands from standard input (see Commands). Time passes only through the commands, so a script
 // of commands always plays the same way.
 //
-//   Player [--data FOLDER]
+//   Player [--data FOLDER] [--debug]
 //
 // Application.persistentDataPath (save files, PlayerPrefs) is FOLDER, else the environment variable
-// GAME_DATA_PATH, else the folder "data" beside the program.
+// GAME_DATA_PATH, else the folder "data" beside the program. --debug plays the debug build
+// (Scenes.DebugBuild).
 public static class Program
 {
     public static int Main(string[] args)
@@ -26,9 +27,13 @@ public static class Program
             {
                 dataPath = args[i].Substring("--data=".Length);
             }
+            else if (args[i] == "--debug")
+            {
+                Scenes.DebugBuild = true;
+            }
             else
             {
-                Console.Error.WriteLine("usage: Player [--data FOLDER]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
+                Console.Error.WriteLine("usage: Player [--data FOLDER] [--debug]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
                 return 2;
             }
         }

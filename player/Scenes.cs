@@ -9,6 +9,10 @@ public static class Scenes
 {
     public const string MainMenu = "Main Menu";
 
+    // The debug build (the player's --debug): PersistentData.debugBuild is set, and the scenes also
+    // hold the developer's tools (DebugScene).
+    public static bool DebugBuild;
+
     // The mini-game scenes' names are inspector values (EpisodeSelectFooter.miniGameScene,
     // ProfileScreenCenter.episodeNames) that are not in the code: these plain names are chosen here.
     public static readonly string[] MiniGameScenes =
@@ -60,6 +64,7 @@ public static class Scenes
         Host.SceneNames.AddRange(BuildList);
         Host.BuildScene = Build;
         MenuPrefabs.Register();
+        PersistentData._debugBuild = DebugBuild;
     }
 
     // As the player starts: the first scene of the build list is loaded at the end of a frame.
