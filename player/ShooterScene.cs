@@ -66,6 +66,11 @@ public static partial class MiniGameScenes
         scene.Instructions.camara_Move_First_Pos = cameraMove;
         scene.Rating.camara_Move_First_Pos = cameraMove;
         scene.Rating.PlayerAnimator = turret;
+
+        if (Scenes.DebugBuild)
+        {
+            ShooterHarness(root);
+        }
     }
 
     // The developer harness: the frame rate and the developer text (drawn with IMGUI), the version
