@@ -7,16 +7,18 @@ using UnityEngine;
 // commands from standard input (see Commands). Time passes only through the commands, so a script
 // of commands always plays the same way.
 //
-//   Player [--data FOLDER] [--debug]
+//   Player [--data FOLDER] [--offline] [--debug]
 //
 // Application.persistentDataPath (save files, PlayerPrefs) is FOLDER, else the environment variable
-// GAME_DATA_PATH, else the folder "data" beside the program. --debug plays the debug build
+// GAME_DATA_PATH, else the folder "data" beside the program. --offline: the device has no network
+// (Application.internetReachability is NotReachable). --debug plays the debug build
 // (Scenes.DebugBuild).
 public static class Program
 {
     public static int Main(string[] args)
     {
         string dataPath = null;
+        bool offline = false;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length)
@@ -27,18 +29,26 @@ public static class Program
             {
                 dataPath = args[i].Substring("--data=".Length);
             }
+            else if (args[i] == "--offline")
+            {
+                offline = true;
+            }
             else if (args[i] == "--debug")
             {
                 Scenes.DebugBuild = true;
             }
             else
             {
-                Console.Error.WriteLine("usage: Player [--data FOLDER] [--debug]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
+                Console.Error.WriteLine("usage: Player [--data FOLDER] [--offline] [--debug]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
                 return 2;
             }
         }
 
         Host.Reset(string.IsNullOrEmpty(dataPath) ? Host.PersistentDataPath : Path.GetFullPath(dataPath));
+        if (offline)
+        {
+            Host.InternetReachability = NetworkReachability.NotReachable;
+        }
         Scenes.Install();
 
         Commands commands = new Commands(Console.Out);
