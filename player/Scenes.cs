@@ -110,6 +110,10 @@ public static class Scenes
             wakeOrder.Add(instructions);
             wakeOrder.Add(game);
         }
+        if (DebugBuild)
+        {
+            DebugScene.Add(index, wakeOrder);
+        }
 
         foreach (GameObject go in wakeOrder)
         {
@@ -168,7 +172,7 @@ public static class Scenes
     }
 
     // A placeholder root, kept inactive until the whole scene is built.
-    private static GameObject Root(string name, params Type[] scripts)
+    internal static GameObject Root(string name, params Type[] scripts)
     {
         GameObject go = Host.CreatePlaceholder(name);
         go.SetActive(false);

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// What the debug build (Scenes.DebugBuild) adds to the scenes: the developer's tools that a developer
+// places in a scene, with the inspector values that their code reads. "Main Menu" holds the hidden
+// debug menu (DebugMenu), the scene switcher (scenechenge), the texture and memory inspectors
+// (TextureTracker, OptimizationScript) and the audio tester (TestAudio); each comic scene holds the
+// debug menu, whose comic actions (DebugMenu.DebugState.COMIC) work on the comic's pages and clues.
+public static class DebugScene
+{
+    // TextureTracker.assetsInBuild: the build's asset list, one path per line; the texture files give
+    // the names that "Get Textures" looks for in memory (the episode titles that the episode select
+    // loads, here in English).
+    private static readonly string[] TexturesInBuild =
+    {
+        "episode_select_ep_title_1_English",
+        "episode_select_ep_title_2_English",
+        "episode_select_ep_title_3_English",
+        "episode_select_ep_title_4_English",
+        "episode_select_ep_title_5_English",
+    };
+
+    private const string TitlesFolder = "Assets/Resources/General/Prefabs/General/GUI/Episode Select Prefabs/Episodes/TitleLabels/Episode ";
+
+    public static void Add(int sceneIndex, List<GameObject> wakeOrder)
+    {
+        if (sceneIndex > 5)
+        {
+            return;
+        }
+        wakeOrder.Add(Scenes.Root("DebugMenu", typeof(DebugMenu)));
+        if (sceneIndex > 0)
+        {
+            return;
+        }
+
+        // The scene switcher's buttons, one per scene of the build.
+        GameObject switcher = Scenes.Root("scenechenge", typeof(scenechenge));
+        scenechenge scenes = switcher.GetComponent<scenechenge>();
+        scenes.targetScene = (string[])Scenes.BuildList.Clone();
+        scenes.targetSceneDescription = (string[])Scenes.BuildList.Clone();
+        scenes.description = "Scenes";
+        wakeOrder.Add(switcher);
+
+        GameObject tracker = Scenes.Root("TextureTracker", typeof(TextureTracker));
+        List<string> assets = new List<string>();
+        for (int i = 0; i < TexturesInBuild.Length; i++)
+        {
+            assets.Add(TitlesFolder + (i + 1) + "/" + TexturesInBuild[i] + ".png");
+            assets.Add(TitlesFolder + (i + 1) + "/" + TexturesInBuild[i] + ".png.meta");
+        }
+        tracker.GetComponent<TextureTracker>().assetsInBuild = new TextAsset(string.Join("\n", assets));
+        wakeOrder.Add(tracker);
+
+        // Its Panel is the object that its last button destroys to see the memory freed.
+        GameObject optimization = Scenes.Root("OptimizationScript", typeof(OptimizationScript));
+        optimization.GetComponent<OptimizationScript>().textturesinBuild = new List<string>(TexturesInBuild);
+        wakeOrder.Add(optimization);
+
+        wakeOrder.Add(Scenes.Root("TestAudio", typeof(TestAudio)));
+    }
+}
