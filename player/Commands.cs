@@ -12,8 +12,9 @@ using UnityEngine;
 //   type NAME TEXT      TEXT typed into that object's text field, then submitted ("NAME" may be quoted);
 //                       type #K TEXT types into the K-th IMGUI text field
 //   key KEYCODE         one key press (e.g. key Escape: the hardware back button)
-//   touch NAME | X Y    one finger down and up on the object, or at that screen point (pixels from the
-//                       bottom left)
+//   touch NAME | X Y [X Y ...]
+//                       one finger down and up on the object, or at that screen point (pixels from the
+//                       bottom left); at several points, quick taps one after another
 //   drag NAME DX DY     one finger down on the object, moved DX, DY pixels over a second, lifted
 //   hold NAME SECONDS   one finger pressed on the object and held
 //   fingers SECONDS [rotate DEGREES] [scale FACTOR] X,Y X,Y ...
@@ -369,13 +370,23 @@ public class Commands
     private void TouchOnce(string rest)
     {
         string[] words = Words(rest);
-        float x;
-        float y;
+        List<Vector2> points = new List<Vector2>();
+        float x = 0f;
+        float y = 0f;
+        for (int i = 0; i + 1 < words.Length && TryNumber(words[i], out x) && TryNumber(words[i + 1], out y); i += 2)
+        {
+            points.Add(new Vector2(x, y));
+        }
         GameObject go;
         Vector2 point;
-        if (words.Length == 2 && TryNumber(words[0], out x) && TryNumber(words[1], out y))
+        if (points.Count > 0 && points.Count * 2 == words.Length)
         {
-            OneFinger(new Vector2(x, y), Vector2.zero, 0, 1, null);
+            // Quick taps one after another, each down in one frame and up in the next.
+            foreach (Vector2 at in points)
+            {
+                Press(1, k => new Vector2[] { at }, null);
+            }
+            Run(SettleSeconds);
         }
         else if (Target("touch", Unquote(rest), out go, out point))
         {

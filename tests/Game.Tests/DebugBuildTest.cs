@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J24 (hidden debug menu), J25 to J27 (the developer's scene switcher, texture and memory inspectors,
+// audio tester), played through the player's debug build (--debug).
+public class DebugBuildTest : PlayerTest, IDisposable
+{
+    // The debug menu's taps: left edge, left, right edge, left, quickly.
+    private const string CornerTaps = "touch 10 700 10 10 1014 10 10 700";
+
+    public DebugBuildTest()
+    {
+        Scenes.DebugBuild = true;
+        Scenes.Install();
+    }
+
+    void IDisposable.Dispose()
+    {
+        Scenes.DebugBuild = false;
+        Dispose();
+    }
+
+    private bool GuiShows(string text)
+    {
+        return commands.ScreenLines().Contains("gui: " + text);
+    }
+
+    [Fact]
+    public void CornerTapsInOrderOpenTheMenuAndItsActionsDoWhatTheyName()
+    {
+        StartNamed("AGENT X");
+        Do("touch 1014 10 10 700 10 10 10 700");
+        Assert.False(GuiShows("Unlock Games"));
+
+        // Finger mode and unlocked games reload the scene.
+        GameObject menu = Commands.Find("MainMenuManager");
+        Do(CornerTaps, "tap \"Switch to Finger Mode\"");
+        Assert.True(PersistentData.GetABTMode());
+        Assert.True(menu == null);
+        Assert.False(GuiShows("Unlock Games"));
+        Do(CornerTaps);
+        Assert.True(GuiShows("Switch to ABT Mode"));
+
+        Do("tap \"Show Debug Log\"");
+        Assert.True(GuiShows(" Unity DPI: 132"));
+        menu = Commands.Find("MainMenuManager");
+        Do(CornerTaps, "tap \"Unlock Games\"");
+        Assert.True(menu == null);
+        Assert.Equal(new[] { "2", "3", "1", "3", "1" }, SavedGame().Descendants("rating").Select(r => r.Value));
+
+        Do(CornerTaps, "tap \"Clear Cache\"");
+        Assert.False(File.Exists(Path.Combine(dataPath, "GameDataManager.xml")));
+        Assert.Equal("Main Menu", Application.loadedLevelName);
+        Assert.Empty(commands.Errors);
+    }
+}
