@@ -23,6 +23,10 @@ public static class DebugScene
 
     private const string TitlesFolder = "Assets/Resources/General/Prefabs/General/GUI/Episode Select Prefabs/Episodes/TitleLabels/Episode ";
 
+    // The audio tester plays a sound from a typed Resources path; the game's sound files are not in the
+    // repository (their placeholders last 0 s), so the debug build has one silent clip that lasts.
+    public const string TestClip = "General/Audio/Debug/test_tone";
+
     public static void Add(int sceneIndex, List<GameObject> wakeOrder)
     {
         if (sceneIndex > 5)
@@ -58,6 +62,10 @@ public static class DebugScene
         optimization.GetComponent<OptimizationScript>().textturesinBuild = new List<string>(TexturesInBuild);
         wakeOrder.Add(optimization);
 
+        AudioClip tone = new AudioClip();
+        tone.name = "test_tone";
+        tone.length = 5f;
+        Host.RegisterResource(TestClip, tone);
         wakeOrder.Add(Scenes.Root("TestAudio", typeof(TestAudio)));
     }
 }

@@ -56,4 +56,34 @@ public class DebugBuildTest : PlayerTest, IDisposable
         Assert.Equal("Main Menu", Application.loadedLevelName);
         Assert.Empty(commands.Errors);
     }
+
+    [Fact]
+    public void SceneSwitcherLoadsItsScenesAndStaysOne()
+    {
+        Start();
+
+        Do("tap \"Mini Game Episode 5\"");
+        Assert.Equal("Mini Game Episode 5", Application.loadedLevelName);
+        Do("tap \"Main Menu\"");
+        Assert.Equal("Main Menu", Application.loadedLevelName);
+        Assert.Single(commands.ScreenLines(), line => line == "gui: Mini Game Episode 5");
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void AudioTesterCreatesPlaysAndStopsATypedSound()
+    {
+        Start();
+        Do("type #1 Tone", "type #2 SFX", "type #3 " + DebugScene.TestClip, "tap \"Create Sound#2\"");
+        AudioSource tone = ElletecAudioController.GetAudioComponent("Tone");
+        Assert.True(tone.isPlaying);
+
+        Do("tap PauseSound");
+        Assert.False(tone.isPlaying);
+        Do("tap PlaySound");
+        Assert.True(tone.isPlaying);
+        Do("tap StopSound");
+        Assert.False(ElletecAudioController.IsSoundPlaying("Tone"));
+        Assert.Empty(commands.Errors);
+    }
 }
