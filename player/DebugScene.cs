@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,19 +8,12 @@ using UnityEngine;
 // debug menu, whose comic actions (DebugMenu.DebugState.COMIC) work on the comic's pages and clues.
 public static class DebugScene
 {
-    // TextureTracker.assetsInBuild: the build's asset list, one path per line; the texture files give
-    // the names that "Get Textures" looks for in memory (the episode titles that the episode select
-    // loads, here in English).
-    private static readonly string[] TexturesInBuild =
-    {
-        "episode_select_ep_title_1_English",
-        "episode_select_ep_title_2_English",
-        "episode_select_ep_title_3_English",
-        "episode_select_ep_title_4_English",
-        "episode_select_ep_title_5_English",
-    };
-
-    private const string TitlesFolder = "Assets/Resources/General/Prefabs/General/GUI/Episode Select Prefabs/Episodes/TitleLabels/Episode ";
+    // TextureTracker.assetsInBuild: the build's asset list, one path per line, of which the image files
+    // give the names of the textures that "Get Textures" looks for in memory: the rewards' start pages
+    // (the reward pages are JPEG bytes, not textures) and the comic's clue mask.
+    private const string Assets = "Assets/Resources/";
+    private const string RewardStart = "RewardStart";
+    private const string IntelFade = "IntelFade";
 
     // The audio tester plays a sound from a typed Resources path; the game's sound files are not in the
     // repository (their placeholders last 0 s), so the debug build has one silent clip that lasts.
@@ -49,17 +41,18 @@ public static class DebugScene
 
         GameObject tracker = Scenes.Root("TextureTracker", typeof(TextureTracker));
         List<string> assets = new List<string>();
-        for (int i = 0; i < TexturesInBuild.Length; i++)
+        for (int i = 1; i <= 8; i++)
         {
-            assets.Add(TitlesFolder + (i + 1) + "/" + TexturesInBuild[i] + ".png");
-            assets.Add(TitlesFolder + (i + 1) + "/" + TexturesInBuild[i] + ".png.meta");
+            assets.Add(Assets + "General/Textures/Rewards/Episode" + i + "/" + RewardStart + ".png");
+            assets.Add(Assets + "General/Textures/Rewards/Episode" + i + "/Reward1.jpg.bytes");
         }
+        assets.Add(Assets + "General/Images/Intel/" + IntelFade + ".png");
         tracker.GetComponent<TextureTracker>().assetsInBuild = new TextAsset(string.Join("\n", assets));
         wakeOrder.Add(tracker);
 
         // Its Panel is the object that its last button destroys to see the memory freed.
         GameObject optimization = Scenes.Root("OptimizationScript", typeof(OptimizationScript));
-        optimization.GetComponent<OptimizationScript>().textturesinBuild = new List<string>(TexturesInBuild);
+        optimization.GetComponent<OptimizationScript>().textturesinBuild = new List<string> { RewardStart, IntelFade };
         wakeOrder.Add(optimization);
 
         AudioClip tone = new AudioClip();

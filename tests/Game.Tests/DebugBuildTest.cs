@@ -86,4 +86,34 @@ public class DebugBuildTest : PlayerTest, IDisposable
         Assert.False(ElletecAudioController.IsSoundPlaying("Tone"));
         Assert.Empty(commands.Errors);
     }
+
+    [Fact]
+    public void TextureAndMemoryInspectorsListTheBuildsTexturesInMemory()
+    {
+        StartNamed("AGENT X");
+        // Every clue of episode 1 was found in the comic: its reward opens on its start picture.
+        GameDataManager.Instance.collectedIntelProgress[0] = 100;
+        Do("tap profileButton", "wait 1", "tap rewardsButton", "wait 1", "tap \"Get Textures\"");
+        Assert.True(GuiShows(" \t RewardStart"));
+
+        StringWriter log = new StringWriter();
+        TextWriter error = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            Do("tap GetTextures");
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        Assert.Contains("RewardStart", log.ToString());
+        Assert.DoesNotContain("IntelFade", log.ToString());
+
+        Do("tap \"GetObjects#2\"");
+        Assert.False(IsShowing("OptimizationScript/Panel"));
+        Do("tap \"Custom Action \"");
+        Assert.False(IsShowing("RewardsSection"));
+        Assert.Empty(commands.Errors);
+    }
 }
