@@ -103,6 +103,10 @@ public static class Scenes
         {
             global::MiniGameScenes.Build(uiRoot, index - 5, MiniGames[index - 6], wakeOrder);
         }
+        if (DebugBuild)
+        {
+            DebugScene.Add(index, wakeOrder);
+        }
 
         foreach (GameObject go in wakeOrder)
         {
@@ -161,7 +165,7 @@ public static class Scenes
     }
 
     // A placeholder root, kept inactive until the whole scene is built.
-    private static GameObject Root(string name, params Type[] scripts)
+    internal static GameObject Root(string name, params Type[] scripts)
     {
         GameObject go = Host.CreatePlaceholder(name);
         go.SetActive(false);
