@@ -9,6 +9,10 @@ public static class Scenes
 {
     public const string MainMenu = "Main Menu";
 
+    // The debug build (the player's --debug): PersistentData.debugBuild is set, and the scenes also
+    // hold the developer's tools (DebugScene).
+    public static bool DebugBuild;
+
     // The mini-game scenes' names are inspector values (EpisodeSelectFooter.miniGameScene,
     // ProfileScreenCenter.episodeNames) that are not in the code: these plain names are chosen here.
     public static readonly string[] MiniGameScenes =
@@ -61,6 +65,7 @@ public static class Scenes
         Host.BuildScene = Build;
         MenuPrefabs.Register();
         global::MiniGameScenes.Register();
+        PersistentData._debugBuild = DebugBuild;
     }
 
     // As the player starts: the first scene of the build list is loaded at the end of a frame.
@@ -97,6 +102,10 @@ public static class Scenes
         else
         {
             global::MiniGameScenes.Build(uiRoot, index - 5, MiniGames[index - 6], wakeOrder);
+        }
+        if (DebugBuild)
+        {
+            DebugScene.Add(index, wakeOrder);
         }
 
         foreach (GameObject go in wakeOrder)
@@ -156,7 +165,7 @@ public static class Scenes
     }
 
     // A placeholder root, kept inactive until the whole scene is built.
-    private static GameObject Root(string name, params Type[] scripts)
+    internal static GameObject Root(string name, params Type[] scripts)
     {
         GameObject go = Host.CreatePlaceholder(name);
         go.SetActive(false);
