@@ -17,14 +17,15 @@ public static partial class MiniGameScenes
         Set(game, "invokeOnStart", false);
         Set(game, "instructionCount", FightRounds);
 
-        JoypadHandler left = Pad(scene.UIRoot, "joypadLeft", 1);
-        JoypadHandler right = Pad(scene.UIRoot, "joypadRight", 2);
         UIController ui = FightHud(scene.UIRoot, root);
+        JoypadHandler left = Pad(ui.gameObject, "joypadLeft", 1);
+        JoypadHandler right = Pad(ui.gameObject, "joypadRight", 2);
 
         // Layer 0 of the game's animations is the fighters, whose clips' events move AnimateState
         // on; layer 1 the camera.
         Animator fighters = Plain<Animator>(root, "Fighters");
         AnimateState animate = fighters.gameObject.AddComponent<AnimateState>();
+        FightMoves(fighters);
         DDRAnimationController animations = Plain<DDRAnimationController>(root, "Animations");
         Set(animations, "gameAnimators", new[] { fighters, Plain<Animator>(root, "Camera") });
         Set(animations, "tweenSource", ui.gameObject);
@@ -39,8 +40,8 @@ public static partial class MiniGameScenes
         InputState input = machine.gameObject.AddComponent<InputState>();
         Set(input, "joypadLeft", left);
         Set(input, "joypadRight", right);
-        Set(input, "inputDuration", 4f);
-        Set(input, "fastestDuration", 2f);
+        Set(input, "inputDuration", 5f);
+        Set(input, "fastestDuration", 3f);
         GenerateState generate = machine.gameObject.AddComponent<GenerateState>();
         Set(generate, "delay", 1f);
         machine.stateObjects = new[]
@@ -61,6 +62,39 @@ public static partial class MiniGameScenes
         Set(game, "animController", animations);
     }
 
+    // The fighters' moves: a hit (five kinds), a blow taken (three), the last fall, each ending in
+    // OnAnimationComplete; then the celebration or the reload, ending in OnResultAnimated; then idle.
+    private static void FightMoves(Animator fighters)
+    {
+        fighters.AddState("Idle", null);
+        for (int i = 1; i <= 5; i++)
+        {
+            FightMove(fighters, "Correct" + i, "OnAnimationComplete");
+        }
+        for (int i = 1; i <= 3; i++)
+        {
+            FightMove(fighters, "Wrong" + i, "OnAnimationComplete");
+        }
+        FightMove(fighters, "JuggleDroop", "OnAnimationComplete");
+        FightMove(fighters, "Celebrate", "OnResultAnimated");
+        FightMove(fighters, "Reload", "OnResultAnimated");
+        fighters.AddTransition("TriggerIdle", "Idle");
+    }
+
+    // A state reached by "Trigger" + its name, whose one-second clip sends the event at its end.
+    private static void FightMove(Animator fighters, string move, string endEvent)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = move;
+        clip.length = 1f;
+        AnimationEvent end = new AnimationEvent();
+        end.functionName = endEvent;
+        end.time = clip.length;
+        clip.AddEvent(end);
+        fighters.AddState(move, clip);
+        fighters.AddTransition("Trigger" + move, move);
+    }
+
     private static AbstractStateMachine.State FightState(DDRStateMachine.GameStates id, MonoBehaviour state)
     {
         AbstractStateMachine.State entry = new AbstractStateMachine.State();
@@ -70,9 +104,9 @@ public static partial class MiniGameScenes
     }
 
     // A pad of four arrow buttons; joypadKey 1 is the left player's, 2 the right's.
-    private static JoypadHandler Pad(GameObject uiRoot, string name, int joypadKey)
+    private static JoypadHandler Pad(GameObject hud, string name, int joypadKey)
     {
-        JoypadHandler pad = Plain<JoypadHandler>(uiRoot, name);
+        JoypadHandler pad = Plain<JoypadHandler>(hud, name);
         Set(pad, "joypadKey", joypadKey);
         foreach (string button in new[] { "upButton", "downButton", "leftButton", "rightButton" })
         {
@@ -82,11 +116,11 @@ public static partial class MiniGameScenes
         return pad;
     }
 
-    // The HUD: three health bars, a column of prompts per player, the timer bar and the pause button,
-    // which sends PauseGame to the game.
+    // The HUD, faded out until the countdown: three health bars, a column of prompts per player, the
+    // timer bar, the pads and the pause button, which sends PauseGame to the game.
     private static UIController FightHud(GameObject uiRoot, GameObject game)
     {
-        UIController ui = Part<UIController>(uiRoot, "FightHUD", typeof(UIPanel));
+        UIController ui = Part<UIController>(uiRoot, "FightHUD", typeof(UIPanel), typeof(CustomNGUIFade));
         UISprite[] bars = new UISprite[PlayerStatus.MAX_LIFE];
         for (int i = 0; i < bars.Length; i++)
         {

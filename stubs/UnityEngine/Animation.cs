@@ -41,7 +41,7 @@ namespace UnityEngine
         }
 
         // Sends each event whose time the clip passed, after from up to to, as a message to the
-        // animated object; a looping clip passes them again each cycle.
+        // animated object; a looping clip passes them again each cycle (at most one cycle a frame).
         internal void SendEvents(GameObject target, float from, float to, bool loops)
         {
             if (to <= from || eventList.Count == 0)
@@ -50,6 +50,10 @@ namespace UnityEngine
             }
             List<AnimationEvent> due = new List<AnimationEvent>(eventList);
             due.Sort((a, b) => a.time.CompareTo(b.time));
+            if (loops && length > 0f)
+            {
+                from = Math.Max(from, to - length);
+            }
             float cycle = loops && length > 0f ? Math.Max(Mathf.Floor(from / length), 0f) * length : 0f;
             for (; cycle <= to; cycle += length)
             {
@@ -105,7 +109,7 @@ namespace UnityEngine
         // Just before the start, so that an event at time 0 is sent.
         internal const float BeforeStart = -1e-6f;
 
-        private readonly Animation owner;
+        internal readonly Animation owner;
         private float timeAtStamp;
         private float stamp;
         private bool playing;
@@ -117,6 +121,11 @@ namespace UnityEngine
             this.owner = owner;
             this.name = name;
             this.clip = clip;
+        }
+
+        internal AnimationState CopyFor(Animation clone)
+        {
+            return new AnimationState(clone, name, clip) { wrapMode = wrapMode, speedValue = speedValue, weight = weight, layer = layer };
         }
 
         public string name { get; set; }
@@ -274,7 +283,21 @@ namespace UnityEngine
     // code asks for it, as the missing art would have given one.
     public class Animation : Behaviour, IEnumerable
     {
-        private readonly List<AnimationState> states = new List<AnimationState>();
+        private List<AnimationState> states = new List<AnimationState>();
+
+        // A clone made by Instantiate starts with the original's states: it takes its own, with the
+        // same clips, when it first uses them.
+        private List<AnimationState> States
+        {
+            get
+            {
+                if (states.Count > 0 && (object)states[0].owner != this)
+                {
+                    states = states.ConvertAll(s => s.CopyFor(this));
+                }
+                return states;
+            }
+        }
 
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
@@ -282,7 +305,7 @@ namespace UnityEngine
 
         private AnimationState Find(string name)
         {
-            foreach (AnimationState state in states)
+            foreach (AnimationState state in States)
             {
                 if (state.name == name)
                 {
@@ -302,7 +325,7 @@ namespace UnityEngine
             AnimationClip placeholder = clip != null && clip.name == name ? clip : new AnimationClip();
             placeholder.name = name;
             state = new AnimationState(this, name, placeholder);
-            states.Add(state);
+            States.Add(state);
             return state;
         }
 
@@ -313,7 +336,7 @@ namespace UnityEngine
 
         public int GetClipCount()
         {
-            return states.Count;
+            return States.Count;
         }
 
         public AnimationClip GetClip(string name)
@@ -330,9 +353,9 @@ namespace UnityEngine
             AnimationState old = Find(newName);
             if (old != null)
             {
-                states.Remove(old);
+                States.Remove(old);
             }
-            states.Add(new AnimationState(this, newName, clip));
+            States.Add(new AnimationState(this, newName, clip));
         }
 
         public void RemoveClip(string clipName)
@@ -340,7 +363,7 @@ namespace UnityEngine
             AnimationState old = Find(clipName);
             if (old != null)
             {
-                states.Remove(old);
+                States.Remove(old);
             }
         }
 
@@ -358,7 +381,7 @@ namespace UnityEngine
         public bool Play(string animation)
         {
             AnimationState target = FindOrMake(animation);
-            foreach (AnimationState state in states)
+            foreach (AnimationState state in States)
             {
                 if (state != target)
                 {
@@ -381,7 +404,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            foreach (AnimationState state in states)
+            foreach (AnimationState state in States)
             {
                 state.Halt();
             }
@@ -398,7 +421,7 @@ namespace UnityEngine
 
         public void Rewind()
         {
-            foreach (AnimationState state in states)
+            foreach (AnimationState state in States)
             {
                 state.time = 0f;
             }
@@ -418,7 +441,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (AnimationState state in states)
+                foreach (AnimationState state in States)
                 {
                     if (state.enabled)
                     {
@@ -431,7 +454,7 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator()
         {
-            return new List<AnimationState>(states).GetEnumerator();
+            return new List<AnimationState>(States).GetEnumerator();
         }
 
         // Once a frame, after Update: the clips' events of every enabled Animation and Animator in the
@@ -441,7 +464,7 @@ namespace UnityEngine
             foreach (Object o in new List<Object>(Host.FindSceneObjects(typeof(Animation), false)))
             {
                 Animation animation = (Animation)o;
-                foreach (AnimationState state in animation.states.ToArray())
+                foreach (AnimationState state in animation.States.ToArray())
                 {
                     if (animation.enabled && Object.IsAlive(animation))
                     {
@@ -545,6 +568,7 @@ namespace UnityEngine
             return unchecked((int)(crc ^ 0xFFFFFFFFu));
         }
 
+        // A layer starts in its first state.
         private LayerState Layer(int index)
         {
             LayerState layer;
@@ -552,6 +576,11 @@ namespace UnityEngine
             {
                 layer = new LayerState();
                 layers[index] = layer;
+                StateEntry start = states.Find(s => s.layer == index);
+                if (start != null)
+                {
+                    Play(start.name, index);
+                }
             }
             return layer;
         }
@@ -564,7 +593,6 @@ namespace UnityEngine
         // Host side: a state of the layer that plays the clip (null for none).
         public void AddState(string stateName, AnimationClip clip, int layer = 0)
         {
-            bool first = !states.Exists(s => s.layer == layer);
             StateEntry state = FindState(stateName, layer);
             if (state == null)
             {
@@ -572,10 +600,6 @@ namespace UnityEngine
                 states.Add(state);
             }
             state.clip = clip;
-            if (first)
-            {
-                Play(stateName, layer);
-            }
         }
 
         // Host side: the trigger takes the layer from any state to the named one (a state not added
@@ -597,6 +621,10 @@ namespace UnityEngine
         // Once a frame: triggers with a transition are taken, then each layer's clip runs on.
         internal void Advance()
         {
+            foreach (StateEntry state in states)
+            {
+                Layer(state.layer);
+            }
             foreach (KeyValuePair<int, StateEntry> transition in transitions)
             {
                 if (triggers.Remove(transition.Key))
