@@ -68,7 +68,7 @@ public static class ComicScenes
         Page(episode, 3, typeof(ComicPage), page => HiddenPanels(page, hidden),
             Group(episode, 3, 1, ProgressInteraction.Tap, null),
             Group(episode, 3, 2, ProgressInteraction.PageTurn, null));
-        Page(episode, 4, typeof(ComicPageMiniGame), null);
+        Page(episode, 4, typeof(ComicPageMiniGame), MiniGamePage);
         Page(episode, 5, typeof(ComicPage), null,
             Group(episode, 5, 1, ProgressInteraction.PageTurn, null));
     }
@@ -155,6 +155,13 @@ public static class ComicScenes
         page.backgroundTexture.material = new Material();
     }
 
+    private static void MiniGamePage(ComicPage page)
+    {
+        ComicPageMiniGame miniGamePage = (ComicPageMiniGame)page;
+        Place(miniGamePage.playButton, -150f, -200f);
+        Place(miniGamePage.skipButton, 150f, -200f);
+    }
+
     // The page-turn arrow is dragged from its start to the fill's end (300 units to the right).
     private static void PageTurn(GameObject prefab)
     {
@@ -204,6 +211,13 @@ public static class ComicScenes
         GameObject pause = Scenes.Child(uiRoot, "ComicPause", typeof(ComicPause), typeof(ComicPauseScreen));
         Scenes.Replace(ref pause.GetComponent<ComicPauseScreen>().animationPlay, null);
         MenuPrefabs.MakeButtons(pause.transform);
+        // The pause screen's buttons ride on its bottom panel, which waits below the screen's bottom
+        // edge until the pause brings it in.
+        ComicPauseScreen pauseScreen = pause.GetComponent<ComicPauseScreen>();
+        Place(pause, 0f, -384f);
+        OnPanel(pauseScreen.crossButton, pauseScreen.bottomPanel, 300f);
+        OnPanel(pauseScreen.quitButton, pauseScreen.bottomPanel, -100f);
+        OnPanel(pauseScreen.restartButton, pauseScreen.bottomPanel, 100f);
         wakeOrder.Add(pause);
 
         GameObject twist = Scenes.Child(uiRoot, "ABTTwistController", typeof(ABTTwistController));
@@ -255,7 +269,27 @@ public static class ComicScenes
         thumbnail.AddComponent<BoxCollider>().size = new Vector3(200f, 150f, 1f);
         thumbnail.AddComponent<PageSelectThumbnail>();
         MenuPrefabs.MakeButtons(tray.transform);
+        Place(manager.expandButton, -480f, -330f);
+        Place(manager.closeButton, -480f, -250f);
+        Place(manager.closeAreaButton, 0f, 250f);
         return tray;
+    }
+
+    // Buttons apart from the middle of the screen, where the swipes start.
+    private static void Place(Component button, float x, float y)
+    {
+        Place(button.gameObject, x, y);
+    }
+
+    private static void Place(GameObject button, float x, float y)
+    {
+        button.transform.localPosition = new Vector3(x, y, 0f);
+    }
+
+    private static void OnPanel(Component button, GameObject panel, float x)
+    {
+        button.transform.SetParent(panel.transform, false);
+        Place(button, x, 60f);
     }
 
     private static void Orthographic(Camera camera, float near)
