@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 // The comic scenes ("Comic Episode N") and the prefabs that the comic loads, as the editor would hold
@@ -201,11 +202,12 @@ public static class ComicScenes
     {
         GameDataHelper helper = uiRoot.GetComponent<GameDataHelper>();
         uiRoot.transform.localScale = new Vector3(UIScale, UIScale, UIScale);
-        // The main camera stands 10 units before the pages; NGUI's camera sees from 10 units behind
-        // its own place.
-        helper.mainCamera.transform.position = new Vector3(0f, 0f, -10f);
-        Orthographic(helper.mainCamera, helper.mainCamera.nearClipPlane);
-        Orthographic(helper.guiCamera, -10f);
+        // The comic's rays come from the main camera, 10 units before the pages, seeing what NGUI's
+        // camera sees.
+        Camera mainCamera = helper.mainCamera;
+        mainCamera.transform.position = new Vector3(0f, 0f, -10f);
+        mainCamera.orthographic = true;
+        mainCamera.orthographicSize = 1f;
 
         // The comic's pause screen plays in no mini-game.
         GameObject pause = Scenes.Child(uiRoot, "ComicPause", typeof(ComicPause), typeof(ComicPauseScreen));
@@ -218,6 +220,8 @@ public static class ComicScenes
         OnPanel(pauseScreen.crossButton, pauseScreen.bottomPanel, 300f);
         OnPanel(pauseScreen.quitButton, pauseScreen.bottomPanel, -100f);
         OnPanel(pauseScreen.restartButton, pauseScreen.bottomPanel, 100f);
+        SoundSwitch(pauseScreen, "SFX", -300f);
+        SoundSwitch(pauseScreen, "VO", -200f);
         wakeOrder.Add(pause);
 
         GameObject twist = Scenes.Child(uiRoot, "ABTTwistController", typeof(ABTTwistController));
@@ -256,7 +260,7 @@ public static class ComicScenes
     }
 
     // The page-select tray: a collider for its drags, tap and drag recognisers, and the thumbnail
-    // that it copies for each page, on the strip that slides.
+    // that it copies for each page, on the strip that slides along the top of the screen.
     private static GameObject PageSelect(GameObject uiRoot, GameObject pause)
     {
         GameObject tray = Scenes.Child(uiRoot, "PageSelectGUIManager", typeof(BoxCollider), typeof(TapRecognizer), typeof(DragRecognizer), typeof(PageSelectGUIManager));
@@ -265,13 +269,14 @@ public static class ComicScenes
         Scenes.Replace(ref manager.comicPauseScreen, pause.GetComponent<ComicPauseScreen>());
         GameObject thumbnail = manager.firstThumbnail;
         thumbnail.transform.SetParent(manager.thumbNailGroupSlider.transform, false);
+        thumbnail.transform.localPosition = new Vector3(0f, 300f, 0f);
         thumbnail.tag = "Thumbnail";
         thumbnail.AddComponent<BoxCollider>().size = new Vector3(200f, 150f, 1f);
         thumbnail.AddComponent<PageSelectThumbnail>();
         MenuPrefabs.MakeButtons(tray.transform);
         Place(manager.expandButton, -480f, -330f);
         Place(manager.closeButton, -480f, -250f);
-        Place(manager.closeAreaButton, 0f, 250f);
+        Place(manager.closeAreaButton, 0f, -330f);
         return tray;
     }
 
@@ -286,16 +291,23 @@ public static class ComicScenes
         button.transform.localPosition = new Vector3(x, y, 0f);
     }
 
+    // The on and off buttons of a sound switch (PauseScreen's SFXStateButtons, VOStateButtons), named
+    // after what they switch, one over the other.
+    private static void SoundSwitch(PauseScreen screen, string sound, float x)
+    {
+        FieldInfo field = typeof(PauseScreen).GetField(sound + "StateButtons", BindingFlags.Instance | BindingFlags.NonPublic);
+        object buttons = field.GetValue(screen);
+        foreach (string state in new string[] { "On", "Off" })
+        {
+            UIImageButton button = (UIImageButton)buttons.GetType().GetField(state + "Button").GetValue(buttons);
+            button.name = sound + state + "Button";
+            OnPanel(button, screen.bottomPanel, x);
+        }
+    }
+
     private static void OnPanel(Component button, GameObject panel, float x)
     {
         button.transform.SetParent(panel.transform, false);
         Place(button, x, 60f);
-    }
-
-    private static void Orthographic(Camera camera, float near)
-    {
-        camera.orthographic = true;
-        camera.orthographicSize = 1f;
-        camera.nearClipPlane = near;
     }
 }
