@@ -33,7 +33,12 @@ public class ComicTest : PlayerTest
     [Fact]
     public void ComicReaderPlaysEachGroupByItsGestureThroughTheMiniGamePageToTheEndScreen()
     {
-        OpenEpisodeOne();
+        StartNamed("Bob");
+        // The intro map marks the episode's location, then gives way to the first page.
+        Do("tap comicButton", "wait 2");
+        Assert.True(IsShowing("EpisodeIntro/Location 1/Marker"));
+        Do("wait 6");
+        Assert.False(IsShowing("EpisodeIntro"));
         Do("touch 500 400", "wait 5");
 
         // The tap group's panel narrates.
