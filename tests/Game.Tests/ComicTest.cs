@@ -125,6 +125,9 @@ public class ComicTest : PlayerTest
     public void EndScreenSavesTheEpisodeAndOffersReviewReplayAndTheNextEpisode()
     {
         OpenEpisodeOne();
+        // The other four episodes were read before: the "2014" pop-up comes with the last one.
+        GameDataManager.FirstTimeTracker played = GameDataManager.Instance.firstTimeTracker;
+        played.episodeTwoCompleted = played.episodeThreeCompleted = played.episodeFourCompleted = played.episodeFiveCompleted = true;
         Do("touch 500 400", "wait 5");
         ReadPageOne();
         Do("tap tapButton", "wait 2", "drag arrowButton 300 0", "wait 4");
@@ -133,16 +136,21 @@ public class ComicTest : PlayerTest
 
         Assert.True(IsShowing("EndGameScreen"));
         Assert.Equal("true", SavedGame().Element("firstTimeTracker").Element("episodeOneCompleted").Value);
-        Do("hold reviewButton 1");
+        Assert.True(IsShowing("LinkTo2014"));
+        Do("hold ReviewRating/reviewButton 1");
         Assert.True(IsShowing("ReviewRating"));
-        Do("hold reviewButton 2.5", "wait 1");
+        Do("hold ReviewRating/reviewButton 2.5", "hold LinkTo2014/reviewButton 2.5", "wait 1");
         Assert.False(IsShowing("ReviewRating"));
+        Assert.False(IsShowing("LinkTo2014"));
+        Assert.Equal(1, PlayerPrefs.GetInt("ReviewDone"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Saw2014Popup"));
 
         Do("tap playAgainButton", "wait 4");
         Assert.True(OnPage(1));
         Assert.False(IsShowing("EndGameScreen"));
         Do("tap expandButton", "wait 1", "touch firstThumbnail(Clone)#4", "wait 4", "drag arrowButton 300 0", "wait 4");
         Assert.False(IsShowing("ReviewRating"));
+        Assert.False(IsShowing("LinkTo2014"));
 
         // Episode 2 is not installed: the menu opens on it.
         Do("tap nextButton", "wait 3");
