@@ -35,7 +35,7 @@ public static class ComicScenes
         PageType.PANEL,
     };
 
-    public static string PagePath(int episode, int page)
+    private static string PagePath(int episode, int page)
     {
         return "Comic/Episode " + episode + "/Page " + page;
     }
