@@ -50,7 +50,6 @@ public static class ComicScenes
         MenuPrefabs.Add(Gui + "End Game Screen Prefabs/EndGameScreen", EndScreen, typeof(EndGameScreenManager));
         MenuPrefabs.Add("General/Prefabs/General/ReviewRating/ReviewRating", null, typeof(ReviewRating));
         MenuPrefabs.Add("General/Prefabs/General/LinkTo2014/LinkTo2014", null, typeof(LinkTo2014));
-        MenuPrefabs.Add(Instructions + "InstructionScreenManager", null, typeof(InstructionsScreenManager));
         MenuPrefabs.Add(Instructions + "Instructions Page Select/InstructionsPageSelect", PageSelectCoachMark, typeof(InstructionsPageSelect), typeof(TapRecognizer));
         MenuPrefabs.Add(Instructions + "Instructions Pinch To Zoom/InstructionsPinchToZoom", null, typeof(UIPanel), typeof(InstructionsPinchToZoom), typeof(TapRecognizer));
     }
