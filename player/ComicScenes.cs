@@ -144,6 +144,7 @@ public static class ComicScenes
     {
         IntelItem item = MenuPrefabs.Part<IntelItem>(panel, "IntelItem");
         item.intelImage.material = new Material();
+        ToolPrefabs.Clue(item);
     }
 
     // The twist page: its first group offers the hidden group; the page's background art has a
@@ -230,6 +231,8 @@ public static class ComicScenes
         GameObject intelFinder = Scenes.Child(uiRoot, "ABTIntelFinderController", typeof(ABTIntelFinderController));
         intelFinder.GetComponent<ABTIntelFinderController>().abtResources = new IntelFinderResources[] { new IntelFinderResources() };
         wakeOrder.Add(intelFinder);
+
+        wakeOrder.Add(ToolPrefabs.ToolSelect(uiRoot));
 
         GameObject zoom = Scenes.Child(uiRoot, "CameraPinchToZoom", typeof(CameraPinchToZoom));
         Scenes.Replace(ref zoom.GetComponent<CameraPinchToZoom>().mainCamera, helper.mainCamera);

@@ -36,6 +36,7 @@ public static partial class ToolPrefabs
         MenuPrefabs.Add(HelpPath, null, typeof(InstructionsScreenManager), typeof(ABTCalibrationHelp));
         MenuPrefabs.Add(BrickHelpPath, null, typeof(InstructionsScreenManager), typeof(ABTCalibrationHelp));
         MenuPrefabs.Add("General/Prefabs/General/ABT 2 Finger Popup/ABT 2 Finger Popup", null, typeof(UIPanel), typeof(PopupTwoFinger));
+        RegisterIntel();
     }
 
     // A calibration screen: a select button per kind of brick ("<type>Button"), the texts' language
