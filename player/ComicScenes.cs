@@ -64,7 +64,7 @@ public static class ComicScenes
             Group(episode, 2, 1, ProgressInteraction.Tap, Clue),
             Group(episode, 2, 2, ProgressInteraction.PageTurn, null));
         string hidden = PagePath(episode, 3) + " Hidden Group";
-        MenuPrefabs.Add(hidden, prefab => GroupContent(prefab, ProgressInteraction.PageTurn, null), typeof(HiddenPanelGroup));
+        MenuPrefabs.Add(hidden, prefab => GroupContent(prefab, ProgressInteraction.PageTurn, ToolPrefabs.TwistCharacter), typeof(HiddenPanelGroup));
         Page(episode, 3, typeof(ComicPage), page => HiddenPanels(page, hidden),
             Group(episode, 3, 1, ProgressInteraction.Tap, null),
             Group(episode, 3, 2, ProgressInteraction.PageTurn, null));

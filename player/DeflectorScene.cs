@@ -21,8 +21,8 @@ public static partial class MiniGameScenes
         manager.errorHeadder = Plain<UIPanel>(root, "errorHeadder").gameObject;
 
         // The two bricks that the calibration offers; the drillex is the one that finger mode uses.
-        ToolPrefabs.Brick(root, ABTType.SPYDER);
-        game.Tool = ToolPrefabs.Brick(root, ABTType.DRILLEX);
+        ToolPrefabs.Brick<ABTToolBase>(root, ABTType.SPYDER);
+        game.Tool = ToolPrefabs.Brick<ABTToolBase>(root, ABTType.DRILLEX);
 
         Rigidbody2D paddle = Plain<Rigidbody2D>(root, "Paddle");
         paddle.isKinematic = true;

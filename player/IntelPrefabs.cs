@@ -97,8 +97,8 @@ public static partial class ToolPrefabs
             tool.effectPath = PowerBricks + "Intel/Effect " + tool.toolType;
             manager.virtualTools[i] = tool;
         }
-        Brick(prefab, ABTType.PROJECTOR);
-        Brick(prefab, ABTType.WINDOW);
+        Brick<ABTToolBase>(prefab, ABTType.PROJECTOR);
+        Brick<ABTToolBase>(prefab, ABTType.WINDOW);
     }
 
     // The clue's display: the picture, the tool's icon, and its name, tool and description texts.

@@ -37,6 +37,7 @@ public static partial class ToolPrefabs
         MenuPrefabs.Add(BrickHelpPath, null, typeof(InstructionsScreenManager), typeof(ABTCalibrationHelp));
         MenuPrefabs.Add("General/Prefabs/General/ABT 2 Finger Popup/ABT 2 Finger Popup", null, typeof(UIPanel), typeof(PopupTwoFinger));
         RegisterIntel();
+        RegisterTwist();
     }
 
     // A calibration screen: a select button per kind of brick ("<type>Button"), the texts' language
@@ -99,9 +100,9 @@ public static partial class ToolPrefabs
     // A brick under parent: its three feet, the side that places it (the long one) and the side that
     // turns it (first foot to second), the virtual tool that follows it, the sign shown while it is
     // lost and the one shown in finger mode.
-    public static ABTToolBase Brick(GameObject parent, ABTType type)
+    public static T Brick<T>(GameObject parent, ABTType type) where T : ABTToolBase
     {
-        ABTToolBase tool = MiniGameScenes.Plain<ABTToolBase>(parent, type.ToString().ToLowerInvariant() + "Tool");
+        T tool = MiniGameScenes.Plain<T>(parent, type.ToString().ToLowerInvariant() + "Tool");
         tool.type = type;
         tool.abtName = "ab_" + type.ToString().ToLowerInvariant();
         Vector2 sides = Sides[type];

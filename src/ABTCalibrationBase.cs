@@ -571,6 +571,7 @@ public class ABTCalibrationBase : MonoBehaviour {
 		// The tutorial prefab is loaded from Resources under this screen's GameObject each time
 		// this runs.
 		tutorial = ElletecHelper.InstantiatePrefabFromResources<ABTTutorialBase>(tutorialResourcePath, gameObject);
+		tutorial.gameObject.SetActive(true);
 		
 		ElletecHelper.Tween<TweenAlpha>(tutorial.gameObject, 0,1, 0.4f, null, new EventDelegate(OnTutorialIntroComplete), 0, true);
 	}
