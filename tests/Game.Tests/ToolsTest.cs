@@ -16,6 +16,9 @@ public class ToolsTest : PlayerTest
     private const string ProjectorAway = "434,282 590,282 434,386";
     private const string ProjectorOnClue = "734,482 890,482 734,586";
 
+    // The antimatter brick (feet 4 and 4 cm apart) laid square, 50 pixels below the screen's centre.
+    private const string Antimatter = "408,230 616,230 408,438";
+
     // Episode 1 read to its clue page (page 2), whose first group waits for its tap.
     private void OpenCluePage()
     {
@@ -74,6 +77,34 @@ public class ToolsTest : PlayerTest
         Assert.Equal(100, SavedIntelProgress());
         Assert.Null(ABTManager.Instance);
         Assert.True(IsShowing("IntelCollectorDisplay"));
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void AntimatterBrickTurnedRevealsTheHiddenGroupSavesTheBadgeAndTurnedBackReverts()
+    {
+        OpenCluePage();
+        Do("touch InstructionsToolSelect", "wait 5", "tap tapButton", "wait 2", "drag arrowButton 300 0", "wait 6");
+        Do("touch prompt/promptButton", "wait 2", "touch antimatterButton", "wait 1", "fingers 2 " + Antimatter);
+        Assert.Equal("Turn the brick a quarter turn to the right", Shown("ABTCalibrationTwist/progressLabel"));
+        Do("fingers 4 rotate -60 " + Antimatter);
+        Assert.Equal("Turn the Antimatter brick to twist the page", Shown("instructionBubble/bubbleText"));
+        Assert.False(IsShowing("Page 3 Hidden Group"));
+
+        // Turned: the page twists away, the badge is saved and the hidden group's character shows.
+        Do("fingers 3 rotate -70 " + Antimatter, "wait 3");
+        Assert.Equal("true", SavedGame().Element("AntiMatterBadges").Elements().First().Value);
+        Assert.False(IsShowing("Comic Page 3/backgroundTexture"));
+        Assert.True(IsShowing("Page 3 Hidden Group/Panel 1/TwistObject/character"));
+
+        // Turned again the character twists out; turned back the page returns and the group goes on.
+        Do("fingers 3 rotate -70 " + Antimatter, "wait 2");
+        Assert.True(IsShowing("Comic Page 3/backgroundTexture"));
+        Assert.True(IsShowing("Page 3 Hidden Group"));
+        Do("fingers 3 rotate 70 " + Antimatter, "wait 2");
+        Assert.False(IsShowing("Page 3 Hidden Group"));
+        Assert.True(IsShowing("Page 3 Group 2"));
+        Assert.Null(ABTManager.Instance);
         Assert.Empty(commands.Errors);
     }
 }
