@@ -81,7 +81,7 @@ public static partial class ToolPrefabs
     }
 
     // The manager: the banner, the close button that slides in, a virtual tool for each kind of clue
-    // and the two bricks.
+    // and the two bricks, the projector being the one that finger mode uses.
     private static void IntelManager(GameObject prefab)
     {
         ABTManagerIntel manager = prefab.GetComponent<ABTManagerIntel>();
@@ -97,7 +97,7 @@ public static partial class ToolPrefabs
             tool.effectPath = PowerBricks + "Intel/Effect " + tool.toolType;
             manager.virtualTools[i] = tool;
         }
-        Brick<ABTToolBase>(prefab, ABTType.PROJECTOR);
+        Brick<ABTToolBase>(prefab, ABTType.PROJECTOR).isPrimaryTool = true;
         Brick<ABTToolBase>(prefab, ABTType.WINDOW);
     }
 

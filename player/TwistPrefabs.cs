@@ -30,6 +30,7 @@ public static partial class ToolPrefabs
         manager.TwistMaterial = new Material(manager.TwistShader);
         manager.TwistRampMaterial = new Material(Shader.Find("Ultra Agents/Twist Ramp"));
         Scenes.Replace(ref manager.twistTool, Brick<ABTToolTwist>(prefab, ABTType.ANTIMATTER));
+        manager.twistTool.isPrimaryTool = true;
     }
 
     // The hidden group's panel (ComicScenes): a character, hidden until the twist reaches it, that
