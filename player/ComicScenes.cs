@@ -11,7 +11,7 @@ using UnityEngine;
 //   page 2: the clue page (GAMEPLAY in the sequence): a tap group holding the page's IntelItem, then a
 //           page turn;
 //   page 3: the antimatter twist page: a tap group offering a hidden group, then a page turn;
-//   page 4: the mini-game page;
+//   page 4: the mini-game page, with the episode's game;
 //   page 5: one page-turn group, after which the end screen comes.
 // The prefab paths of pages and groups (PageObject.pageName, PanelGroupObject.panelGroupName) are
 // inspector values, chosen here. The UI lies under a UI root scaled as NGUI scales it (2 / 768 of a
@@ -68,7 +68,7 @@ public static class ComicScenes
         Page(episode, 3, typeof(ComicPage), page => HiddenPanels(page, hidden),
             Group(episode, 3, 1, ProgressInteraction.Tap, null),
             Group(episode, 3, 2, ProgressInteraction.PageTurn, null));
-        Page(episode, 4, typeof(ComicPageMiniGame), MiniGamePage);
+        Page(episode, 4, typeof(ComicPageMiniGame), page => MiniGamePage(page, episode));
         Page(episode, 5, typeof(ComicPage), null,
             Group(episode, 5, 1, ProgressInteraction.PageTurn, null));
     }
@@ -155,11 +155,21 @@ public static class ComicScenes
         page.backgroundTexture.material = new Material();
     }
 
-    private static void MiniGamePage(ComicPage page)
+    // The mini-game page brings the episode's game as its scene holds it (MiniGameScenes): the game's
+    // intro gives way to the page's play and skip (InstructionsScreen.Awake), then its result and the
+    // game itself, which wakes with the page.
+    private static void MiniGamePage(ComicPage page, int episode)
     {
         ComicPageMiniGame miniGamePage = (ComicPageMiniGame)page;
         Place(miniGamePage.playButton, -150f, -200f);
         Place(miniGamePage.skipButton, 150f, -200f);
+        List<GameObject> game = new List<GameObject>();
+        MiniGameScenes.Build(page.gameObject, episode, Scenes.MiniGames[episode - 1], game);
+        foreach (GameObject root in game)
+        {
+            root.transform.SetParent(page.transform, false);
+            root.SetActive(true);
+        }
     }
 
     // The page-turn arrow is dragged from its start to the fill's end (300 units to the right).

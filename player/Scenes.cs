@@ -40,7 +40,7 @@ public static class Scenes
     // The game of each mini-game scene, by episode; the pairing is an inspector choice, read off the
     // hints in JOBS.md 4 (vehicle chase: episode 1 paths; fight: episode 2 music and episode 4 slots;
     // deflector: gated like episodes 1 and 3; tank shooter: episode 5 music).
-    private static readonly Type[] MiniGames =
+    internal static readonly Type[] MiniGames =
     {
         typeof(VehicleEngineWorld),
         typeof(GameController),

@@ -65,6 +65,16 @@ public class ComicTest : PlayerTest
         Assert.True(OnPage(5));
         Do("drag arrowButton 300 0", "wait 4");
         Assert.True(IsShowing("EndGameScreen"));
+
+        // The end screen's game button goes back to the mini-game page; its game (the vehicle chase,
+        // lost to three boxes) counts down and plays, and its result goes on to the next page.
+        Do("tap playGameButton", "wait 4");
+        Assert.True(OnPage(4));
+        Do("tap playButton", "wait 40");
+        Assert.Equal("true", SavedGame().Element("firstTimeTracker").Element("miniGameOneStarted").Value);
+        Assert.True(IsShowing("StarRating"));
+        Do("tap continueButton", "wait 4");
+        Assert.True(OnPage(5));
         Assert.Empty(commands.Errors);
     }
 
