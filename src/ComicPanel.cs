@@ -102,7 +102,6 @@ public class ComicPanel : MonoBehaviour {
 	// panel until its sound and its sub-animation have finished.
 	private IEnumerator PlayEvent(PanelAnimationEvent panelEvent) {
 		int parts = 0;
-		System.Action partComplete = () => parts--;
 		if (panelEvent.waitForCompletion) {
 			eventsRunning++;
 		}
@@ -110,7 +109,7 @@ public class ComicPanel : MonoBehaviour {
 
 		if (!string.IsNullOrEmpty(panelEvent.audioID)) {
 			parts++;
-			ElletecAudioController.CreateSound(panelEvent.audioID, panelEvent.audioLayer, panelEvent.audioID, partComplete, transform, panelEvent.loop);
+			ElletecAudioController.CreateSound(panelEvent.audioID, panelEvent.audioLayer, panelEvent.audioID, () => parts--, transform, panelEvent.loop);
 		}
 		if (panelEvent.narrationObject != null) {
 			panelEvent.narrationObject.bubbleText.text = Localization.Localize(panelEvent.localizationKey);
