@@ -7,11 +7,12 @@ using UnityEngine;
 // commands from standard input (see Commands). Time passes only through the commands, so a script
 // of commands always plays the same way.
 //
-//   Player [--data FOLDER] [--offline]
+//   Player [--data FOLDER] [--offline] [--debug]
 //
 // Application.persistentDataPath (save files, PlayerPrefs) is FOLDER, else the environment variable
 // GAME_DATA_PATH, else the folder "data" beside the program. --offline: the device has no network
-// (Application.internetReachability is NotReachable).
+// (Application.internetReachability is NotReachable). --debug plays the debug build
+// (Scenes.DebugBuild).
 public static class Program
 {
     public static int Main(string[] args)
@@ -32,9 +33,13 @@ public static class Program
             {
                 offline = true;
             }
+            else if (args[i] == "--debug")
+            {
+                Scenes.DebugBuild = true;
+            }
             else
             {
-                Console.Error.WriteLine("usage: Player [--data FOLDER] [--offline]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
+                Console.Error.WriteLine("usage: Player [--data FOLDER] [--offline] [--debug]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
                 return 2;
             }
         }
