@@ -64,7 +64,7 @@ public class MenuScreensTest : PlayerTest
 
         Do("tap comicButton", "wait 1");
 
-        // The comic's own page data are not in the repository; only the load is checked here.
+        // The comic itself is read in ComicTest; here the episode's start is checked.
         Assert.Equal("Comic Episode 1", Application.loadedLevelName);
         Assert.Equal("true", (string)SavedGame().Element("firstTimeTracker").Element("episodeOneStarted"));
     }
