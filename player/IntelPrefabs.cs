@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 // The clue hunt's prefabs (the comic's clue page holds an IntelItem): the intel manager with its two
@@ -20,7 +21,7 @@ public static partial class ToolPrefabs
             Calibration<ABTCalibrationIntel>(prefab, "ABTIntelTutorial", ABTType.PROJECTOR, ABTType.WINDOW);
         }, typeof(UIPanel), typeof(ABTCalibrationIntel));
         Tutorial<ABTTutorialIntel>("ABTIntelTutorial", ABTType.PROJECTOR, ABTType.WINDOW);
-        foreach (IntelType type in System.Enum.GetValues(typeof(IntelType)))
+        foreach (IntelType type in Enum.GetValues(typeof(IntelType)))
         {
             MenuPrefabs.Add(VirtualIntelToolPath(type), null, typeof(UISprite), typeof(IntelToolBase));
         }
@@ -87,7 +88,7 @@ public static partial class ToolPrefabs
         ABTManagerIntel manager = prefab.GetComponent<ABTManagerIntel>();
         manager.errorHeadder.AddComponent<UIPanel>();
         manager.closeButton = MiniGameScenes.Part<UIImageButton>(prefab, "closeButton").gameObject;
-        System.Array types = System.Enum.GetValues(typeof(IntelType));
+        Array types = Enum.GetValues(typeof(IntelType));
         manager.virtualTools = new VirtualIntelTool[types.Length];
         for (int i = 0; i < types.Length; i++)
         {
