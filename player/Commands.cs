@@ -161,8 +161,8 @@ public class Commands
         return lines;
     }
 
-    // What a user sees of a widget: a label's text, or a sprite's name (with its turn when it is turned);
-    // null for an empty label, a blank sprite or one faded out.
+    // What a user sees of a widget: a label's text, or a sprite's name (with its turn when it is turned,
+    // and how much of it shows when it is dimmed); null for an empty label, a blank sprite or one faded out.
     private static string Seen(UIWidget widget)
     {
         if (!widget.enabled || !widget.gameObject.activeInHierarchy)
@@ -180,7 +180,8 @@ public class Commands
             return null;
         }
         int turn = Mathf.RoundToInt(sprite.transform.rotation.eulerAngles.z) % 360;
-        return "[sprite " + sprite.spriteName + (turn != 0 ? " " + turn + "\u00b0" : "") + "]";
+        int shown = Mathf.RoundToInt(sprite.finalAlpha * 100f);
+        return "[sprite " + sprite.spriteName + (turn != 0 ? " " + turn + "\u00b0" : "") + (shown < 100 ? " " + shown + "%" : "") + "]";
     }
 
     // The object that a finger reaches by that name or path ("a/b" is a b under an a, "/a/b" starts at a

@@ -115,7 +115,7 @@ public static partial class MenuPrefabs
             reward.texturePrefix = "Reward";
             reward.startTexture = "RewardStart";
             rewards[i] = reward;
-            // The pages' art is not in the repository: each page is a blank image file.
+            // The pages' art is not in the repository: each page is a blank image asset.
             for (int n = 1; n <= RewardPageCount; n++)
             {
                 Host.RegisterResource(reward.path + "/Reward" + n + ".jpg", new TextAsset(""));
