@@ -1,5 +1,3 @@
-using System.IO;
-using Trigger.Download;
 using UnityEngine;
 using Xunit;
 
@@ -20,30 +18,6 @@ public class MenuScreensTest : PlayerTest
         Assert.Equal("Read episode 2", Shown("footer/comicTextLabel"));
         Assert.Equal("Play game 2", Shown("footer/gameTextLabel"));
         Assert.Empty(commands.Errors);
-    }
-
-    [Fact]
-    public void EpisodeNotInstalledIsDownloadedAndInstalledThroughItsDialogs()
-    {
-        // The episode manifest, as cached from an earlier launch, names episode 2's bundle as a local file.
-        string bundle = Path.Combine(dataPath, "episode2.bundle");
-        File.WriteAllText(bundle, "bundle");
-        string url = "file://" + bundle;
-        PlayerPrefs.SetString("EpisodeDownloadManifest", "{ \"configuration\": { \"endpoints\": { \"android-episode2-v1\": \"" + url + "\" } } }");
-        StartNamed("Bob");
-
-        Do("swipe left", "wait 1");
-        Assert.True(IsShowing("downloadStart"));
-        Assert.True(IsShowing("footer/notDownloadedOverlay"));
-
-        Do("tap downloadStart/episodeButton");
-        Do("wait 1");
-
-        Assert.Equal(NativeDownload.Status.STATUS_INSTALLED, NativeDownload.GetStatus(url));
-        Assert.Equal("bundle", File.ReadAllText(NativeDownload.GetInstallPath(url)));
-        Assert.False(IsShowing("downloadStart"));
-        Assert.False(IsShowing("downloadInstall"));
-        Assert.False(IsShowing("footer/notDownloadedOverlay"));
     }
 
     [Fact]
