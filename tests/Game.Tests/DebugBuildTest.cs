@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,30 @@ public class DebugBuildTest : PlayerTest, IDisposable
         Do(CornerTaps, "tap \"Clear Cache\"");
         Assert.False(File.Exists(Path.Combine(dataPath, "GameDataManager.xml")));
         Assert.Equal("Main Menu", Application.loadedLevelName);
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
+    public void ComicDebugMenuUnlocksPagesAndIntelShowsIntelBoundsAndDeletesData()
+    {
+        StartNamed("AGENT X");
+        Do("tap comicButton", "wait 8", "touch 500 400", "wait 5");
+
+        // The bounds' toggle keeps the menu open.
+        Do(CornerTaps, "tap \"Show Intel Bounds\"");
+        Assert.True(GuiShows("Hide Intel Bounds"));
+        PageSequenceController comic = PageSequenceController.Instance;
+        Do("tap \"Unlock Pages\"", "wait 8");
+        Assert.True(comic == null);
+        Assert.Equal(5, XDocument.Load(Path.Combine(dataPath, "PagesUnlocked.xml")).Descendants("boolean").Count(b => b.Value == "true"));
+        Do(CornerTaps, "tap \"Unlock Intel\"", "wait 8");
+        Assert.Equal("1", XDocument.Load(Path.Combine(dataPath, "AgentIntel.xml")).Descendants("episodePage").Single().Value);
+
+        // The clue of page 2 shows its bounds.
+        Do("tap tapButton", "wait 2", "swipe left on ComicSwipeGesture", "wait 2", "drag arrowButton 300 0", "wait 4");
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<ShowIntelBounds>());
+        Do(CornerTaps, "tap \"Delete Data\"");
+        Assert.Null(SavedGame().Element("agentName"));
         Assert.Empty(commands.Errors);
     }
 
