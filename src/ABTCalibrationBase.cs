@@ -522,7 +522,6 @@ public class ABTCalibrationBase : MonoBehaviour {
 		// Removed again in OnErrorContinueClick so the handler fires once for each error shown.
 		UIEventListener.Get(errorScreen.continueButton).onClick += OnErrorContinueClick;
 		
-		errorScreen.container.SetActive(true);
 		ElletecHelper.Tween<TweenAlpha>(errorScreen.container,0,1, 0.4f, CustomAnimationCurves.Instance.easeInCurve, null, 0, true);
 		ElletecHelper.Tween<TweenPosition>(errorScreen.container, errorCachePosition - new Vector3(0,100,0), errorCachePosition, 0.4f, CustomAnimationCurves.Instance.easeInCurve, null, 0);
 	}
@@ -571,7 +570,6 @@ public class ABTCalibrationBase : MonoBehaviour {
 		// The tutorial prefab is loaded from Resources under this screen's GameObject each time
 		// this runs.
 		tutorial = ElletecHelper.InstantiatePrefabFromResources<ABTTutorialBase>(tutorialResourcePath, gameObject);
-		tutorial.gameObject.SetActive(true);
 		
 		ElletecHelper.Tween<TweenAlpha>(tutorial.gameObject, 0,1, 0.4f, null, new EventDelegate(OnTutorialIntroComplete), 0, true);
 	}

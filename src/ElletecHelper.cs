@@ -175,10 +175,12 @@ public static class ElletecHelper
 
 	/// <summary>
 	/// Puts the target at the from value straight away, so nothing shows at the old value during a
-	/// delay, then plays forward.
+	/// delay, then plays forward. A hidden target is switched on: callers show a screen by tweening
+	/// it in and hide it with SetActive(false).
 	/// </summary>
 	private static T Play<T>(T tween) where T : UITweener
 	{
+		tween.gameObject.SetActive(true);
 		tween.ResetToBeginning();
 		tween.PlayForward();
 		return tween;
