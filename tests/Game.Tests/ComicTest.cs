@@ -42,7 +42,7 @@ public class ComicTest : PlayerTest
         Do("touch 500 400", "wait 5");
 
         // The tap group's panel narrates.
-        Assert.Equal("e1p1narration", Shown("Panel 1/NarationBubble/bubbleText"));
+        Assert.Equal("Episode 1, page 1.", Shown("Panel 1/NarationBubble/bubbleText"));
         Assert.True(IsShowing("Page 1 Group 1"));
         Do("swipe left on ComicSwipeGesture", "wait 2");
         Assert.True(IsShowing("Page 1 Group 1"));

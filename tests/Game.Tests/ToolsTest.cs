@@ -52,8 +52,8 @@ public class ToolsTest : PlayerTest
         Do("drag \"Agent Tool - XRay/tool\" 287 200", "wait 20");
         Assert.True(ClueSaved());
         Assert.Equal(100, SavedIntelProgress());
-        Assert.Equal("e1p2intelname", Shown("IntelCollectorDisplay/intelName"));
-        Assert.Equal("xraytoolid", Shown("IntelCollectorDisplay/toolDialogue"));
+        Assert.Equal("Clue of episode 1", Shown("IntelCollectorDisplay/intelName"));
+        Assert.Equal("X-ray", Shown("IntelCollectorDisplay/toolDialogue"));
         Assert.Empty(commands.Errors);
     }
 
