@@ -6,7 +6,7 @@ using UnityEngine;
 // needs (every menu root carries a MenuHandlerBaseClass, which MainMenuManager's swap calls), whose
 // serialized references are placeholder children named after the fields, plus the inspector values
 // that the code reads (arrays it indexes, scripts on objects that its fields only name as a
-// Transform). Prefabs with no entry here (episode pictures, digital panels, backgrounds) are blank
+// Transform). Prefabs with no entry here (episode pictures, backgrounds) are blank
 // placeholders that gain the scripts asked of them.
 public static partial class MenuPrefabs
 {

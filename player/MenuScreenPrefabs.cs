@@ -2,8 +2,8 @@ using System.Reflection;
 using UnityEngine;
 
 // The content of the menu screens that open from the profile and the settings (rewards, the comic
-// instructions) and of the episode select's download dialogs and the dossier, as the editor would
-// hold it (see MenuPrefabs).
+// instructions), of the episode select's download dialogs and info panels and of the dossier, as the
+// editor would hold it (see MenuPrefabs).
 public static partial class MenuPrefabs
 {
     private const string RewardPagesPath = "General/Textures/Rewards/Episode";
@@ -15,6 +15,28 @@ public static partial class MenuPrefabs
         Add(Gui + "Insructions Screen Prefabs/InstructionScreenManagerHub", Instructions, typeof(UIPanel), typeof(InstructionsScreenManager));
         Add(Gui + "Insructions Screen Prefabs/InstructionScreenManager", Instructions, typeof(UIPanel), typeof(InstructionsScreenManager));
         Add(Gui + "Dossier Menu Prefabs/Question Group", QuestionGroup, typeof(DossierQuestionPanel));
+        for (int i = 0; i < VehiclePanels.Length; i++)
+        {
+            Add(Gui + "Episode Select Prefabs/DigitalPanels/DigitalPanel_EP_" + (i + 1), DigitalPanel, typeof(UIPanel), typeof(EpisodeSelectDigitalPanel));
+        }
+    }
+
+    // The episode select's info panels, one per episode: the third group types the names of the
+    // episode's vehicles, which its script reads from its labels when it starts.
+    private static readonly System.Type[] VehiclePanels =
+    {
+        typeof(AutoVehicleTypeDigitalPanel1), typeof(AutoVehicleTypeDigitalPanel2), typeof(AutoVehicleTypeDigitalPanel3),
+        typeof(AutoVehicleTypeDigitalPanel4), typeof(AutoVehicleTypeDigitalPanel5),
+    };
+
+    private static void DigitalPanel(GameObject prefab)
+    {
+        int episode = int.Parse(prefab.name.Substring(prefab.name.LastIndexOf('_') + 1));
+        Component vehicles = prefab.GetComponent<EpisodeSelectDigitalPanel>().group3.gameObject.AddComponent(VehiclePanels[episode - 1]);
+        for (int i = 1; vehicles.GetType().GetField("vehicle_textLabel" + i) != null; i++)
+        {
+            Text((UILabel)vehicles.GetType().GetField("vehicle_textLabel" + i).GetValue(vehicles), null, "ep_vehicle_" + i);
+        }
     }
 
     // The eight dialogs start hidden, as does the overlay that dims the footer under them: the
