@@ -48,7 +48,7 @@ public static class ComicScenes
         }
         MenuPrefabs.Add("General/Prefabs/General/Gestures/ComicPageTurn", PageTurn, typeof(ScreenRaycaster), typeof(DragRecognizer), typeof(PageTurnSlider));
         MenuPrefabs.Add(Gui + "End Game Screen Prefabs/EndGameScreen", EndScreen, typeof(EndGameScreenManager));
-        MenuPrefabs.Add("General/Prefabs/General/ReviewRating/ReviewRating", null, typeof(ReviewRating));
+        MenuPrefabs.Add("General/Prefabs/General/ReviewRating/ReviewRating", ReviewPopUp, typeof(ReviewRating));
         MenuPrefabs.Add("General/Prefabs/General/LinkTo2014/LinkTo2014", null, typeof(LinkTo2014));
         MenuPrefabs.Add(Instructions + "Instructions Page Select/InstructionsPageSelect", PageSelectCoachMark, typeof(InstructionsPageSelect), typeof(TapRecognizer));
         MenuPrefabs.Add(Instructions + "Instructions Pinch To Zoom/InstructionsPinchToZoom", null, typeof(UIPanel), typeof(InstructionsPinchToZoom), typeof(TapRecognizer));
@@ -197,6 +197,14 @@ public static class ComicScenes
             screen.episodeAtlasLoaderResourcePath[i] = Gui + "End Game Screen Prefabs/Atlases/EndScreenAtlas_" + (i + 1);
         }
         MenuPrefabs.Label(screen.centerScreen.buildButton.transform, "Build");
+    }
+
+    // The review pop-up's title and message, localized by their keys, which the store's dialog asks with too.
+    private static void ReviewPopUp(GameObject prefab)
+    {
+        ReviewRating review = prefab.GetComponent<ReviewRating>();
+        review.titleKey = review.popUpTitleKey = "review_title";
+        review.messageKey = review.popUpMessageKey = "review_message";
     }
 
     // The coach mark's panel is scaled by its anchor over its reference position.
