@@ -97,6 +97,7 @@ public class DeflectorTest : PlayerTest
         Do("fingers 6 " + Drillex);
         Assert.False(IsShowing("ABTDeflectorTutorial"));
         Assert.NotEqual("00", Shown("HitLabel"));
+        Assert.Empty(commands.Errors);
     }
 
     [Fact]
