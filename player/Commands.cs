@@ -162,10 +162,10 @@ public class Commands
     }
 
     // What a user sees of a widget: a label's text, or a sprite's name (with its turn when it is turned,
-    // and how much of it shows when it is dimmed); null for an empty label, a blank sprite or one faded out.
+    // and how much of it shows when it is dimmed); null for one faded out, an empty label or a blank sprite.
     private static string Seen(UIWidget widget)
     {
-        if (!widget.enabled || !widget.gameObject.activeInHierarchy)
+        if (!widget.enabled || !widget.gameObject.activeInHierarchy || widget.finalAlpha <= 0f)
         {
             return null;
         }
@@ -175,7 +175,7 @@ public class Commands
             return string.IsNullOrEmpty(label.text) ? null : label.text.Replace("\n", "\\n");
         }
         UISprite sprite = widget as UISprite;
-        if (sprite == null || string.IsNullOrEmpty(sprite.spriteName) || sprite.finalAlpha <= 0f)
+        if (sprite == null || string.IsNullOrEmpty(sprite.spriteName))
         {
             return null;
         }
