@@ -274,8 +274,7 @@ public static partial class MiniGameScenes
         UISprite[] sprites = new UISprite[count];
         for (int i = 0; i < count; i++)
         {
-            sprites[i] = Plain<UISprite>(parent, count > 1 ? name + (i + 1) : name);
-            sprites[i].spriteName = spriteName;
+            sprites[i] = Sprite(parent, count > 1 ? name + (i + 1) : name, spriteName);
         }
         return sprites;
     }

@@ -52,7 +52,7 @@ public static partial class MiniGameScenes
         game.MissLabel = Plain<UILabel>(root, "MissLabel");
         game.HitBackground = Plain<Animation>(root, "HitBackground");
         game.MissBackground = Plain<Animation>(root, "MissBackground");
-        game.GamePause = Part<DeflectorGamePause>(scene.UIRoot, "DeflectorGamePause", typeof(UIPanel));
+        game.GamePause = MenuPrefabs.Part<DeflectorGamePause>(scene.UIRoot, "DeflectorGamePause", typeof(UIPanel));
         MenuPrefabs.MakeButtons(game.GamePause.transform);
 
         Set(game, "soundsPath", DeflectorSounds);

@@ -120,12 +120,11 @@ public static partial class MiniGameScenes
     // timer bar, the pads and the pause button, which sends PauseGame to the game.
     private static UIController FightHud(GameObject uiRoot, GameObject game)
     {
-        UIController ui = Part<UIController>(uiRoot, "FightHUD", typeof(UIPanel), typeof(CustomNGUIFade));
+        UIController ui = MenuPrefabs.Part<UIController>(uiRoot, "FightHUD", typeof(UIPanel), typeof(CustomNGUIFade));
         UISprite[] bars = new UISprite[PlayerStatus.MAX_LIFE];
         for (int i = 0; i < bars.Length; i++)
         {
-            bars[i] = Plain<UISprite>(ui.gameObject, "health" + (i + 1));
-            bars[i].spriteName = "Health";
+            bars[i] = Sprite(ui.gameObject, "health" + (i + 1), "Health");
         }
         Set(Get<HealthBar>(ui, "hp"), "healthBars", bars);
         Prompts(Get<InstructionPanel>(ui, "instructionsLeft"));
@@ -151,8 +150,7 @@ public static partial class MiniGameScenes
         {
             GameObject slot = Plain<Transform>(panel.gameObject, "slot" + i).gameObject;
             slot.transform.localPosition = new Vector3(0f, 240f - i * step, 0f);
-            arrows[i] = Plain<UISprite>(slot, "arrow");
-            arrows[i].spriteName = "Arrow";
+            arrows[i] = Sprite(slot, "arrow", "Arrow");
             if (i < slides.Length)
             {
                 slides[i] = Tween<TweenPosition>(slot, 0.3f);

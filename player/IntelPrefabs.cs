@@ -87,7 +87,7 @@ public static partial class ToolPrefabs
     {
         ABTManagerIntel manager = prefab.GetComponent<ABTManagerIntel>();
         manager.errorHeadder.AddComponent<UIPanel>();
-        manager.closeButton = MiniGameScenes.Part<UIImageButton>(prefab, "closeButton").gameObject;
+        manager.closeButton = MenuPrefabs.Part<UIImageButton>(prefab, "closeButton").gameObject;
         Array types = Enum.GetValues(typeof(IntelType));
         manager.virtualTools = new VirtualIntelTool[types.Length];
         for (int i = 0; i < types.Length; i++)

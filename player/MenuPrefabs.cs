@@ -145,11 +145,16 @@ public static partial class MenuPrefabs
         }
     }
 
-    // A placeholder part under parent carrying the script T (its own references filled in turn).
-    internal static T Part<T>(GameObject parent, string name) where T : Component
+    // A placeholder part under parent carrying the scripts, then T (its own references filled in turn
+    // with the parent's parts or placeholder children); it wakes with its parent.
+    internal static T Part<T>(GameObject parent, string name, params Type[] scripts) where T : Component
     {
         GameObject go = Host.CreatePrefab(name, true);
         go.transform.SetParent(parent.transform, false);
+        foreach (Type script in scripts)
+        {
+            go.AddComponent(script);
+        }
         return go.AddComponent<T>();
     }
 

@@ -61,7 +61,7 @@ public static partial class MiniGameScenes
     // The intro: a title, Play and Skip (Continue does as Skip); its panel fades out on Play.
     private static InstructionsScreen Intro(GameObject uiRoot, int episode, bool isDeflector)
     {
-        InstructionsScreen screen = Part<InstructionsScreen>(uiRoot, "InstructionsScreen", typeof(UIPanel));
+        InstructionsScreen screen = MenuPrefabs.Part<InstructionsScreen>(uiRoot, "InstructionsScreen", typeof(UIPanel));
         screen.episodeID = episode;
         screen.isDeflector = isDeflector;
         screen.fadeOutTime = 0.5f;
@@ -78,7 +78,7 @@ public static partial class MiniGameScenes
     // slides up from below the screen.
     private static StarRating Result(GameObject uiRoot, GameObject game)
     {
-        StarRating rating = Part<StarRating>(uiRoot, "StarRating", typeof(UIPanel));
+        StarRating rating = MenuPrefabs.Part<StarRating>(uiRoot, "StarRating", typeof(UIPanel));
         rating.tweenDuration = 0.5f;
         rating.initialPosition = new Vector3(0f, -PersistentData.fixedScreenHeight, 0f);
         rating.successString = "mini_game_success";
@@ -94,9 +94,7 @@ public static partial class MiniGameScenes
         for (int i = 0; i < stars.Length; i++)
         {
             object star = Activator.CreateInstance(starType, true);
-            UISprite sprite = Plain<UISprite>(rating.gameObject, "Star" + (i + 1));
-            sprite.spriteName = "Star";
-            Set(star, "starSprite", sprite);
+            Set(star, "starSprite", Sprite(rating.gameObject, "Star" + (i + 1), "Star"));
             stars.SetValue(star, i);
         }
         Set(rating, "stars", stars);
@@ -143,7 +141,7 @@ public static partial class MiniGameScenes
         prefab.AddComponent<UIRoot>();
         GameObject camera = Plain<Camera>(prefab, "Camera").gameObject;
         GameObject anchor = Plain<UIAnchor>(camera, "Anchor").gameObject;
-        PauseScreen screen = Part<PauseScreen>(anchor, "PauseScreen", typeof(UIPanel));
+        PauseScreen screen = MenuPrefabs.Part<PauseScreen>(anchor, "PauseScreen", typeof(UIPanel));
         Scenes.Replace(ref screen.animationPlay, null);
         foreach (string sound in new[] { "SFX", "VO" })
         {
@@ -155,25 +153,20 @@ public static partial class MiniGameScenes
         return prefab;
     }
 
-    // A blank placeholder part under parent carrying the scripts, then T, its references filled with
-    // the parent's parts or placeholder children; it wakes with its parent.
-    public static T Part<T>(GameObject parent, string name, params Type[] scripts) where T : Component
-    {
-        GameObject go = Host.CreatePrefab(name, true);
-        go.transform.SetParent(parent.transform, false);
-        foreach (Type script in scripts)
-        {
-            go.AddComponent(script);
-        }
-        return go.AddComponent<T>();
-    }
-
     // A plain part under parent with just the component T.
     public static T Plain<T>(GameObject parent, string name) where T : Component
     {
         GameObject go = Host.CreatePrefab(name);
         go.transform.SetParent(parent.transform, false);
         return go.AddComponent<T>();
+    }
+
+    // A sprite that shows spriteName.
+    public static UISprite Sprite(GameObject parent, string name, string spriteName)
+    {
+        UISprite sprite = Plain<UISprite>(parent, name);
+        sprite.spriteName = spriteName;
+        return sprite;
     }
 
     // A label that shows the text of a language key.

@@ -194,10 +194,10 @@ public static partial class MiniGameScenes
     {
         AgShooterHud hud = Plain<UIPanel>(uiRoot, "ShooterHud").gameObject.AddComponent<AgShooterHud>();
         Set(hud, "customFade", hud.gameObject.AddComponent<CustomNGUIFade>());
-        Set(hud, "timerFillSprite", ShooterSprite(hud.gameObject, "TimerFill", "timer_fill"));
+        Set(hud, "timerFillSprite", Sprite(hud.gameObject, "TimerFill", "timer_fill"));
         Set(hud, "overheatGauge", ShooterGauge(hud.gameObject, "OverheatGauge", "heat_bar", 12));
         Set(hud, "hitsGauge", ShooterGauge(hud.gameObject, "HitsGauge", "hits_bar", 2));
-        UISprite icon = ShooterSprite(hud.gameObject, "HitTarget", "_none_");
+        UISprite icon = Sprite(hud.gameObject, "HitTarget", "_none_");
         TweenAlpha iconFade = icon.gameObject.AddComponent<TweenAlpha>();
         iconFade.from = 1f;
         iconFade.to = 0f;
@@ -207,7 +207,7 @@ public static partial class MiniGameScenes
         Set(hud, "targetAlphaTweener", iconFade);
         Set(hud, "uiCam", uiRoot.GetComponent<GameDataHelper>().guiCamera);
 
-        UISprite pause = ShooterSprite(hud.gameObject, "PauseButton", "pause_button");
+        UISprite pause = Sprite(hud.gameObject, "PauseButton", "pause_button");
         pause.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(hud.Pause));
         Set(hud, "pauseButton", pause.gameObject);
         hud.animationPlay = manager;
@@ -220,17 +220,10 @@ public static partial class MiniGameScenes
         List<GameObject> list = new List<GameObject>();
         for (int i = 0; i < segments; i++)
         {
-            list.Add(ShooterSprite(gauge.gameObject, "Segment" + (i + 1), spriteName).gameObject);
+            list.Add(Sprite(gauge.gameObject, "Segment" + (i + 1), spriteName).gameObject);
         }
         Set(gauge, "segments", list);
         return gauge;
-    }
-
-    private static UISprite ShooterSprite(GameObject parent, string name, string spriteName)
-    {
-        UISprite sprite = Plain<UISprite>(parent, name);
-        sprite.spriteName = spriteName;
-        return sprite;
     }
 
     // A particle prefab that ParticleFXManager knows by its key.

@@ -24,7 +24,7 @@ public static partial class ToolPrefabs
     {
         ABTManagerTwist manager = prefab.GetComponent<ABTManagerTwist>();
         manager.errorHeadder.AddComponent<UIPanel>();
-        manager.closeButton = MiniGameScenes.Part<UIImageButton>(prefab, "closeButton").gameObject;
+        manager.closeButton = MenuPrefabs.Part<UIImageButton>(prefab, "closeButton").gameObject;
         manager.instructionBubble.bubbleText.gameObject.AddComponent<UILocalize>();
         manager.TwistShader = Shader.Find("Ultra Agents/Twist");
         manager.TwistMaterial = new Material(manager.TwistShader);
