@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -31,16 +29,6 @@ public class DeflectorTest : PlayerTest
         Do("tap profileButton", "wait 2", "tap Episode3Button", "wait 2", "tap playGameButton", "wait 4", "tap playButton", "wait 2");
     }
 
-    private int SavedRating()
-    {
-        return SavedGame().Element("miniGames").Elements().Where(g => (int)g.Element("episodeID") == 3).Select(g => (int)g.Element("rating")).Single();
-    }
-
-    private static float StarAlpha(int star)
-    {
-        return Commands.Find("StarRating/Star" + star).GetComponent<UISprite>().alpha;
-    }
-
     [Fact]
     public void DeflectorPlayedWithTheBrickToAWinAndToALossWithItsRating()
     {
@@ -54,16 +42,16 @@ public class DeflectorTest : PlayerTest
         Assert.Equal("30", Shown("HitLabel"));
         Assert.Equal("00", Shown("MissLabel"));
         Assert.Equal("Mission complete", Shown("StarRating/msgLabelUILocalize"));
-        Assert.Equal(3, SavedRating());
-        Assert.Equal(1f, StarAlpha(3));
+        Assert.Equal(3, SavedRating(3));
+        Assert.Equal(1f, Stars("StarRating")[2]);
 
         // Without the brick no ball is deflected.
         Do("tap replayButton", "wait 100");
         Assert.Equal("00", Shown("HitLabel"));
         Assert.Equal("30", Shown("MissLabel"));
         Assert.Equal("Mission failed", Shown("StarRating/msgLabelUILocalize"));
-        Assert.Equal(0.25f, StarAlpha(1));
-        Assert.Equal(3, SavedRating());
+        Assert.Equal(0.25f, Stars("StarRating")[0]);
+        Assert.Equal(3, SavedRating(3));
         Assert.Empty(commands.Errors);
     }
 

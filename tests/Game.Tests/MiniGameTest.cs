@@ -138,16 +138,4 @@ public class MiniGameTest : PlayerTest
         int turn = seen.EndsWith("Instruction") ? 0 : int.Parse(seen.Substring(seen.LastIndexOf(' ') + 1));
         return new[] { "up", "left", "down", "right" }[turn / 90] + "Button";
     }
-
-    private static float[] Stars(string screen)
-    {
-        float[] alphas = new float[3];
-        for (int i = 0; i < alphas.Length; i++)
-        {
-            GameObject star = Commands.Find(screen + "/Star" + (i + 1));
-            UISprite sprite = star.GetComponent<ProfileScreenStar>() != null ? star.GetComponent<ProfileScreenStar>().sprite : star.GetComponent<UISprite>();
-            alphas[i] = sprite.alpha;
-        }
-        return alphas;
-    }
 }

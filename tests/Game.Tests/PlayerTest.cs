@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using UnityEngine;
@@ -74,6 +75,25 @@ public abstract class PlayerTest : EngineTest
     protected XElement SavedGame()
     {
         return XDocument.Load(Path.Combine(dataPath, "GameDataManager.xml")).Root;
+    }
+
+    // The episode's mini-game rating in GameDataManager.xml.
+    protected int SavedRating(int episode)
+    {
+        return (int)SavedGame().Element("miniGames").Elements().Single(e => (int)e.Element("episodeID") == episode).Element("rating");
+    }
+
+    // How much of each of the three stars of a result (StarRating) or of the profile shows.
+    protected static float[] Stars(string screen)
+    {
+        float[] alphas = new float[3];
+        for (int i = 0; i < alphas.Length; i++)
+        {
+            GameObject star = Commands.Find(screen + "/Star" + (i + 1));
+            UISprite sprite = star.GetComponent<ProfileScreenStar>() != null ? star.GetComponent<ProfileScreenStar>().sprite : star.GetComponent<UISprite>();
+            alphas[i] = sprite.alpha;
+        }
+        return alphas;
     }
 
     // The PlayerPrefs key under which PersistentData keeps the language.

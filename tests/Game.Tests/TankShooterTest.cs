@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,27 +27,17 @@ public class TankShooterTest : PlayerTest
 
         // Won in well under half of the 60 seconds.
         Assert.Equal("Mission complete", Shown("StarRating/msgLabelUILocalize"));
-        Assert.Equal(new[] { 1f, 1f, 1f }, StarAlphas());
-        Assert.Equal(3, SavedRating());
+        Assert.Equal(new[] { 1f, 1f, 1f }, Stars("StarRating"));
+        Assert.Equal(3, SavedRating(5));
 
         Do("tap replayButton", "wait 4", "wait 61");
         Assert.Equal("Mission failed", Shown("StarRating/msgLabelUILocalize"));
-        Assert.Equal(new[] { 0.25f, 0.25f, 0.25f }, StarAlphas());
-        Assert.Equal(3, SavedRating());
+        Assert.Equal(new[] { 0.25f, 0.25f, 0.25f }, Stars("StarRating"));
+        Assert.Equal(3, SavedRating(5));
 
         Do("tap continueButton", "wait 2");
         Assert.Equal("Main Menu", Application.loadedLevelName);
         Assert.Empty(commands.Errors);
     }
 
-    private static float[] StarAlphas()
-    {
-        return new[] { "Star1", "Star2", "Star3" }.Select(s => Commands.Find("StarRating/" + s).GetComponent<UISprite>().alpha).ToArray();
-    }
-
-    // Episode 5's rating in GameDataManager.xml.
-    private int SavedRating()
-    {
-        return (int)SavedGame().Element("miniGames").Elements().Single(e => (int)e.Element("episodeID") == 5).Element("rating");
-    }
 }
