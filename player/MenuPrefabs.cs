@@ -6,8 +6,8 @@ using UnityEngine;
 // needs (every menu root carries a MenuHandlerBaseClass, which MainMenuManager's swap calls), whose
 // serialized references are placeholder children named after the fields, plus the inspector values
 // that the code reads (arrays it indexes, scripts on objects that its fields only name as a
-// Transform). Prefabs with no entry here (episode pictures, backgrounds) are blank
-// placeholders that gain the scripts asked of them.
+// Transform). Prefabs with no entry here (backgrounds) are blank placeholders that gain the
+// scripts asked of them.
 public static partial class MenuPrefabs
 {
     private const string Gui = "General/Prefabs/General/GUI/";
@@ -56,6 +56,8 @@ public static partial class MenuPrefabs
         screen.episodeTitleAudioClipResourcePath = new string[] { "", "", "", "", "" };
         screen.footer.miniGameScene = (string[])Scenes.MiniGameScenes.Clone();
         DownloadDialogs(screen);
+        // The cover in the middle opens the active episode's comic.
+        Part<EpisodeSelectHubCover>(screen.centerScreen.gameObject, "hubCover");
 
         EpisodeSelectHeader header = screen.header;
         header.PortraitObjects = new EpisodeSelectPortrait[5];

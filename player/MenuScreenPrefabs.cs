@@ -2,8 +2,8 @@ using System.Reflection;
 using UnityEngine;
 
 // The content of the menu screens that open from the profile and the settings (rewards, the comic
-// instructions), of the episode select's download dialogs and info panels and of the dossier, as the
-// editor would hold it (see MenuPrefabs).
+// instructions), of the episode select's download dialogs, info panels and episode pictures and of
+// the dossier, as the editor would hold it (see MenuPrefabs).
 public static partial class MenuPrefabs
 {
     private const string RewardPagesPath = "General/Textures/Rewards/Episode";
@@ -18,21 +18,37 @@ public static partial class MenuPrefabs
         for (int i = 0; i < VehiclePanels.Length; i++)
         {
             Add(Gui + "Episode Select Prefabs/DigitalPanels/DigitalPanel_EP_" + (i + 1), DigitalPanel, typeof(UIPanel), typeof(EpisodeSelectDigitalPanel));
+            Add(Gui + "Episode Select Prefabs/Episodes/EpisodeSelectBG_" + (i + 1), EpisodePicture, typeof(UITexture));
         }
     }
 
-    // The episode select's info panels, one per episode: the third group types the names of the
-    // episode's vehicles, which its script reads from its labels when it starts.
+    // An episode's picture in the episode select's carousel, with its title, a texture per language.
+    private static void EpisodePicture(GameObject prefab)
+    {
+        Part<EpisodeSelectTitleLocalization>(prefab, "title", typeof(UITexture)).episodeID = prefab.name.Substring(prefab.name.LastIndexOf('_') + 1);
+    }
+
+    // The episode select's info panels, one per episode: the second group's tools (AppBrickTools)
+    // type the codes of the episode's bricks, and the third group types the names of the episode's
+    // vehicles, which its script reads from its labels when it starts.
     private static readonly System.Type[] VehiclePanels =
     {
         typeof(AutoVehicleTypeDigitalPanel1), typeof(AutoVehicleTypeDigitalPanel2), typeof(AutoVehicleTypeDigitalPanel3),
         typeof(AutoVehicleTypeDigitalPanel4), typeof(AutoVehicleTypeDigitalPanel5),
     };
 
+    private static readonly System.Type[] BrickPanels =
+    {
+        typeof(AutoTypeDigitalPanelEp1), typeof(AutoTypeDigitalPanelEp2), typeof(AutoTypeDigitalPanelEp3),
+        typeof(AutoTypeDigitalPanelEp4), typeof(AutoTypeDigitalPanelEp5),
+    };
+
     private static void DigitalPanel(GameObject prefab)
     {
         int episode = int.Parse(prefab.name.Substring(prefab.name.LastIndexOf('_') + 1));
-        Component vehicles = prefab.GetComponent<EpisodeSelectDigitalPanel>().group3.gameObject.AddComponent(VehiclePanels[episode - 1]);
+        EpisodeSelectDigitalPanel panel = prefab.GetComponent<EpisodeSelectDigitalPanel>();
+        panel.AppBrickTools.AddComponent(BrickPanels[episode - 1]);
+        Component vehicles = panel.group3.gameObject.AddComponent(VehiclePanels[episode - 1]);
         for (int i = 1; vehicles.GetType().GetField("vehicle_textLabel" + i) != null; i++)
         {
             Text((UILabel)vehicles.GetType().GetField("vehicle_textLabel" + i).GetValue(vehicles), null, "ep_vehicle_" + i);

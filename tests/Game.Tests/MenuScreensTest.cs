@@ -21,6 +21,25 @@ public class MenuScreensTest : PlayerTest
     }
 
     [Fact]
+    public void InfoPanelTypesTheEpisodesBrickCodesAndTheCoverOpensItsComicOnceInstalled()
+    {
+        CacheEpisode2Manifest();
+        StartNamed("Bob");
+
+        Do("swipe left", "wait 1", "tap hubCover/centerButton", "wait 1");
+        Assert.Equal("Main Menu", Application.loadedLevelName);
+
+        // The panel shows the episode's title, then types the bricks' codes in its second group.
+        Do("tap downloadStart/episodeButton", "wait 12");
+        Assert.Equal("70167", Shown("AppBrickTools/appBrick_textLabel1"));
+        Assert.Equal("70170", Shown("AppBrickTools/appBrick_textLabel3"));
+
+        Do("tap hubCover/centerButton", "wait 2");
+        Assert.Equal("Comic Episode 2", Application.loadedLevelName);
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
     public void GameButtonIsOffUntilTheMiniGameWasPlayed()
     {
         StartNamed("Bob");

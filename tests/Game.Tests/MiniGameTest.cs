@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -44,9 +43,7 @@ public class MiniGameTest : PlayerTest
     {
         // Episode 2 is downloaded (its bundle named by the cached manifest as a local file); its game
         // was played once, so the episode select's game button is on.
-        string bundle = Path.Combine(dataPath, "episode2.bundle");
-        File.WriteAllText(bundle, "bundle");
-        PlayerPrefs.SetString("EpisodeDownloadManifest", "{ \"configuration\": { \"endpoints\": { \"android-episode2-v1\": \"file://" + bundle + "\" } } }");
+        CacheEpisode2Manifest();
         StartNamed("Bob");
         GameDataManager.Instance.SetMiniGameInfo(-1, 2);
         Do("swipe left", "wait 1", "tap downloadStart/episodeButton", "wait 1", "tap gameButton", "wait 2");

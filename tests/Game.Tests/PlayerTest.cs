@@ -43,6 +43,15 @@ public abstract class PlayerTest : EngineTest
         Do("type agentNameText " + agentName, "tap doneButton", "wait 1", "tap downloadWelcome/cancelButton");
     }
 
+    // Episode 2's bundle, a local file that the episode manifest cached by an earlier launch names;
+    // the episode select's download installs it.
+    protected void CacheEpisode2Manifest()
+    {
+        string bundle = Path.Combine(dataPath, "episode2.bundle");
+        File.WriteAllText(bundle, "bundle");
+        PlayerPrefs.SetString("EpisodeDownloadManifest", "{ \"configuration\": { \"endpoints\": { \"android-episode2-v1\": \"file://" + bundle + "\" } } }");
+    }
+
     protected void Do(params string[] lines)
     {
         foreach (string line in lines)
