@@ -38,6 +38,16 @@ public static partial class MiniGameScenes
         game.HitZones = new List<Zone> { DeflectorZone(root, "HitZoneLeft", -380f, 0f, 260f, 768f), DeflectorZone(root, "HitZoneRight", 380f, 0f, 260f, 768f) };
         game.MissZones = new List<Zone> { DeflectorZone(root, "MissZone", 0f, -350f, 500f, 60f) };
         game.RedZones = new List<Zone> { DeflectorZone(root, "RedZone", 0f, -250f, 500f, 100f) };
+        // A ball that enters a hit or miss zone leaves a burst there, drawn over the zone's background,
+        // which goes after a second.
+        GameObject burst = Host.CreatePrefab("Burst");
+        burst.AddComponent<ParticleSystem>();
+        burst.AddComponent<AutoDestroyParticles>().deathTime = 1f;
+        burst.AddComponent<SetRenderQueue>().m_type = SetRenderQueue.RenderType.FRONT;
+        foreach (Zone zone in new[] { game.HitZones[0], game.HitZones[1], game.MissZones[0] })
+        {
+            zone.EffectPrefab = burst;
+        }
 
         // A turning blocker in the top corner, out of the balls' way.
         Blocker blocker = Plain<Blocker>(root, "Blocker");

@@ -1,9 +1,11 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 // The direction-prompt fight's content (GameController, episodes 2 and 4): the state machine and its
 // eight states, two pads, the HUD with the prompts, the health bar, the timer bar and the pause
-// button, the fighters' and the camera's animators, and the music and effects players.
+// button, the fighters' and the camera's animators, the moves' particle effects, and the music and
+// effects players.
 public static partial class MiniGameScenes
 {
     // Correct rounds to win.
@@ -64,29 +66,47 @@ public static partial class MiniGameScenes
 
     // The fighters' moves: a hit (five kinds), a blow taken (three), the last fall, each ending in
     // OnAnimationComplete; then the celebration or the reload, ending in OnResultAnimated; then idle.
+    // Halfway, a move's clip plays its effect, a particle system that DDRParticleEffectsController (on
+    // the fighters) names.
     private static void FightMoves(Animator fighters)
     {
+        DDRParticleEffectsController effects = fighters.gameObject.AddComponent<DDRParticleEffectsController>();
+        foreach (FieldInfo field in typeof(DDRParticleEffectsController).GetFields())
+        {
+            field.SetValue(effects, Plain<ParticleSystem>(fighters.gameObject, field.Name));
+        }
         fighters.AddState("Idle", null);
+        string[] hits = { "Correct1Head", "Correct2HitBody", "Correct3Landing1", "Correct4Hit1", "Correct5Hit1" };
         for (int i = 1; i <= 5; i++)
         {
-            FightMove(fighters, "Correct" + i, "OnAnimationComplete");
+            FightMove(fighters, "Correct" + i, "OnAnimationComplete", hits[i - 1]);
         }
+        string[] blows = { "Wrong1Body1", "Wrong2Hit1", "Wrong3Hit1" };
         for (int i = 1; i <= 3; i++)
         {
-            FightMove(fighters, "Wrong" + i, "OnAnimationComplete");
+            FightMove(fighters, "Wrong" + i, "OnAnimationComplete", blows[i - 1]);
         }
-        FightMove(fighters, "JuggleDroop", "OnAnimationComplete");
-        FightMove(fighters, "Celebrate", "OnResultAnimated");
-        FightMove(fighters, "Reload", "OnResultAnimated");
+        FightMove(fighters, "JuggleDroop", "OnAnimationComplete", "JuggleDropDizzy");
+        FightMove(fighters, "Celebrate", "OnResultAnimated", "CelebrateHit1");
+        FightMove(fighters, "Reload", "OnResultAnimated", null);
         fighters.AddTransition("TriggerIdle", "Idle");
     }
 
-    // A state reached by "Trigger" + its name, whose one-second clip sends the event at its end.
-    private static void FightMove(Animator fighters, string move, string endEvent)
+    // A state reached by "Trigger" + its name, whose one-second clip plays its effect (if any) at
+    // half a second and sends the event at its end.
+    private static void FightMove(Animator fighters, string move, string endEvent, string effect)
     {
         AnimationClip clip = new AnimationClip();
         clip.name = move;
         clip.length = 1f;
+        if (effect != null)
+        {
+            AnimationEvent play = new AnimationEvent();
+            play.functionName = "PlayEffect";
+            play.stringParameter = effect;
+            play.time = 0.5f;
+            clip.AddEvent(play);
+        }
         AnimationEvent end = new AnimationEvent();
         end.functionName = endEvent;
         end.time = clip.length;
