@@ -12,7 +12,10 @@ using UnityEngine;
 //           page turn;
 //   page 3: the antimatter twist page: a tap group offering a hidden group, then a page turn;
 //   page 4: the mini-game page, with the episode's game;
-//   page 5: one page-turn group, after which the end screen comes.
+//   page 5: a dialogue page (DIALOGUE in the sequence) with one page-turn group, after which the end
+//           screen comes.
+// The swipe and page-turn groups of page 1 and the dialogue page hold the other panel kinds
+// (ComicPanelPrefabs).
 // The prefab paths of pages and groups (PageObject.pageName, PanelGroupObject.panelGroupName) are
 // inspector values, chosen here. The UI lies under a UI root scaled as NGUI scales it (2 / 768 of a
 // unit a pixel), seen by orthographic cameras of size 1, so a touch finds the part under it.
@@ -32,7 +35,7 @@ public static class ComicScenes
         PageType.GAMEPLAY,
         PageType.PANEL,
         PageType.MINI_GAME,
-        PageType.PANEL,
+        PageType.DIALOGUE,
     };
 
     private static string PagePath(int episode, int page)
@@ -52,14 +55,15 @@ public static class ComicScenes
         MenuPrefabs.Add("General/Prefabs/General/LinkTo2014/LinkTo2014", null, typeof(LinkTo2014));
         MenuPrefabs.Add(Instructions + "Instructions Page Select/InstructionsPageSelect", PageSelectCoachMark, typeof(InstructionsPageSelect), typeof(TapRecognizer));
         MenuPrefabs.Add(Instructions + "Instructions Pinch To Zoom/InstructionsPinchToZoom", null, typeof(UIPanel), typeof(InstructionsPinchToZoom), typeof(TapRecognizer));
+        ComicPanelPrefabs.Register();
     }
 
     private static void RegisterEpisode(int episode)
     {
         Page(episode, 1, typeof(ComicPage), null,
             Group(episode, 1, 1, ProgressInteraction.Tap, panel => Narration(panel, episode)),
-            Group(episode, 1, 2, ProgressInteraction.Left, null),
-            Group(episode, 1, 3, ProgressInteraction.PageTurn, null));
+            Group(episode, 1, 2, ProgressInteraction.Left, ComicPanelPrefabs.PanelEvents),
+            Group(episode, 1, 3, ProgressInteraction.PageTurn, panel => ComicPanelPrefabs.FramePlayers(panel, episode)));
         Page(episode, 2, typeof(ComicPage), null,
             Group(episode, 2, 1, ProgressInteraction.Tap, Clue),
             Group(episode, 2, 2, ProgressInteraction.PageTurn, null));
@@ -69,8 +73,8 @@ public static class ComicScenes
             Group(episode, 3, 1, ProgressInteraction.Tap, null),
             Group(episode, 3, 2, ProgressInteraction.PageTurn, null));
         Page(episode, 4, typeof(ComicPageMiniGame), page => MiniGamePage(page, episode));
-        Page(episode, 5, typeof(ComicPage), null,
-            Group(episode, 5, 1, ProgressInteraction.PageTurn, null));
+        Page(episode, 5, typeof(ComicPageDialogue), ComicPanelPrefabs.DialoguePage,
+            Group(episode, 5, 1, ProgressInteraction.PageTurn, panel => ComicPanelPrefabs.Dialogue(panel, episode)));
     }
 
     // A page prefab with its panel groups in order; a clipped panel, as ComicPage.Awake needs.

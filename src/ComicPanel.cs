@@ -113,8 +113,8 @@ public class ComicPanel : MonoBehaviour {
 		}
 		if (panelEvent.narrationObject != null) {
 			panelEvent.narrationObject.bubbleText.text = Localization.Localize(panelEvent.localizationKey);
-			panelEvent.narrationObject.Intro();
 			panelEvent.narrationObject.Init();
+			panelEvent.narrationObject.Intro();
 		}
 		if (panelEvent.modifier != null) {
 			panelEvent.modifier.StartModifier();
