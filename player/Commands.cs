@@ -17,9 +17,11 @@ using UnityEngine;
 //                       bottom left); at several points, quick taps one after another
 //   drag NAME DX DY     one finger down on the object, moved DX, DY pixels over a second, lifted
 //   hold NAME SECONDS   one finger pressed on the object and held
-//   fingers SECONDS [rotate DEGREES] [scale FACTOR] X,Y X,Y ...
+//   fingers SECONDS [rotate DEGREES] [scale FACTOR] [flicker] X,Y X,Y ...
 //                       fingers laid down together at those points, held (turned evenly about their
-//                       centre, counterclockwise, and spread from it to FACTOR times), lifted together
+//                       centre, counterclockwise, and spread from it to FACTOR times), lifted together;
+//                       with flicker the last one is lifted and laid again in turns, a tenth of a
+//                       second each, as a foot that the screen keeps losing
 //   swipe left|right|up|down [on NAME]
 //   wait SECONDS        the frame loop runs on
 //   show                the screen: each active label's path and text, each visible sprite, IMGUI texts
@@ -437,10 +439,17 @@ public class Commands
         float seconds = 0f;
         float degrees = 0f;
         float scale = 1f;
+        bool flicker = false;
         int first = 1;
         bool ok = words.Length > 1 && TryNumber(words[0], out seconds) && seconds >= 0f;
-        while (ok && first + 1 < words.Length && (words[first] == "rotate" || words[first] == "scale"))
+        while (ok && first + 1 < words.Length && (words[first] == "rotate" || words[first] == "scale" || words[first] == "flicker"))
         {
+            if (words[first] == "flicker")
+            {
+                flicker = true;
+                first++;
+                continue;
+            }
             if (words[first] == "rotate")
             {
                 ok = TryNumber(words[first + 1], out degrees);
@@ -464,8 +473,14 @@ public class Commands
         }
         if (!ok || points.Count == 0)
         {
-            output.WriteLine("fingers: SECONDS [rotate DEGREES] [scale FACTOR] X,Y X,Y ...");
+            output.WriteLine("fingers: SECONDS [rotate DEGREES] [scale FACTOR] [flicker] X,Y X,Y ...");
             return;
+        }
+        int flickerFrames = Frames(0.1f);
+        Func<int, int, bool> up = null;
+        if (flicker)
+        {
+            up = (k, i) => i == points.Count - 1 && k / flickerFrames % 2 == 1;
         }
 
         int frames = Frames(seconds);
@@ -479,7 +494,7 @@ public class Commands
                 at[i] = centre + (Vector2)(turn * (Vector3)((points[i] - centre) * (1f + (scale - 1f) * along)));
             }
             return at;
-        }, null);
+        }, null, up);
         Run(SettleSeconds);
     }
 
@@ -551,23 +566,30 @@ public class Commands
     }
 
     // Fingers on the screen, one frame at a time: finger i at at(k)[i] in frame k, down in frame 0,
-    // lifted in frame `frames`, moved or stationary between. after(k, move) runs after each frame with
-    // the first finger's move in it.
-    private void Press(int frames, Func<int, Vector2[]> at, Action<int, Vector2> after)
+    // lifted in frame `frames`, moved or stationary between; where up(k, i) a finger other than the
+    // first is lifted in frame k (and off while it stays up, down again after). after(k, move) runs
+    // after each frame with the first finger's move in it.
+    private void Press(int frames, Func<int, Vector2[]> at, Action<int, Vector2> after, Func<int, int, bool> up = null)
     {
         Vector2[] last = null;
         for (int k = 0; k <= frames && !Host.QuitRequested; k++)
         {
             Vector2[] now = at(k);
-            Touch[] touches = new Touch[now.Length];
+            List<Touch> touches = new List<Touch>();
             for (int i = 0; i < now.Length; i++)
             {
+                bool wasUp = up != null && k > 0 && up(k - 1, i);
+                bool isUp = up != null && up(k, i);
+                if (wasUp && (isUp || k == frames))
+                {
+                    continue;
+                }
                 Vector2 delta = last == null ? Vector2.zero : now[i] - last[i];
-                TouchPhase phase = k == 0 ? TouchPhase.Began : k == frames ? TouchPhase.Ended
+                TouchPhase phase = k == 0 || wasUp ? TouchPhase.Began : k == frames || isUp ? TouchPhase.Ended
                     : delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
-                touches[i] = new Touch(i, now[i], delta, phase);
+                touches.Add(new Touch(i, now[i], delta, phase));
             }
-            Input.SimulateTouches(touches);
+            Input.SimulateTouches(touches.ToArray());
             Frame();
             if (after != null)
             {

@@ -20,9 +20,10 @@ public static partial class MiniGameScenes
         ABTManagerDeflector manager = root.GetComponent<ABTManagerDeflector>();
         manager.errorHeadder = Plain<UIPanel>(root, "errorHeadder").gameObject;
 
-        // The two bricks that the calibration offers; the drillex is the one that finger mode uses.
-        ToolPrefabs.Brick<ABTToolBase>(root, ABTType.SPYDER);
-        game.Tool = ToolPrefabs.Brick<ABTToolBase>(root, ABTType.DRILLEX);
+        // The two bricks that the calibration offers, each with its alternate; the drillex is the one
+        // that finger mode uses.
+        ToolPrefabs.Alternate(ToolPrefabs.Brick<ABTToolBase>(root, ABTType.SPYDER));
+        game.Tool = ToolPrefabs.Alternate(ToolPrefabs.Brick<ABTToolBase>(root, ABTType.DRILLEX));
 
         Rigidbody2D paddle = Plain<Rigidbody2D>(root, "Paddle");
         paddle.isKinematic = true;

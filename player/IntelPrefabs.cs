@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 // The clue hunt's prefabs (the comic's clue page holds an IntelItem): the intel manager with its two
-// bricks (projector, window) and the virtual tool that each kind of clue asks for, the intel
+// bricks (projector, window with its alternate), the virtual tool and the effect (a visor) that each
+// kind of clue asks for, the intel
 // calibration and its tutorial, and the display that shows a collected clue. The clue is an x-ray
 // clue whose found area is a box of 120 units about a point up and to the right of the page's
 // centre, where the brick or the on-screen tool must be brought.
@@ -24,6 +25,7 @@ public static partial class ToolPrefabs
         foreach (IntelType type in Enum.GetValues(typeof(IntelType)))
         {
             MenuPrefabs.Add(VirtualIntelToolPath(type), null, typeof(UISprite), typeof(IntelToolBase));
+            MenuPrefabs.Add(IntelEffectPath(type), prefab => MiniGameScenes.Plain<UISprite>(prefab, "visor").gameObject.AddComponent<VisorEffect>());
         }
         MenuPrefabs.Add(AgentTools + "IntelCollectorDisplay", IntelDisplay, typeof(IntelCollectorDisplay));
         MenuPrefabs.Add(AgentTools + "Agent Tool - XRay", prefab => AgentTool(prefab, IntelType.XRAY), typeof(AgentToolXray));
@@ -81,6 +83,13 @@ public static partial class ToolPrefabs
         return PowerBricks + "Intel/Virtual Tool " + type;
     }
 
+    // The effect that a brick shows while it hunts: the agent's visor, which the window brick does
+    // without.
+    private static string IntelEffectPath(IntelType type)
+    {
+        return PowerBricks + "Intel/Effect " + type;
+    }
+
     // The manager: the banner, the close button that slides in, a virtual tool for each kind of clue
     // and the two bricks, the projector being the one that finger mode uses.
     private static void IntelManager(GameObject prefab)
@@ -95,11 +104,11 @@ public static partial class ToolPrefabs
             VirtualIntelTool tool = new VirtualIntelTool();
             tool.toolType = (IntelType)types.GetValue(i);
             tool.toolPath = VirtualIntelToolPath(tool.toolType);
-            tool.effectPath = PowerBricks + "Intel/Effect " + tool.toolType;
+            tool.effectPath = IntelEffectPath(tool.toolType);
             manager.virtualTools[i] = tool;
         }
         Brick<ABTToolBase>(prefab, ABTType.PROJECTOR).isPrimaryTool = true;
-        Brick<ABTToolBase>(prefab, ABTType.WINDOW);
+        Alternate(Brick<ABTToolBase>(prefab, ABTType.WINDOW));
     }
 
     // The clue's display: the picture, the tool's icon, and its name, tool and description texts.

@@ -35,6 +35,7 @@ public static partial class ToolPrefabs
         MenuPrefabs.Add(HelpPath, null, typeof(InstructionsScreenManager), typeof(ABTCalibrationHelp));
         MenuPrefabs.Add(BrickHelpPath, null, typeof(InstructionsScreenManager), typeof(ABTCalibrationHelp));
         MenuPrefabs.Add("General/Prefabs/General/ABT 2 Finger Popup/ABT 2 Finger Popup", null, typeof(UIPanel), typeof(PopupTwoFinger));
+        MenuPrefabs.Add(PowerBricks + "CalibrationHelp/Jitter Help Popup", JitterHelp, typeof(UIPanel), typeof(PopupJitterHelp));
         RegisterIntel();
         RegisterTwist();
     }
@@ -77,6 +78,15 @@ public static partial class ToolPrefabs
         return screen;
     }
 
+    // The help shown when a laid brick's feet flicker: a picture for each brick that has an alternate.
+    private static void JitterHelp(GameObject prefab)
+    {
+        PopupJitterHelp popup = prefab.GetComponent<PopupJitterHelp>();
+        popup.spyderHelp.AddComponent<UISprite>().spriteName = "jitter_help_spyder";
+        popup.drillexHelp.AddComponent<UISprite>().spriteName = "jitter_help_drillex";
+        popup.intelWindowHelp.AddComponent<UISprite>().spriteName = "jitter_help_window";
+    }
+
     // A tutorial: for each kind of brick a picture of where to move it, whose box (150 units on each
     // side of the screen's centre) the brick must reach.
     private static void Tutorial<T>(string name, params ABTType[] types) where T : ABTTutorialBase
@@ -113,6 +123,17 @@ public static partial class ToolPrefabs
         tool.virtualTool = MiniGameScenes.Plain<UISprite>(tool.gameObject, "virtualTool").gameObject;
         tool.errorHandler = MiniGameScenes.Plain<UISprite>(tool.gameObject, "errorHandler").gameObject;
         tool.twoFingerDisplay = MiniGameScenes.Plain<UISprite>(tool.gameObject, "twoFingerDisplay").gameObject;
+        return tool;
+    }
+
+    // The brick that takes over when the tool's feet flicker and the user confirms the help
+    // (ABTToolBase.OnJitterHelpComplete): the same feet, off until then, and not watched for flicker.
+    public static T Alternate<T>(T tool) where T : ABTToolBase
+    {
+        T alternate = Brick<T>(tool.transform.parent.gameObject, tool.type);
+        alternate.name = tool.name + "Alternate";
+        alternate.gameObject.SetActive(false);
+        tool.alternateTool = alternate;
         return tool;
     }
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 
 // The antimatter twist's prefabs (the comic's twist page offers a hidden group): the twist manager
 // with the antimatter brick, its splash, beacon, instruction bubble and twist materials, the twist
-// calibration and its tutorial (a quarter turn clockwise), the page's twist effect layer, and the
-// character that the hidden group's panel twists out.
+// calibration and its tutorial (a quarter turn clockwise), the page's twist effect layer (its twist
+// drawn with the ramp material), and the character that the hidden group's panel twists out.
 public static partial class ToolPrefabs
 {
     private const string Twist = PowerBricks + "Twist/";
@@ -16,7 +16,7 @@ public static partial class ToolPrefabs
             Calibration<ABTCalibrationTwist>(prefab, "ABTTwistTutorial", ABTType.ANTIMATTER).tutorialKey = "ab_calibration_tutorial_twist";
         }, typeof(UIPanel), typeof(ABTCalibrationTwist));
         MenuPrefabs.Add(PowerBricks + "Calibration/ABTTwistTutorial", null, typeof(UIPanel), typeof(ABTTutorialTwist));
-        MenuPrefabs.Add(Twist + "Twist Effect Background", null, typeof(UITexture), typeof(TwistBehaviour));
+        MenuPrefabs.Add(Twist + "Twist Effect Background", null, typeof(UITexture), typeof(TwistBehaviourRamp));
         MenuPrefabs.Add(Twist + "Twist Beacon", null, typeof(UIPanel), typeof(AntimatterBeacon));
     }
 
