@@ -65,7 +65,7 @@ public static class ComicScenes
             Group(episode, 1, 2, ProgressInteraction.Left, ComicPanelPrefabs.PanelEvents),
             Group(episode, 1, 3, ProgressInteraction.PageTurn, panel => ComicPanelPrefabs.FramePlayers(panel, episode)));
         Page(episode, 2, typeof(ComicPage), null,
-            Group(episode, 2, 1, ProgressInteraction.Tap, Clue),
+            Group(episode, 2, 1, ProgressInteraction.Tap, panel => Clue(panel, episode)),
             Group(episode, 2, 2, ProgressInteraction.PageTurn, null));
         string hidden = PagePath(episode, 3) + " Hidden Group";
         MenuPrefabs.Add(hidden, prefab => GroupContent(prefab, ProgressInteraction.PageTurn, ToolPrefabs.TwistCharacter), typeof(HiddenPanelGroup));
@@ -144,11 +144,11 @@ public static class ComicScenes
 
     // The page's clue: an IntelItem whose picture (e{N}p{P}.jpg in src/Resources) is drawn with a
     // material of its own.
-    private static void Clue(GameObject panel)
+    private static void Clue(GameObject panel, int episode)
     {
         IntelItem item = MenuPrefabs.Part<IntelItem>(panel, "IntelItem");
         item.intelImage.material = new Material();
-        ToolPrefabs.Clue(item);
+        ToolPrefabs.Clue(item, episode);
     }
 
     // The twist page: its first group offers the hidden group; the page's background art has a
@@ -251,7 +251,7 @@ public static class ComicScenes
         wakeOrder.Add(twist);
 
         GameObject intelFinder = Scenes.Child(uiRoot, "ABTIntelFinderController", typeof(ABTIntelFinderController));
-        intelFinder.GetComponent<ABTIntelFinderController>().abtResources = new IntelFinderResources[] { new IntelFinderResources() };
+        intelFinder.GetComponent<ABTIntelFinderController>().abtResources = new IntelFinderResources[] { new IntelFinderResources(), ToolPrefabs.GadgetBuilder() };
         wakeOrder.Add(intelFinder);
 
         wakeOrder.Add(ToolPrefabs.ToolSelect(uiRoot));

@@ -6,21 +6,46 @@ using UnityEngine;
 // kind of clue asks for, the intel
 // calibration and its tutorial, and the display that shows a collected clue. The clue is an x-ray
 // clue whose found area is a box of 120 units about a point up and to the right of the page's
-// centre, where the brick or the on-screen tool must be brought.
+// centre, where the brick or the on-screen tool must be brought. The clue of episode GadgetEpisode
+// asks for a gadget instead (IntelItem.customBuilderType): the intel finder's entry for that gadget
+// (GadgetBuilder) loads the gadget builder's manager with its one brick, and the custom calibration,
+// which shows that brick's picture and one select button.
 public static partial class ToolPrefabs
 {
     private const string AgentTools = "General/Prefabs/Agent Tools/";
+
+    private const int GadgetEpisode = 2;
+    private const ABTGadgetBuilderType Gadget = ABTGadgetBuilderType.CUSTOM_TOOL_B;
 
     // Where the clue lies on its page, in the UI's units from the screen's centre.
     public static readonly Vector3 CluePosition = new Vector3(300f, 150f, 0f);
 
     private static void RegisterIntel()
     {
-        MenuPrefabs.Add(PowerBricks + "Managers/ABT Manager Intel", IntelManager, typeof(ABTManagerIntel));
+        MenuPrefabs.Add(PowerBricks + "Managers/ABT Manager Intel", prefab =>
+        {
+            IntelManager(prefab);
+            Brick<ABTToolBase>(prefab, ABTType.PROJECTOR).isPrimaryTool = true;
+            Alternate(Brick<ABTToolBase>(prefab, ABTType.WINDOW));
+        }, typeof(ABTManagerIntel));
         MenuPrefabs.Add(PowerBricks + "Calibration/ABTCalibrationIntel", prefab =>
         {
             Calibration<ABTCalibrationIntel>(prefab, "ABTIntelTutorial", ABTType.PROJECTOR, ABTType.WINDOW);
         }, typeof(UIPanel), typeof(ABTCalibrationIntel));
+        IntelFinderResources gadget = GadgetBuilder();
+        MenuPrefabs.Add(gadget.abtManagerPath, prefab =>
+        {
+            IntelManager(prefab);
+            Brick<ABTToolBase>(prefab, ABTType.CUSTOM_TOOL_B).isPrimaryTool = true;
+        }, typeof(ABTMangaerGadgetBuilder));
+        MenuPrefabs.Add(gadget.calibrationPath, prefab =>
+        {
+            ABTCalibrationCustomIntel screen = Calibration<ABTCalibrationCustomIntel>(prefab, "ABTIntelTutorial");
+            CustomTools tool = new CustomTools();
+            tool.type = Gadget;
+            tool.toolImage = MiniGameScenes.Plain<UISprite>(prefab, "gadgetImage").gameObject;
+            screen.customTools = new CustomTools[] { tool };
+        }, typeof(UIPanel), typeof(ABTCalibrationCustomIntel));
         Tutorial<ABTTutorialIntel>("ABTIntelTutorial", ABTType.PROJECTOR, ABTType.WINDOW);
         foreach (IntelType type in Enum.GetValues(typeof(IntelType)))
         {
@@ -90,8 +115,18 @@ public static partial class ToolPrefabs
         return PowerBricks + "Intel/Effect " + type;
     }
 
-    // The manager: the banner, the close button that slides in, a virtual tool for each kind of clue
-    // and the two bricks, the projector being the one that finger mode uses.
+    // The intel finder's entry for the gadget that the clue of GadgetEpisode asks for (ComicScenes).
+    public static IntelFinderResources GadgetBuilder()
+    {
+        IntelFinderResources resources = new IntelFinderResources();
+        resources.type = Gadget;
+        resources.abtManagerPath = PowerBricks + "Managers/ABT Manager Gadget Builder";
+        resources.calibrationPath = PowerBricks + "Calibration/ABTCalibrationCustomIntel";
+        return resources;
+    }
+
+    // A manager: the banner, the close button that slides in and a virtual tool for each kind of
+    // clue; its bricks follow, the primary one being the one that finger mode uses.
     private static void IntelManager(GameObject prefab)
     {
         ABTManagerIntel manager = prefab.GetComponent<ABTManagerIntel>();
@@ -107,8 +142,6 @@ public static partial class ToolPrefabs
             tool.effectPath = IntelEffectPath(tool.toolType);
             manager.virtualTools[i] = tool;
         }
-        Brick<ABTToolBase>(prefab, ABTType.PROJECTOR).isPrimaryTool = true;
-        Alternate(Brick<ABTToolBase>(prefab, ABTType.WINDOW));
     }
 
     // The clue's display: the picture, the tool's icon, and its name, tool and description texts.
@@ -121,10 +154,14 @@ public static partial class ToolPrefabs
     }
 
     // The page's clue (ComicScenes): an x-ray clue at CluePosition, its found area a box that the
-    // brick's virtual tool is seen through.
-    public static void Clue(IntelItem item)
+    // brick's virtual tool is seen through; episode GadgetEpisode's asks for the gadget.
+    public static void Clue(IntelItem item, int episode)
     {
         item.itemIntelType = IntelType.XRAY;
+        if (episode == GadgetEpisode)
+        {
+            item.customBuilderType = Gadget;
+        }
         item.transform.localPosition = CluePosition;
         item.foundAreaBounds.AddComponent<BoxCollider>().size = new Vector3(120f, 120f, 1f);
     }

@@ -21,6 +21,7 @@ public static partial class ToolPrefabs
         { ABTType.PROJECTOR, new Vector2(3f, 2f) },
         { ABTType.WINDOW, new Vector2(6f, 2f) },
         { ABTType.ANTIMATTER, new Vector2(4f, 4f) },
+        { ABTType.CUSTOM_TOOL_B, new Vector2(5f, 2f) },
     };
 
     public static void Register()
