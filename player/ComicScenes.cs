@@ -16,7 +16,7 @@ using UnityEngine;
 // The prefab paths of pages and groups (PageObject.pageName, PanelGroupObject.panelGroupName) are
 // inspector values, chosen here. The UI lies under a UI root scaled as NGUI scales it (2 / 768 of a
 // unit a pixel), seen by orthographic cameras of size 1, so a touch finds the part under it.
-public static class ComicScenes
+public static partial class ComicScenes
 {
     private const string Gui = "General/Prefabs/General/GUI/";
     private const string Instructions = Gui + "Insructions Screen Prefabs/";
@@ -35,6 +35,13 @@ public static class ComicScenes
         PageType.PANEL,
     };
 
+    // The kind of an episode's page: one of the five, or one that the episode holds after them
+    // (ExtraPages).
+    private static PageType Kind(int episode, int page)
+    {
+        return page <= Sequence.Length ? Sequence[page - 1] : ExtraPages(episode)[page - Sequence.Length - 1];
+    }
+
     private static string PagePath(int episode, int page)
     {
         return "Comic/Episode " + episode + "/Page " + page;
@@ -52,6 +59,7 @@ public static class ComicScenes
         MenuPrefabs.Add("General/Prefabs/General/LinkTo2014/LinkTo2014", null, typeof(LinkTo2014));
         MenuPrefabs.Add(Instructions + "Instructions Page Select/InstructionsPageSelect", PageSelectCoachMark, typeof(InstructionsPageSelect), typeof(TapRecognizer));
         MenuPrefabs.Add(Instructions + "Instructions Pinch To Zoom/InstructionsPinchToZoom", null, typeof(UIPanel), typeof(InstructionsPinchToZoom), typeof(TapRecognizer));
+        RegisterTiltAndPhysics();
     }
 
     private static void RegisterEpisode(int episode)
@@ -79,7 +87,7 @@ public static class ComicScenes
         MenuPrefabs.Add(PagePath(episode, number), prefab =>
         {
             ComicPage page = (ComicPage)prefab.GetComponent(pageScript);
-            page.pageType = Sequence[number - 1] == PageType.GAMEPLAY ? PageType.PANEL : Sequence[number - 1];
+            page.pageType = Kind(episode, number) == PageType.GAMEPLAY ? PageType.PANEL : Kind(episode, number);
             foreach (string group in groups)
             {
                 page.panelGroupObjects.Add(new PanelGroupObject { panelGroupName = group });
@@ -260,9 +268,9 @@ public static class ComicScenes
         GameObject comic = Scenes.Child(uiRoot, "PageSequenceController", typeof(PageSequenceController), typeof(ScreenRaycaster), typeof(SwipeRecognizer));
         PageSequenceController sequence = comic.GetComponent<PageSequenceController>();
         sequence.pageSequence.comicLocation = (Location)episode;
-        for (int page = 1; page <= Sequence.Length; page++)
+        for (int page = 1; page <= Sequence.Length + ExtraPages(episode).Length; page++)
         {
-            sequence.pageSequence.pageObjects.Add(new PageObject { pageName = PagePath(episode, page), pageType = Sequence[page - 1] });
+            sequence.pageSequence.pageObjects.Add(new PageObject { pageName = PagePath(episode, page), pageType = Kind(episode, page) });
         }
         sequence.MusicBedPath = "General/Audio/Comic/Episode " + episode + "/musicbed";
         wakeOrder.Add(comic);

@@ -21,6 +21,8 @@ using UnityEngine;
 //                       fingers laid down together at those points, held (turned evenly about their
 //                       centre, counterclockwise, and spread from it to FACTOR times), lifted together
 //   swipe left|right|up|down [on NAME]
+//   tilt X Y SECONDS    the tablet turned at X and Y radians a second about its x and y axes, as the
+//                       gyroscope reports it, for that long; then still again
 //   wait SECONDS        the frame loop runs on
 //   show                the screen: each active label's path and text, each visible sprite, IMGUI texts
 //   quit                as Application.Quit
@@ -111,6 +113,9 @@ public class Commands
             case "swipe":
                 Swipe(rest);
                 break;
+            case "tilt":
+                Tilt(rest);
+                break;
             case "wait":
                 Wait(rest);
                 break;
@@ -121,7 +126,7 @@ public class Commands
                 Quit();
                 break;
             default:
-                output.WriteLine("unknown command '" + verb + "' (tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
+                output.WriteLine("unknown command '" + verb + "' (tap, type, key, touch, drag, hold, fingers, swipe, tilt, wait, show, quit)");
                 break;
         }
         return !Finished;
@@ -522,6 +527,24 @@ public class Commands
             return;
         }
         OneFinger(start, move, SwipeMoveFrames, SwipeMoveFrames + 1, go);
+    }
+
+    // The gyroscope's rate for that long, then none.
+    private void Tilt(string rest)
+    {
+        string[] words = Words(rest);
+        float x = 0f;
+        float y = 0f;
+        float seconds = 0f;
+        if (words.Length != 3 || !TryNumber(words[0], out x) || !TryNumber(words[1], out y) || !TryNumber(words[2], out seconds) || seconds < 0f)
+        {
+            output.WriteLine("tilt: X Y SECONDS (radians a second)");
+            return;
+        }
+        Input.gyro.rotationRateUnbiased = new Vector3(x, y, 0f);
+        Run(seconds);
+        Input.gyro.rotationRateUnbiased = Vector3.zero;
+        Run(SettleSeconds);
     }
 
     // The named object and where a finger touches it; false (and said) when there is none.

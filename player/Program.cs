@@ -39,7 +39,7 @@ public static class Program
             }
             else
             {
-                Console.Error.WriteLine("usage: Player [--data FOLDER] [--offline] [--debug]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, wait, show, quit)");
+                Console.Error.WriteLine("usage: Player [--data FOLDER] [--offline] [--debug]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, tilt, wait, show, quit)");
                 return 2;
             }
         }

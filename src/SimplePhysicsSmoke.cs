@@ -125,6 +125,7 @@ public class SimplePhysicsSmoke : SimplePhysicsBase
 			
 			
 			fingerObject.transform.localPosition = fingerPosition;
+			DragSelectedParticles(position, velocity);
 		}
 	}
 	
@@ -163,7 +164,7 @@ public class SimplePhysicsSmoke : SimplePhysicsBase
 		
 		for(int i = 0; i < selectedParticles.Count; ++i)
 		{	
-			// Colour channels here are 0 to 1, so 255 is never matched and no velocity is written.
+			// Colour channels are bytes here (Color32), so a white particle is matched and pushed.
 			if(particleList[selectedParticles[i].particleID].color.b == 255)
 			{
 				particleList[selectedParticles[i].particleID].color = new Color(1.0f,1.0f,0.999f, (float)particleList[selectedParticles[i].particleID].color.a);
