@@ -13,6 +13,7 @@ using UnityEngine;
 //   page 3: the antimatter twist page: a tap group offering a hidden group, then a page turn;
 //   page 4: the mini-game page, with the episode's game;
 //   page 5: one page-turn group, after which the end screen comes.
+// Episode 2 holds two pages more after them (ComicTiltPages.cs): a 180-degree page and the physics panels.
 // The prefab paths of pages and groups (PageObject.pageName, PanelGroupObject.panelGroupName) are
 // inspector values, chosen here. The UI lies under a UI root scaled as NGUI scales it (2 / 768 of a
 // unit a pixel), seen by orthographic cameras of size 1, so a touch finds the part under it.
