@@ -8,7 +8,9 @@ using UnityEngine;
 // changes lanes, a touch fires at the nearest box in the lane (else at a dummy target ahead); once the
 // player has closed in, the enemy stops throwing, and a shot from the middle lane hits it and wins.
 // Blank art: clips are given their lengths and their events, renderers their bounds, sounds only the
-// win and fail voices that bring in the result. Obstacles (ObstacleDistanceTracker) are left out.
+// win and fail voices that bring in the result. While the enemy is far ahead, the player's tracker
+// has the road's spawner drop an obstacle or two in random lanes behind the enemy every stretch of
+// road: riding into one slows the player (and more than three cost a star), a swipe away dodges it.
 public static partial class MiniGameScenes
 {
     private const string ChasePrefabs = "General/Prefabs/VehicleEngine/Episode1/";
@@ -21,6 +23,12 @@ public static partial class MiniGameScenes
     private const float EnemyAhead = 200f;
     private const float RoadLength = 100f;
 
+    // An obstacle spawn every 60 the player rides, 130 behind the enemy (so about 60 ahead of the
+    // player at first), while the enemy is more than 130 and one and a half dodging distances ahead:
+    // early on, or while hits hold the player back.
+    private const float ObstacleSpacing = 60f;
+    private const float ObstacleOffset = 130f;
+
     static partial void SetUpChase(MiniGameScene scene)
     {
         Host.RegisterResource(ChasePrefabs + "Character", ChaseRiders());
@@ -28,6 +36,7 @@ public static partial class MiniGameScenes
         Host.RegisterResource(ChasePrefabs + "RoadSegment", ChaseRoadSegment());
         Host.RegisterResource(ChasePrefabs + "Building", ChaseBlock("Building", new Vector3(8f, 20f, 50f)));
         Host.RegisterResource(ChasePrefabs + "DummyTarget", ChaseDummyTarget());
+        Host.RegisterResource(ChasePrefabs + "ObstaclesSplash", ChasePart(null, "ObstaclesSplash", typeof(ParticleSystem)));
 
         VehicleEngineWorld world = (VehicleEngineWorld)scene.Game;
         world.environmentPrefabPath = ChasePrefabs + "Environment";
@@ -83,7 +92,8 @@ public static partial class MiniGameScenes
         // The player: its clips are played by CharacterAnimationSystem; each shot clip's event
         // releases the shot.
         GameObject player = ChasePart(rider, "VEPlayer", typeof(Animation), typeof(CharacterAnimationSystem), typeof(CameraRumble),
-            typeof(VECharacterController), typeof(CharacterTargetLocker), typeof(TapRecognizer), typeof(SwipeRecognizer));
+            typeof(VECharacterController), typeof(CharacterTargetLocker), typeof(TapRecognizer), typeof(SwipeRecognizer),
+            typeof(ObstacleDistanceTrackerFixed), typeof(ContinuousCollisionAnchor));
         player.tag = "Player";
         ChaseTrigger(player, new Vector3(2f, 2f, 4f));
         Animation playerClips = player.GetComponent<Animation>();
@@ -118,6 +128,16 @@ public static partial class MiniGameScenes
         controller.middleLaneMarker = ChasePart(rider, "MiddleLane");
         controller.rightLaneMarker = ChasePart(rider, "RightLane");
         controller.rightLaneMarker.transform.localPosition = new Vector3(LaneOffset, 0f, 0f);
+
+        // The obstacles: the tracker spawns them as the player rides; a spinning one tells its hit by
+        // the anchor's passing through it.
+        ObstacleDistanceTrackerFixed tracker = player.GetComponent<ObstacleDistanceTrackerFixed>();
+        tracker.distanceForSpawn = ObstacleSpacing;
+        tracker.enemyTransform = enemyRider.transform;
+        tracker.character = character;
+        ContinuousCollisionAnchor anchor = player.GetComponent<ContinuousCollisionAnchor>();
+        anchor.colliderToCheck = controller;
+        anchor.makeStatic = true;
 
         CharacterTargetLocker gun = player.GetComponent<CharacterTargetLocker>();
         gun.character = character;
@@ -202,11 +222,23 @@ public static partial class MiniGameScenes
         return root;
     }
 
-    // The road in segments, each RoadLength long, recycled ahead of the player, and buildings on
-    // both sides.
+    // The road in segments, each RoadLength long, recycled ahead of the player, buildings on both
+    // sides, and the obstacles' spawner.
     private static GameObject ChaseRoad()
     {
-        GameObject root = ChasePart(null, "Environment", typeof(EnvironmentCity));
+        GameObject root = ChasePart(null, "Environment", typeof(EnvironmentCity), typeof(ObstacleSpawner));
+        // A barrier that splashes when ridden into, and a spinning barrel whose hit is told when the
+        // player's anchor passes through its place in the lane.
+        GameObject barrel = ChaseObstacle("Barrel", typeof(RotatingObstacle), typeof(ObstacleCollisionDetector));
+        barrel.GetComponent<RotatingObstacle>().rotateObject = true;
+        barrel.GetComponent<RotatingObstacle>().rotationVelocity = new Vector3(90f, 0f, 0f);
+        barrel.GetComponent<ObstacleCollisionDetector>().epsilion = 0.5f;
+        ObstacleSpawner spawner = root.GetComponent<ObstacleSpawner>();
+        spawner.obstaclePrefabs = new GameObject[] { ChaseObstacle("Barrier", typeof(Obstacle)), barrel };
+        spawner.obstacleLeftOffset = LaneOffset;
+        spawner.obstacleRightOffset = LaneOffset;
+        spawner.obstacleOffset = ObstacleOffset;
+
         EnvironmentCity city = root.GetComponent<EnvironmentCity>();
         city.environmentObjectPrefab = ChasePrefabs + "RoadSegment";
         city.eInstance = new GameObject[3];
@@ -223,6 +255,18 @@ public static partial class MiniGameScenes
         city.sideObjects.leftOffSet = -15f;
         city.sideObjects.lengthToCover = RoadLength;
         return root;
+    }
+
+    // An obstacle across one lane, carrying its Obstacle script.
+    private static GameObject ChaseObstacle(string name, params Type[] scripts)
+    {
+        GameObject obstacle = ChasePart(null, name, scripts);
+        obstacle.tag = VECharacterController.ObstacleTag;
+        BoxCollider box = obstacle.AddComponent<BoxCollider>();
+        box.size = new Vector3(3f, 2f, 1f);
+        box.isTrigger = true;
+        obstacle.GetComponent<Obstacle>().hitSound = ChaseSound("", "");
+        return obstacle;
     }
 
     private static GameObject ChaseRoadSegment()

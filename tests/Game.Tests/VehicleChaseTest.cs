@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// J19, the vehicle chase ("Mini Game Episode 1"), played through the player from the profile's play
-/// button: lost to the enemy's boxes, then replayed and won by dodging and shooting them down.
+/// button: lost to the enemy's boxes after riding into an obstacle, then replayed and won by dodging
+/// the obstacle and the boxes and shooting the boxes down.
 /// </summary>
 public class VehicleChaseTest : PlayerTest
 {
@@ -16,16 +17,29 @@ public class VehicleChaseTest : PlayerTest
         Do("tap profileButton", "wait 1", "tap playGameButton", "wait 1", "tap playButton", "wait 4");
         Assert.Equal("[sprite pause]", Shown("GameHUD/Pause/pauseButton"));
 
-        // A rider who does nothing is hit by three boxes thrown at the middle lane.
-        Do("wait 20");
+        // The obstacles' lanes are random (the spawner seeds them from the clock); this seed puts the
+        // first ones in the left and middle lanes. A rider who does nothing rides into the middle
+        // one and slows down: the enemy draws away. Then three boxes thrown at the middle lane hit.
+        Random.seed = 5;
+        Do("wait 3");
+        int distance = Distance();
+        Do("wait 2");
+        Assert.True(Distance() > distance);
+        Do("wait 15");
         Assert.Equal("Mission failed", Shown("StarRating/msgLabelUILocalize"));
         Assert.Null(Shown("GameHUD/Health/Bar1"));
 
-        // Replayed: the first box is dodged in the left lane, the next are shot down from the middle
-        // lane, and once close, the enemy itself.
+        // Replayed, with the first obstacle in the right lane: the rider in the left lane passes it
+        // and the first box, closing in, then shoots the next boxes down from the middle lane and,
+        // once close, the enemy itself.
         Do("tap replayButton", "wait 4");
+        Random.seed = 3;
         Assert.Equal("[sprite health]", Shown("GameHUD/Health/Bar3"));
-        Do("wait 1", "swipe left", "wait 4", "swipe right");
+        Do("wait 1", "swipe left", "wait 1");
+        distance = Distance();
+        Do("wait 3");
+        Assert.True(Distance() < distance);
+        Do("swipe right");
         for (int i = 0; i < 18; i++)
         {
             Do("touch 500 400");
@@ -37,5 +51,11 @@ public class VehicleChaseTest : PlayerTest
         Do("tap continueButton", "wait 1");
         Assert.Equal("Main Menu", Application.loadedLevelName);
         Assert.Empty(commands.Errors);
+    }
+
+    // The distance to the enemy that the HUD shows.
+    private int Distance()
+    {
+        return int.Parse(Shown("GameHUD/Distance/distanceLabel"));
     }
 }
