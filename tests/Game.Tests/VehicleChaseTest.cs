@@ -29,11 +29,11 @@ public class VehicleChaseTest : PlayerTest
         Assert.Equal("Mission failed", Shown("StarRating/msgLabelUILocalize"));
         Assert.Null(Shown("GameHUD/Health/Bar1"));
 
-        // Replayed, with the first obstacle in the right lane: the rider in the left lane passes it
-        // and the first box, closing in, then shoots the next boxes down from the middle lane and,
-        // once close, the enemy itself.
+        // Replayed, with the first obstacles in the middle and right lanes: the rider swipes out of
+        // the middle lane and passes them and the first box in the left lane, closing in, then
+        // shoots the next boxes down from the middle lane and, once close, the enemy itself.
         Do("tap replayButton", "wait 4");
-        Random.seed = 3;
+        Random.seed = 6;
         Assert.Equal("[sprite health]", Shown("GameHUD/Health/Bar3"));
         Do("wait 1", "swipe left", "wait 1");
         distance = Distance();
