@@ -14,9 +14,7 @@ public class ComicPagesTest : PlayerTest
     // 180-degree page.
     private void ReadEpisodeTwoToPageSix()
     {
-        string bundle = Path.Combine(dataPath, "episode2.bundle");
-        File.WriteAllText(bundle, "bundle");
-        PlayerPrefs.SetString("EpisodeDownloadManifest", "{ \"configuration\": { \"endpoints\": { \"android-episode2-v1\": \"file://" + bundle + "\" } } }");
+        CacheEpisode2Manifest();
         StartNamed("Bob");
         Do("swipe left", "wait 1", "tap downloadStart/episodeButton", "wait 1", "tap comicButton", "wait 8", "touch 500 400", "wait 5");
         Do("tap tapButton", "wait 2", "swipe left on ComicSwipeGesture", "wait 2", "drag arrowButton 300 0", "wait 8");
