@@ -274,6 +274,7 @@ public static class ComicScenes
         episodeIntro.gameTitleAudioPrefix = "General/Audio/Comic/episode_title_";
         GameObject location = Scenes.Child(intro, "Location " + episode, typeof(MapLocation));
         location.GetComponent<MapLocation>().location = (Location)episode;
+        location.GetComponent<MapLocation>().NameLabel.gameObject.AddComponent<UILocalize>().key = "ep" + episode + "_map_location";
         episodeIntro.locationZones = new LocationZone[] { new LocationZone { locationZone = location.GetComponent<MapLocation>() } };
         wakeOrder.Add(location);
         wakeOrder.Add(intro);

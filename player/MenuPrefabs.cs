@@ -82,6 +82,7 @@ public static partial class MenuPrefabs
         for (int i = 0; i < center.ratingStars.Length; i++)
         {
             center.ratingStars[i] = Part<ProfileScreenStar>(center.gameObject, "Star" + (i + 1));
+            center.ratingStars[i].sprite.spriteName = "Star";
         }
         center.episodeSelectButtons = new GameObject[5];
         for (int i = 0; i < center.episodeSelectButtons.Length; i++)
@@ -112,7 +113,13 @@ public static partial class MenuPrefabs
         // The sliders are Transform fields; each slider's script sits on that object.
         screen.mainSlider.gameObject.AddComponent<SettingsScreenMainSlider>();
         SettingsScreenCreditsSlider credits = screen.creditsSlider.gameObject.AddComponent<SettingsScreenCreditsSlider>();
-        screen.termsOfUseSlider.gameObject.AddComponent<SettingsTermsOfUseSlider>();
+        // The terms scroll by a finger dragged on the slider's own collider, as far as their label is high
+        // when the slider starts: the prefab's label holds the text that the editor showed for its key.
+        SettingsTermsOfUseSlider terms = screen.termsOfUseSlider.gameObject.AddComponent<SettingsTermsOfUseSlider>();
+        terms.gameObject.AddComponent<BoxCollider>().size = new Vector3(600f, 500f, 1f);
+        terms.gameObject.AddComponent<DragRecognizer>();
+        terms.textSlider.gameObject.AddComponent<UILabel>().text = EnglishText("settings_screen_terms_of_use_text");
+        terms.textSlider.gameObject.AddComponent<UILocalize>().key = "settings_screen_terms_of_use_text";
         SettingsScreenLanguageSlider language = screen.languageSlider.gameObject.AddComponent<SettingsScreenLanguageSlider>();
         SettingsScreenEpisodesSlider episodes = screen.episodesSlider.gameObject.AddComponent<SettingsScreenEpisodesSlider>();
         CreditsFrames(credits);
@@ -166,6 +173,19 @@ public static partial class MenuPrefabs
             children[i] = t.GetChild(i);
         }
         return children;
+    }
+
+    // The text of a language key in the editor's language, English.
+    private static string EnglishText(string key)
+    {
+        foreach (string line in Resources.Load<TextAsset>("English").text.Split('\n'))
+        {
+            if (line.StartsWith(key + " = "))
+            {
+                return line.Substring(key.Length + 3).Trim().Replace("\\n", "\n");
+            }
+        }
+        return key;
     }
 
     internal static void Label(Component button, string text)

@@ -24,8 +24,9 @@ public static class Scenes
         "Mini Game Episode 5",
     };
 
-    // Build index to scene name (JOBS.md 2.1): [0] the first scene, [1..5] the comics, [6..10] the
-    // mini-games, so that AssetBundleManager's indices 2-5 and 7-10 are the scenes of episodes 2-5.
+    // Build index to scene name: [0] the first scene (TextureTracker's "Custom Action" loads index 0),
+    // [1..5] the comics, [6..10] the mini-games, so that AssetBundleManager.GetEpisodeIdForLevel's
+    // indices 2-5 and 7-10 are the scenes of episodes 2-5.
     public static readonly string[] BuildList =
     {
         MainMenu,
@@ -42,8 +43,10 @@ public static class Scenes
     };
 
     // The game of each mini-game scene, by episode; the pairing is an inspector choice, read off the
-    // hints in JOBS.md 4 (vehicle chase: episode 1 paths; fight: episode 2 music and episode 4 slots;
-    // deflector: gated like episodes 1 and 3; tank shooter: episode 5 music).
+    // code: vehicle chase, Obstacle's "VehicleEngine/Episode1" path; fight, AudioController's
+    // "SFX_Game2_Music", AnimateState's "Vo_e2p4d" and EndState's "Vo_e4p7g" voices; deflector, a brick
+    // game, ProfileScreenCenter gates the games of episodes 1 and 3 to tablets; tank shooter,
+    // ShooterStartState's "SFX_Game5_Music".
     internal static readonly Type[] MiniGames =
     {
         typeof(VehicleEngineWorld),
@@ -111,7 +114,9 @@ public static class Scenes
         }
     }
 
-    // What every scene holds (JOBS.md 2.2); returns the NGUI root.
+    // What every scene holds, as its scripts reach them: PersistentData and GameDataHelper's Instance, the
+    // UIRoot that PersistentData.Start reads (UIRoot.list[0]), the audio controller with the sound prefab
+    // that it instantiates, the analytics and the bundle manager; returns the NGUI root.
     private static GameObject CommonRoots(List<GameObject> wakeOrder)
     {
         // Before PersistentData, whose Awake sets the language through Localization.instance.

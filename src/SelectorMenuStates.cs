@@ -1,4 +1,6 @@
-// States of the page-select and intel-tool menus, passed to SelectionGUIStateManager.
+/// <summary>
+/// States of the page-select and intel-tool menus, passed to SelectionGUIStateManager.
+/// </summary>
 public enum SelectorMenuStates {
 	TOOL_SELECTOR_OPEN,
 	TOOL_SELECTOR_CLOSED,

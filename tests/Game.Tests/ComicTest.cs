@@ -37,6 +37,7 @@ public class ComicTest : PlayerTest
         // The intro map marks the episode's location, then gives way to the first page.
         Do("tap comicButton", "wait 2");
         Assert.True(IsShowing("EpisodeIntro/Location 1/Marker"));
+        Assert.Equal("Place of episode 1", Shown("Location 1/NameLabel"));
         Do("wait 6");
         Assert.False(IsShowing("EpisodeIntro"));
         Do("touch 500 400", "wait 5");

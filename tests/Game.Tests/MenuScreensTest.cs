@@ -98,8 +98,8 @@ public class MenuScreensTest : PlayerTest
 
         Assert.Equal("Main Menu", Application.loadedLevelName);
         Assert.Equal("Episode 1", Shown("ProfileScreenManager/profileCenter/episodeTitle"));
-        Assert.Equal(1f, Commands.Find("Star2").GetComponent<ProfileScreenStar>().sprite.alpha);
-        Assert.Equal(0.25f, Commands.Find("Star3").GetComponent<ProfileScreenStar>().sprite.alpha);
+        Assert.Equal("[sprite Star]", Shown("profileCenter/Star2/sprite"));
+        Assert.Equal("[sprite Star 25%]", Shown("profileCenter/Star3/sprite"));
         Assert.Equal(0, MainMenuManager.screenCheck);
     }
 
@@ -140,6 +140,10 @@ public class MenuScreensTest : PlayerTest
 
         Do("tap termsOfUSeButton", "wait 1");
         Assert.Equal("Terms of use", Shown("SettingsScreenManager/menuLabel"));
+        Assert.StartsWith("Terms of use", Shown("termsOfUseSlider/textSlider"));
+        // Each frame's drag moves the terms up ten times as far; a step past the label's height is dropped.
+        Do("drag termsOfUseSlider 0 300");
+        Assert.Equal(100f, Commands.Find("termsOfUseSlider/textSlider").transform.localPosition.y);
         Do("tap termsOfUseSlider/backButton", "wait 1");
 
         Do("tap episodesButton", "wait 1");

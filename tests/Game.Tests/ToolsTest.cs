@@ -40,7 +40,7 @@ public class ToolsTest : PlayerTest
     }
 
     [Fact]
-    public void ClueIsFoundByTheOnScreenToolOverItAndByTheBrick()
+    public void ClueIsFoundByTheOnScreenToolDraggedOverIt()
     {
         OpenCluePage();
         // The tools' coach mark the first time, then the tray's x-ray tool.
