@@ -8,8 +8,6 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -25,15 +23,7 @@ namespace UnityEngine
 
         // Seconds; a placeholder clip is 0 s long. The host may give a clip a length.
         public float length { get; set; }
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
-
-        // The host gives a clip its events as the editor would (AddEvent or events).
-        public AnimationEvent[] events
-        {
-            get { return eventList.ToArray(); }
-            set { eventList = new List<AnimationEvent>(value ?? new AnimationEvent[0]); }
-        }
 
         public void AddEvent(AnimationEvent evt)
         {
@@ -300,7 +290,6 @@ namespace UnityEngine
         }
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
 
         private AnimationState Find(string name)
@@ -334,11 +323,6 @@ namespace UnityEngine
             get { return FindOrMake(name); }
         }
 
-        public int GetClipCount()
-        {
-            return States.Count;
-        }
-
         public AnimationClip GetClip(string name)
         {
             return FindOrMake(name).clip;
@@ -356,15 +340,6 @@ namespace UnityEngine
                 States.Remove(old);
             }
             States.Add(new AnimationState(this, newName, clip));
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            AnimationState old = Find(clipName);
-            if (old != null)
-            {
-                States.Remove(old);
-            }
         }
 
         // Plays the default clip; false when there is none.
@@ -417,24 +392,6 @@ namespace UnityEngine
             {
                 state.Halt();
             }
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState state in States)
-            {
-                state.time = 0f;
-            }
-        }
-
-        public void Sample()
-        {
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState state = Find(name);
-            return state != null && state.enabled;
         }
 
         public bool isPlaying
@@ -498,12 +455,6 @@ namespace UnityEngine
         public int shortNameHash { get; private set; }
         public float normalizedTime { get; private set; }
         public float length { get; private set; }
-
-        public bool IsName(string name)
-        {
-            int hash = Animator.StringToHash(name);
-            return hash == nameHash || hash == shortNameHash;
-        }
     }
 
     // No state machine is built: parameters are kept by name hash and Play sets a layer's current
@@ -657,26 +608,6 @@ namespace UnityEngine
             SetTrigger(StringToHash(name));
         }
 
-        public void ResetTrigger(int id)
-        {
-            triggers.Remove(id);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            ResetTrigger(StringToHash(name));
-        }
-
-        public bool IsTriggerSet(int id)
-        {
-            return triggers.Contains(id);
-        }
-
-        public bool IsTriggerSet(string name)
-        {
-            return IsTriggerSet(StringToHash(name));
-        }
-
         public void SetBool(int id, bool value)
         {
             bools[id] = value;
@@ -685,59 +616,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             SetBool(StringToHash(name), value);
-        }
-
-        public bool GetBool(int id)
-        {
-            bool value;
-            return bools.TryGetValue(id, out value) && value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return GetBool(StringToHash(name));
-        }
-
-        public void SetFloat(int id, float value)
-        {
-            floats[id] = value;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(StringToHash(name), value);
-        }
-
-        public float GetFloat(int id)
-        {
-            float value;
-            return floats.TryGetValue(id, out value) ? value : 0f;
-        }
-
-        public float GetFloat(string name)
-        {
-            return GetFloat(StringToHash(name));
-        }
-
-        public void SetInteger(int id, int value)
-        {
-            ints[id] = value;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            SetInteger(StringToHash(name), value);
-        }
-
-        public int GetInteger(int id)
-        {
-            int value;
-            return ints.TryGetValue(id, out value) ? value : 0;
-        }
-
-        public int GetInteger(string name)
-        {
-            return GetInteger(StringToHash(name));
         }
 
         public void Play(string stateName)
@@ -772,11 +650,6 @@ namespace UnityEngine
         public void SetLayerWeight(int layerIndex, float weight)
         {
             Layer(layerIndex).weight = weight;
-        }
-
-        public float GetLayerWeight(int layerIndex)
-        {
-            return Layer(layerIndex).weight;
         }
 
         // A state without a clip (or with a 0 s one) counts as played through (normalizedTime 1).

@@ -12,15 +12,6 @@ namespace UnityEngine
         public float outTangent;
         public int tangentMode;
 
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-            tangentMode = 0;
-        }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time;
@@ -57,64 +48,6 @@ namespace UnityEngine
         }
 
         public int length { get { return _keys.Count; } }
-
-        public Keyframe this[int index] { get { return _keys[index]; } }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(
-                new Keyframe(timeStart, valueStart, 0f, slope),
-                new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(
-                new Keyframe(timeStart, valueStart, 0f, 0f),
-                new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            for (int i = 0; i < _keys.Count; i++)
-            {
-                if (_keys[i].time == key.time)
-                {
-                    return -1;
-                }
-            }
-            int index = 0;
-            while (index < _keys.Count && _keys[index].time < key.time)
-            {
-                index++;
-            }
-            _keys.Insert(index, key);
-            return index;
-        }
-
-        // The new key gets smooth tangents from its neighbours.
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index >= 0)
-            {
-                SmoothTangents(index);
-            }
-            return index;
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            _keys.RemoveAt(index);
-            int newIndex = AddKey(key);
-            return newIndex;
-        }
-
-        public void RemoveKey(int index)
-        {
-            _keys.RemoveAt(index);
-        }
 
         private void SmoothTangents(int index)
         {

@@ -5,74 +5,26 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        OSXWebPlayer = 3,
-        OSXDashboardPlayer = 4,
-        WindowsWebPlayer = 5,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public enum SystemLanguage
     {
-        Afrikaans = 0,
-        Arabic = 1,
-        Basque = 2,
-        Belarusian = 3,
-        Bulgarian = 4,
-        Catalan = 5,
-        Chinese = 6,
-        Czech = 7,
-        Danish = 8,
-        Dutch = 9,
         English = 10,
-        Estonian = 11,
-        Faroese = 12,
-        Finnish = 13,
-        French = 14,
         German = 15,
-        Greek = 16,
-        Hebrew = 17,
-        Hugarian = 18,
-        Icelandic = 19,
-        Indonesian = 20,
-        Italian = 21,
-        Japanese = 22,
-        Korean = 23,
-        Latvian = 24,
-        Lithuanian = 25,
-        Norwegian = 26,
-        Polish = 27,
-        Portuguese = 28,
-        Romanian = 29,
-        Russian = 30,
-        SerboCroatian = 31,
-        Slovak = 32,
-        Slovenian = 33,
-        Spanish = 34,
-        Swedish = 35,
-        Thai = 36,
-        Turkish = 37,
-        Ukrainian = 38,
-        Vietnamese = 39,
-        Unknown = 40
+        Russian = 30
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
     public enum ThreadPriority
     {
         Low = 0,
-        BelowNormal = 1,
         Normal = 2,
         High = 4
     }
@@ -97,11 +49,6 @@ namespace UnityEngine
         }
 
         public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static bool isMobilePlatform
         {
             get { return true; }
         }
@@ -132,26 +79,7 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(persistentDataPath, "cache"); }
-        }
-
-        public static string dataPath
-        {
-            get { return System.AppContext.BaseDirectory; }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(System.AppContext.BaseDirectory, "StreamingAssets"); }
-        }
-
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         public static int loadedLevel
         {
@@ -161,11 +89,6 @@ namespace UnityEngine
         public static string loadedLevelName
         {
             get { return _loadedLevelName; }
-        }
-
-        public static int levelCount
-        {
-            get { return Host.SceneNames.Count; }
         }
 
         public static bool isLoadingLevel { get; private set; }
@@ -186,11 +109,6 @@ namespace UnityEngine
         {
             isLoadingLevel = true;
             return Host.QueueLevelLoad(levelName);
-        }
-
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            return LoadLevelAsync(LevelName(index));
         }
 
         private static string LevelName(int index)

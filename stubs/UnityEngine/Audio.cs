@@ -29,7 +29,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         private float ClipLength
         {
@@ -114,20 +113,6 @@ namespace UnityEngine
             state = PlayState.Stopped;
             position = 0f;
             oneShotsUntil = float.NegativeInfinity;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null)
-            {
-                return;
-            }
-            oneShotsUntil = Math.Max(oneShotsUntil, Time.time + clip.length);
         }
     }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         }
 
         public Vector3 center { get { return _center; } set { _center = value; } }
-        public Vector3 extents { get { return _extents; } set { _extents = value; } }
         public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
 
         public Vector3 min
@@ -36,28 +35,6 @@ namespace UnityEngine
             _center = min + _extents;
         }
 
-        public void Encapsulate(Vector3 point)
-        {
-            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-        }
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
-        }
-
-        public void Expand(float amount)
-        {
-            amount *= 0.5f;
-            _extents += new Vector3(amount, amount, amount);
-        }
-
-        public void Expand(Vector3 amount)
-        {
-            _extents += amount * 0.5f;
-        }
-
         public bool Contains(Vector3 point)
         {
             Vector3 lo = min;
@@ -69,16 +46,6 @@ namespace UnityEngine
         {
             Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
             return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-        }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs)
-        {
-            return lhs._center == rhs._center && lhs._extents == rhs._extents;
-        }
-
-        public static bool operator !=(Bounds lhs, Bounds rhs)
-        {
-            return !(lhs == rhs);
         }
 
         public bool Equals(Bounds other)

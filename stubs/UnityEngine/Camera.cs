@@ -16,9 +16,7 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         // Normalized viewport rectangle on the screen.
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -54,11 +52,6 @@ namespace UnityEngine
                 return h > 0f ? pixelWidth / h : 1f;
             }
             set { fixedAspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            fixedAspect = null;
         }
 
         // The first enabled camera on an active object tagged "MainCamera", else one named "Main Camera".
@@ -100,11 +93,6 @@ namespace UnityEngine
                 }
                 return result.ToArray();
             }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
         }
 
         // Camera space: x right, y up, z forward, in world units from the camera's position.

@@ -40,15 +40,6 @@ namespace UnityEngine
             get { return _isDone; }
         }
 
-        public float progress
-        {
-            get { return _isDone ? 1f : _progress; }
-        }
-
-        public int priority { get; set; }
-
-        public bool allowSceneActivation { get; set; } = true;
-
         internal static AsyncOperation Done()
         {
             return new AsyncOperation { _isDone = true, _progress = 1f };
@@ -96,19 +87,9 @@ namespace UnityEngine
             }
         }
 
-        public string url
-        {
-            get { return _url; }
-        }
-
         public bool isDone
         {
             get { return _local || Time._frameCount > _startFrame; }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
         }
 
         public string error
@@ -116,19 +97,9 @@ namespace UnityEngine
             get { return isDone ? _error : null; }
         }
 
-        public byte[] bytes
-        {
-            get { return isDone && _bytes != null ? _bytes : new byte[0]; }
-        }
-
         public string text
         {
             get { return isDone && _bytes != null ? Encoding.UTF8.GetString(_bytes) : ""; }
-        }
-
-        public AssetBundle assetBundle
-        {
-            get { return null; }
         }
 
         public void Dispose()
@@ -461,18 +432,6 @@ namespace UnityEngine
                     All.Remove(t);
                 }
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeTimer t in All)
-            {
-                if (ReferenceEquals(t.Owner, owner) && !t.Cancelled && (methodName == null || t.MethodName == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         internal static void RunPass()

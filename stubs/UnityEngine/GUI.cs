@@ -6,23 +6,12 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleCenter
     }
 
     public enum FontStyle
     {
-        Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
+        Bold
     }
 
     public class GUIStyleState
@@ -74,8 +63,6 @@ namespace UnityEngine
             textField = new GUIStyle { name = "textfield" };
             textArea = new GUIStyle { name = "textarea", wordWrap = true };
         }
-
-        public Font font { get; set; }
         public GUIStyle box { get; set; }
         public GUIStyle button { get; set; }
         public GUIStyle label { get; set; }
@@ -109,11 +96,6 @@ namespace UnityEngine
         private static GUISkin currentSkin;
 
         // Host side
-
-        public static void SimulateClick(string text)
-        {
-            SimulateClick(text, 1);
-        }
 
         // A click on the index-th (from 1) button with that text in the next pass.
         public static void SimulateClick(string text, int index)
@@ -255,11 +237,6 @@ namespace UnityEngine
         }
 
         public static string TextArea(Rect position, string text)
-        {
-            return Field(text);
-        }
-
-        public static string TextField(Rect position, string text)
         {
             return Field(text);
         }

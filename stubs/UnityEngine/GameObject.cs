@@ -28,14 +28,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -185,27 +177,9 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> found = new List<Component>();
-            foreach (Component c in _components)
-            {
-                if (type.IsInstanceOfType(c) && !c._destroyed)
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return (T)(object)GetComponentInChildren(typeof(T), false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
         public Component GetComponentInChildren(Type type)
@@ -235,16 +209,6 @@ namespace UnityEngine
                 found.Add((T)(object)c);
             }
             return found.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return CollectInChildren(type, includeInactive, false).ToArray();
         }
 
         // Depth first, this object first. Unity skips inactive objects unless asked.
@@ -356,44 +320,9 @@ namespace UnityEngine
             Messages.Send(this, methodName, value, true, options);
         }
 
-        public void BroadcastMessage(string methodName)
-        {
-            Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, null, false, options);
-        }
-
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             Messages.Broadcast(this, methodName, parameter, true, options);
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            Messages.Upwards(this, methodName, null, false, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            Messages.Upwards(this, methodName, value, true, options);
         }
 
         // ---------- finding ----------
@@ -430,36 +359,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Host.SceneObjects())
-            {
-                if (go.activeInHierarchy && go._tag == tag)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject go in Host.SceneObjects())
-            {
-                if (go.activeInHierarchy && go._tag == tag)
-                {
-                    found.Add(go);
-                }
-            }
-            return found.ToArray();
         }
     }
 }

@@ -73,16 +73,6 @@ namespace UnityEngine
             return (object)go != null && go._placeholder;
         }
 
-        public static void Run(float seconds)
-        {
-            double elapsed = 0;
-            while (elapsed + 1e-6 < seconds)
-            {
-                Frame();
-                elapsed += FrameStep;
-            }
-        }
-
         // One frame of FrameStep seconds (Time.deltaTime is that, scaled by Time.timeScale).
         public static void Frame()
         {

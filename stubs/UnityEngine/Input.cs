@@ -15,14 +15,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
-        Backspace,
-        Tab,
-        Return,
         Escape,
-        Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        A, D, O, P, S, W,
         UpArrow,
         DownArrow,
         RightArrow,
@@ -92,14 +86,6 @@ namespace UnityEngine
         public static void SimulateKeyDown(KeyCode key)
         {
             pendingKeys.Add(key);
-        }
-
-        // The mouse stays at this position and button state until the host changes it.
-        public static void SimulateMouse(Vector3 position, bool down)
-        {
-            hasPendingMouse = true;
-            pendingMousePosition = position;
-            pendingMouseDown = down;
         }
 
         // The touches of the next frame (the last call before the frame wins). As on a device, the

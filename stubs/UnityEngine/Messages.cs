@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's script messaging: methods found by name through reflection
-// (any accessibility, cached per type), SendMessage/BroadcastMessage/SendMessageUpwards; not Unity's code.
+// (any accessibility, cached per type), SendMessage and BroadcastMessage; not Unity's code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -259,23 +259,6 @@ namespace UnityEngine
                 received |= BroadcastTree(child._gameObject, methodName, value, hasValue);
             }
             return received;
-        }
-
-        internal static void Upwards(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-        {
-            if (!Object.IsAlive(go) || !go.activeInHierarchy)
-            {
-                return;
-            }
-            bool received = false;
-            for (Transform t = go.transform; (object)t != null; t = t._parent)
-            {
-                if (Object.IsAlive(t._gameObject))
-                {
-                    received |= SendTo(t._gameObject, methodName, value, hasValue);
-                }
-            }
-            NoReceiver(go, methodName, options, received);
         }
 
         // Calls a parameterless method by name (Invoke); false when there is none.

@@ -14,13 +14,6 @@ namespace UnityEngine
         internal bool _inBehaviourList;
         internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         // ---------- coroutines ----------
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -38,11 +31,6 @@ namespace UnityEngine
             return Coroutines.StartByName(this, methodName, value, true);
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine)
-        {
-            return Coroutines.Start(this, routine, null);
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in _coroutines.ToArray())
@@ -51,25 +39,6 @@ namespace UnityEngine
                 {
                     Coroutines.Stop(c);
                 }
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in _coroutines.ToArray())
-            {
-                if (ReferenceEquals(c._routine, routine))
-                {
-                    Coroutines.Stop(c);
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine._owner, this))
-            {
-                Coroutines.Stop(routine);
             }
         }
 
@@ -83,31 +52,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Invokes.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(this, methodName, time, Math.Max(0f, repeatRate));
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
         }
     }
 }

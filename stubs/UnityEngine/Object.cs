@@ -90,16 +90,6 @@ namespace UnityEngine
             Host.DestroyNow(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            Host.DestroyNow(obj);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Cloner.Instantiate(original, true, position, rotation);
@@ -145,17 +135,6 @@ namespace UnityEngine
                 found.Add((T)o);
             }
             return found.ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>(Host.FindSceneObjects(type, false));
-            Array array = Array.CreateInstance(type, found.Count);
-            for (int i = 0; i < found.Count; i++)
-            {
-                array.SetValue(found[i], i);
-            }
-            return (Object[])array;
         }
     }
 }

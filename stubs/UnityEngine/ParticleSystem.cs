@@ -29,7 +29,6 @@ namespace UnityEngine
 
         public float duration { get; set; }
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool enableEmission { get; set; } = true;
         public float emissionRate { get; set; } = 10f;
         public float startLifetime { get; set; }
@@ -40,16 +39,6 @@ namespace UnityEngine
             get { return state == PlayState.Playing ? elapsedAtStamp + (Time.time - stamp) : elapsedAtStamp; }
         }
 
-        public float time
-        {
-            get { return Elapsed; }
-            set
-            {
-                elapsedAtStamp = value;
-                stamp = Time.time;
-            }
-        }
-
         public bool isPlaying
         {
             get { return state == PlayState.Playing && (loop || Elapsed < duration); }
@@ -58,11 +47,6 @@ namespace UnityEngine
         public bool isPaused
         {
             get { return state == PlayState.Paused; }
-        }
-
-        public bool isStopped
-        {
-            get { return !isPlaying && !isPaused; }
         }
 
         public int particleCount
@@ -164,11 +148,6 @@ namespace UnityEngine
             {
                 system.particles.Clear();
             }
-        }
-
-        public bool IsAlive()
-        {
-            return IsAlive(true);
         }
 
         // Alive while it plays or is paused, or still holds particles.

@@ -12,12 +12,6 @@ namespace UnityEngine
         Acceleration
     }
 
-    public enum ForceMode2D
-    {
-        Force,
-        Impulse
-    }
-
     // Forces change the velocity at once (Force and Acceleration as over one fixed step, as Unity
     // applies them in its next step); each fixed step moves the body by its velocity (PhysicsWorld).
     public class Rigidbody : Component
@@ -49,11 +43,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddForce(Vector3 force)
-        {
-            AddForce(force, ForceMode.Force);
-        }
-
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic)
@@ -64,11 +53,6 @@ namespace UnityEngine
             sleeping = false;
         }
 
-        public void AddTorque(Vector3 torque)
-        {
-            AddTorque(torque, ForceMode.Force);
-        }
-
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             if (isKinematic)
@@ -77,16 +61,6 @@ namespace UnityEngine
             }
             angularVelocity = angularVelocity + VelocityChange(torque, mode);
             sleeping = false;
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rotation)
-        {
-            transform.rotation = rotation;
         }
 
         public void Sleep()
@@ -147,22 +121,6 @@ namespace UnityEngine
         public void MoveRotation(float angle)
         {
             rotation = angle;
-        }
-
-        public void AddForce(Vector2 force)
-        {
-            AddForce(force, ForceMode2D.Force);
-        }
-
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            if (isKinematic)
-            {
-                return;
-            }
-            float m = mass > 0f ? mass : 1f;
-            float scale = mode == ForceMode2D.Impulse ? 1f / m : Time.fixedDeltaTime / m;
-            velocity = velocity + force * scale;
         }
     }
 
@@ -416,16 +374,6 @@ namespace UnityEngine
         {
             get { return collider != null ? collider.transform : null; }
         }
-
-        public GameObject gameObject
-        {
-            get { return collider != null ? collider.gameObject : null; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
     }
 
     // Made by the host to send OnCollisionEnter2D.
@@ -443,21 +391,6 @@ namespace UnityEngine
 
         public Collider2D collider { get; set; }
         public Vector2 relativeVelocity { get; set; }
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return collider != null ? collider.gameObject : null; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
     }
 
     public struct RaycastHit
@@ -496,11 +429,6 @@ namespace UnityEngine
 
         public Collider2D collider { get; private set; }
         public Vector2 point { get; private set; }
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
     }
 
     public class Joint : Component

@@ -106,19 +106,7 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            EnsureLoaded();
-            _values.Clear();
-        }
-
         public static void SetInt(string key, int value)
-        {
-            EnsureLoaded();
-            _values[key] = value;
-        }
-
-        public static void SetFloat(string key, float value)
         {
             EnsureLoaded();
             _values[key] = value;
@@ -140,18 +128,6 @@ namespace UnityEngine
             EnsureLoaded();
             object value;
             return key != null && _values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            EnsureLoaded();
-            object value;
-            return key != null && _values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
         }
 
         public static string GetString(string key)

@@ -44,16 +44,6 @@ namespace UnityEngine
             return min;
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = _rng.NextDouble() * Math.PI * 2.0;
-                double radius = Math.Sqrt(_rng.NextDouble());
-                return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
-            }
-        }
-
         public static Vector3 onUnitSphere
         {
             get
@@ -62,22 +52,6 @@ namespace UnityEngine
                 double angle = _rng.NextDouble() * Math.PI * 2.0;
                 double r = Math.Sqrt(1.0 - z * z);
                 return new Vector3((float)(Math.Cos(angle) * r), (float)(Math.Sin(angle) * r), (float)z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                return onUnitSphere * (float)Math.Pow(_rng.NextDouble(), 1.0 / 3.0);
-            }
-        }
-
-        public static Quaternion rotation
-        {
-            get
-            {
-                return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
             }
         }
     }

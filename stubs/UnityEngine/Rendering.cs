@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8,
         RGB24,
         RGBA32,
         ARGB32
@@ -68,10 +67,6 @@ namespace UnityEngine
             width = w;
             height = h;
             return true;
-        }
-
-        public void Apply()
-        {
         }
     }
 
@@ -196,12 +191,6 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public bool HasProperty(string propertyName)
-        {
-            return textures.ContainsKey(propertyName) || floats.ContainsKey(propertyName)
-                || colors.ContainsKey(propertyName) || vectors.ContainsKey(propertyName);
-        }
-
         public void SetTexture(string propertyName, Texture texture)
         {
             textures[propertyName] = texture;
@@ -218,12 +207,6 @@ namespace UnityEngine
             floats[propertyName] = value;
         }
 
-        public float GetFloat(string propertyName)
-        {
-            float value;
-            return floats.TryGetValue(propertyName, out value) ? value : 0f;
-        }
-
         public void SetColor(string propertyName, Color color)
         {
             colors[propertyName] = color;
@@ -238,12 +221,6 @@ namespace UnityEngine
         public void SetVector(string propertyName, Vector4 vector)
         {
             vectors[propertyName] = vector;
-        }
-
-        public Vector4 GetVector(string propertyName)
-        {
-            Vector4 value;
-            return vectors.TryGetValue(propertyName, out value) ? value : new Vector4(0f, 0f, 0f, 0f);
         }
     }
 
@@ -291,18 +268,6 @@ namespace UnityEngine
                 sharedMat = value;
                 instanceMat = value;
             }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return new Material[] { sharedMaterial }; }
-            set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-        }
-
-        public Material[] materials
-        {
-            get { return new Material[] { material }; }
-            set { material = value != null && value.Length > 0 ? value[0] : null; }
         }
 
         // World bounds: centred on the transform (plus an offset) with the size the host gave; empty

@@ -58,21 +58,6 @@ namespace UnityEngine
             return (T)CreateInstance(typeof(T));
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                foreach (Type t in SafeTypes(assembly))
-                {
-                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t))
-                    {
-                        return CreateInstance(t);
-                    }
-                }
-            }
-            return null;
-        }
-
         private static Type[] SafeTypes(Assembly assembly)
         {
             try
@@ -154,21 +139,6 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            return CreateFromFile(path);
-        }
-
-        public Object mainAsset
-        {
-            get { return null; }
-        }
-
-        public bool Contains(string name)
-        {
-            return ReadEntry(name) != null;
-        }
-
         public Object Load(string name)
         {
             return Load(name, typeof(Object));
@@ -183,11 +153,6 @@ namespace UnityEngine
                 return null;
             }
             return Resources.AssetFromFile(Path.GetFileNameWithoutExtension(entryName), Path.GetExtension(entryName), data, type ?? typeof(Object));
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            _unloaded = true;
         }
 
         private byte[] ReadEntry(string name)
@@ -328,37 +293,9 @@ namespace UnityEngine
             return result;
         }
 
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
-        }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest request = new ResourceRequest();
-            request._asset = Load(path, type);
-            request._isDone = true;
-            return request;
-        }
-
-        public static Object[] LoadAll(string path, Type type)
-        {
-            Object one = Load(path, type);
-            Array array = Array.CreateInstance(type, (object)one == null ? 0 : 1);
-            if ((object)one != null)
-            {
-                array.SetValue(one, 0);
-            }
-            return (Object[])array;
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             return AsyncOperation.Done();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         // The loaded assets and scene objects of the type (an array of that type, so it casts to T[]).
@@ -610,16 +547,6 @@ namespace UnityEngine
                     }
                 }
             }
-        }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object _asset;
-
-        public Object asset
-        {
-            get { return _asset; }
         }
     }
 }

@@ -19,13 +19,6 @@ namespace UnityEngine
         public static bool autorotateToLandscapeRight { get; set; } = true;
 
         public static bool fullScreen { get; set; } = true;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
     }
 
     // The device's settings back to their defaults; Input.Reset (called by Host.Reset) calls it.

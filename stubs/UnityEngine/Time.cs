@@ -32,40 +32,15 @@ namespace UnityEngine
             set { _timeScale = value < 0f ? 0f : value; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)_unscaledTimeD; }
-        }
-
         public static float unscaledDeltaTime
         {
             get { return _unscaledDeltaTime; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)_realtimeD; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)_fixedTimeD; }
         }
 
         public static float fixedDeltaTime
         {
             get { return _fixedDeltaTime; }
             set { _fixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return _deltaTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(_timeD - _levelLoadTimeD); }
         }
 
         public static int frameCount

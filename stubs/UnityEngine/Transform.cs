@@ -118,34 +118,9 @@ namespace UnityEngine
             return DivideByScale(p, _localScale);
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 TransformDirection(Vector3 direction)
         {
             return rotation * direction;
-        }
-
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return TransformPoint(vector) - TransformPoint(Vector3.zero);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
         }
 
         private static Vector3 DivideByScale(Vector3 v, Vector3 s)
@@ -172,28 +147,6 @@ namespace UnityEngine
             }
         }
 
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if ((object)relativeTo == null)
-            {
-                Translate(translation, Space.World);
-            }
-            else
-            {
-                position = position + relativeTo.TransformDirection(translation);
-            }
-        }
-
         public void Rotate(Vector3 eulerAngles)
         {
             Rotate(eulerAngles, Space.Self);
@@ -217,28 +170,6 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
         }
 
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-            {
-                _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
-            }
-            else
-            {
-                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-            }
-        }
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -251,14 +182,6 @@ namespace UnityEngine
             if ((object)target != null)
             {
                 LookAt(target.position, Vector3.up);
-            }
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            if ((object)target != null)
-            {
-                LookAt(target.position, worldUp);
             }
         }
 
@@ -295,11 +218,6 @@ namespace UnityEngine
                 }
                 return t;
             }
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -339,14 +257,6 @@ namespace UnityEngine
             Host.OnParentChanged(_gameObject);
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in _children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         public int childCount
         {
             get { return _children.Count; }
@@ -355,44 +265,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return _children[index];
-        }
-
-        public int GetSiblingIndex()
-        {
-            return (object)_parent == null ? 0 : _parent._children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if ((object)_parent == null)
-            {
-                return;
-            }
-            List<Transform> siblings = _parent._children;
-            siblings.Remove(this);
-            siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; (object)t != null; t = t._parent)
-            {
-                if (ReferenceEquals(t, parent))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         // A direct child by name, or a path "a/b/c" below this transform; inactive children count too.
@@ -425,11 +297,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public Transform FindChild(string name)
-        {
-            return Find(name);
         }
 
         public IEnumerator GetEnumerator()

@@ -6,7 +6,6 @@ public class FingerGestures : MonoBehaviour
 {
     public enum SwipeDirection
     {
-        None,
         Right,
         Left,
         Up,
@@ -31,8 +30,6 @@ public class FingerGestures : MonoBehaviour
 
     public interface IFingerList
     {
-        Finger this[int index] { get; }
-        int Count { get; }
     }
 
     public class FingerList : IFingerList
@@ -47,11 +44,6 @@ public class FingerGestures : MonoBehaviour
         public Finger this[int index]
         {
             get { return _list[index]; }
-        }
-
-        public int Count
-        {
-            get { return _list.Count; }
         }
     }
 

@@ -8,8 +8,6 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    public bool oneShot;
-
     private MonoBehaviour mTarget;
     private string mMethodName;
     private Callback mCallback;
@@ -27,10 +25,6 @@ public class EventDelegate
     {
         Set(target, methodName);
     }
-
-    public MonoBehaviour target { get { return mTarget; } }
-
-    public string methodName { get { return mMethodName; } }
 
     // A delegate is valid while it has something to call and its MonoBehaviour (if any) still exists.
     public bool isValid
@@ -136,7 +130,7 @@ public class EventDelegate
         return (mTarget != null ? mTarget.GetType().Name + "." : "") + mMethodName;
     }
 
-    // Runs every delegate of the list (a copy, so handlers may change the list); one-shot ones are removed.
+    // Runs every delegate of the list (a copy, so handlers may change the list).
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)
@@ -151,58 +145,11 @@ public class EventDelegate
                 continue;
             }
             del.Execute();
-            if (del.oneShot)
-            {
-                list.Remove(del);
-            }
         }
-    }
-
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list == null)
-        {
-            return false;
-        }
-        foreach (EventDelegate del in list)
-        {
-            if (del != null && del.isValid)
-            {
-                return true;
-            }
-        }
-        return false;
-    }
-
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-        {
-            return null;
-        }
-        EventDelegate del = new EventDelegate(callback);
-        list.Clear();
-        list.Add(del);
-        return del;
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null)
-        {
-            return;
-        }
-        list.Clear();
-        list.Add(del);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        return Add(list, callback, false);
     }
 
     // Adds the callback unless the list already holds it (then returns the one there).
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         if (list == null)
         {
@@ -216,31 +163,8 @@ public class EventDelegate
             }
         }
         EventDelegate del = new EventDelegate(callback);
-        del.oneShot = oneShot;
         list.Add(del);
         return del;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        Add(list, ev, ev != null && ev.oneShot);
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-    {
-        if (list == null || ev == null)
-        {
-            return;
-        }
-        foreach (EventDelegate existing in list)
-        {
-            if (existing != null && existing.Equals(ev))
-            {
-                return;
-            }
-        }
-        ev.oneShot = oneShot;
-        list.Add(ev);
     }
 
     public static bool Remove(List<EventDelegate> list, Callback callback)
@@ -252,23 +176,6 @@ public class EventDelegate
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i] != null && list[i].Equals(callback))
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null)
-        {
-            return false;
-        }
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (list[i] != null && list[i].Equals(ev))
             {
                 list.RemoveAt(i);
                 return true;

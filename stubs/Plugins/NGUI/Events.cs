@@ -2,8 +2,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// NGUI tells an object about touches by messages sent to it: OnPress(bool), OnClick(), OnDoubleClick(),
-// OnHover(bool), OnSelect(bool), OnDrag(Vector2). There is no screen to touch here: the host (or a test)
+// NGUI tells an object about touches by messages sent to it: OnPress(bool), OnClick(), OnDrag(Vector2),
+// and others that nothing here hears. There is no screen to touch here: the host (or a test)
 // sends them, e.g. go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver), or calls
 // UICamera.Tap(go), which sends what a finger's tap on that object would.
 public class UICamera : MonoBehaviour
@@ -63,16 +63,9 @@ public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void VectorDelegate(GameObject go, Vector2 delta);
-
-    public object parameter;
 
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
-    public BoolDelegate onHover;
     public BoolDelegate onPress;
-    public BoolDelegate onSelect;
-    public VectorDelegate onDrag;
 
     private void OnClick()
     {
@@ -82,43 +75,11 @@ public class UIEventListener : MonoBehaviour
         }
     }
 
-    private void OnDoubleClick()
-    {
-        if (onDoubleClick != null)
-        {
-            onDoubleClick(gameObject);
-        }
-    }
-
-    private void OnHover(bool isOver)
-    {
-        if (onHover != null)
-        {
-            onHover(gameObject, isOver);
-        }
-    }
-
     private void OnPress(bool isPressed)
     {
         if (onPress != null)
         {
             onPress(gameObject, isPressed);
-        }
-    }
-
-    private void OnSelect(bool selected)
-    {
-        if (onSelect != null)
-        {
-            onSelect(gameObject, selected);
-        }
-    }
-
-    private void OnDrag(Vector2 delta)
-    {
-        if (onDrag != null)
-        {
-            onDrag(gameObject, delta);
         }
     }
 
@@ -171,8 +132,6 @@ internal static class NGUIButtonState
 // A button: on a click while enabled it runs its onClick delegates.
 public class UIButton : MonoBehaviour
 {
-    public static UIButton current;
-
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
     private bool mEnabled = true;
@@ -191,10 +150,7 @@ public class UIButton : MonoBehaviour
     {
         if (isEnabled)
         {
-            UIButton previous = current;
-            current = this;
             EventDelegate.Execute(onClick);
-            current = previous;
         }
     }
 }
@@ -205,9 +161,7 @@ public class UIImageButton : MonoBehaviour
     public UISprite target;
     public string normalSprite;
     public string hoverSprite;
-    public string pressedSprite;
     public string disabledSprite;
-    public List<EventDelegate> onClick = new List<EventDelegate>();
 
     private bool mEnabled = true;
 
@@ -260,32 +214,16 @@ public class UIImageButton : MonoBehaviour
         }
     }
 
-    private void OnHover(bool isOver)
-    {
-        if (isEnabled)
-        {
-            Show(isOver ? hoverSprite : normalSprite);
-        }
-    }
-
     private void OnPress(bool pressed)
     {
-        if (isEnabled)
+        if (isEnabled && !pressed)
         {
-            Show(pressed ? pressedSprite : (UICamera.IsHighlighted(gameObject) ? hoverSprite : normalSprite));
-        }
-    }
-
-    private void OnClick()
-    {
-        if (isEnabled)
-        {
-            EventDelegate.Execute(onClick);
+            Show(UICamera.IsHighlighted(gameObject) ? hoverSprite : normalSprite);
         }
     }
 }
 
-// Sends functionName (with its own object as the value) to target, or to its own object, on its trigger.
+// Sends functionName (with its own object as the value) to target, or to its own object, on a click.
 public class UIButtonMessage : MonoBehaviour
 {
     public enum Trigger
@@ -301,57 +239,12 @@ public class UIButtonMessage : MonoBehaviour
     // Not filled on a blank placeholder, so that the message goes to the object itself.
     [System.NonSerialized] public GameObject target;
     public string functionName;
-    public Trigger trigger = Trigger.OnClick;
-    public bool includeChildren;
-
-    private void OnHover(bool isOver)
-    {
-        if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut)))
-        {
-            Send();
-        }
-    }
-
-    private void OnPress(bool isPressed)
-    {
-        if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)))
-        {
-            Send();
-        }
-    }
 
     private void OnClick()
     {
-        if (enabled && trigger == Trigger.OnClick)
+        if (enabled && !string.IsNullOrEmpty(functionName))
         {
-            Send();
-        }
-    }
-
-    private void OnDoubleClick()
-    {
-        if (enabled && trigger == Trigger.OnDoubleClick)
-        {
-            Send();
-        }
-    }
-
-    private void Send()
-    {
-        if (string.IsNullOrEmpty(functionName))
-        {
-            return;
-        }
-        GameObject receiver = target != null ? target : gameObject;
-        if (includeChildren)
-        {
-            foreach (Transform t in receiver.GetComponentsInChildren<Transform>())
-            {
-                t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-        else
-        {
+            GameObject receiver = target != null ? target : gameObject;
             receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
         }
     }
@@ -361,7 +254,6 @@ public class UIButtonMessage : MonoBehaviour
 public class UIDragObject : MonoBehaviour
 {
     public Transform target;
-    public Vector3 dragMovement = Vector3.one;
     public bool mPressed;
 
     private void OnPress(bool pressed)
@@ -375,7 +267,6 @@ public class UIDragObject : MonoBehaviour
         {
             return;
         }
-        Vector3 move = new Vector3(delta.x * dragMovement.x, delta.y * dragMovement.y, 0f);
-        target.localPosition = target.localPosition + move;
+        target.localPosition = target.localPosition + new Vector3(delta.x, delta.y, 0f);
     }
 }

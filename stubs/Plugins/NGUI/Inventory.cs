@@ -2,87 +2,40 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A kind of item as a database lists it.
+// A kind of item as a database lists it: the slot it is worn in and the range of its levels.
 [System.Serializable]
 public class InvBaseItem
 {
     public enum Slot
     {
-        None,
-        Head,
-        Body,
-        Hands,
-        Feet,
-        Weapon,
-        Shield,
-        Trinket,
     }
 
-    public int id16;
-    public string name;
-    public string description;
-    public Slot slot = Slot.None;
+    public Slot slot;
     public int minItemLevel = 1;
     public int maxItemLevel = 50;
-    public Color color = Color.white;
-    public string iconName = "";
 }
 
-// One item that someone has: a kind of item, with a quality and a level.
-[System.Serializable]
+// One item that someone has: a kind of item, with a quality (the callers draw one of twelve by number)
+// and a level.
 public class InvGameItem
 {
-    // Twelve grades, worst first.
     public enum Quality
     {
-        Ruined,
-        Broken,
-        Worn,
-        Plain,
-        Sturdy,
-        Fine,
-        Good,
-        Crafted,
-        Superior,
-        Rare,
-        Epic,
-        Legendary,
     }
 
-    [SerializeField] private int mBaseItemID;
-    private InvBaseItem mBaseItem;
+    private readonly InvBaseItem mBaseItem;
 
-    public Quality quality = Quality.Sturdy;
+    public Quality quality;
     public int itemLevel = 1;
-
-    public InvGameItem(int id)
-    {
-        mBaseItemID = id;
-    }
 
     public InvGameItem(int id, InvBaseItem bi)
     {
-        mBaseItemID = id;
         mBaseItem = bi;
     }
 
-    public int baseItemID { get { return mBaseItemID; } }
-
     public InvBaseItem baseItem
     {
-        get
-        {
-            if (mBaseItem == null)
-            {
-                mBaseItem = InvDatabase.FindByID(mBaseItemID);
-            }
-            return mBaseItem;
-        }
-    }
-
-    public string name
-    {
-        get { return baseItem != null ? quality + " " + baseItem.name : null; }
+        get { return mBaseItem; }
     }
 }
 
@@ -91,18 +44,9 @@ public class InvEquipment : MonoBehaviour
 {
     private readonly Dictionary<InvBaseItem.Slot, InvGameItem> mItems = new Dictionary<InvBaseItem.Slot, InvGameItem>();
 
-    public InvGameItem[] equippedItems
-    {
-        get { return new List<InvGameItem>(mItems.Values).ToArray(); }
-    }
-
-    // Puts the item into its slot; gives back what was there (or the item itself if it fits no slot).
+    // Puts the item into its slot; gives back what was there.
     public InvGameItem Equip(InvGameItem item)
     {
-        if (item == null || item.baseItem == null)
-        {
-            return item;
-        }
         return Replace(item.baseItem.slot, item);
     }
 
@@ -110,11 +54,7 @@ public class InvEquipment : MonoBehaviour
     // another slot is given back unchanged.
     public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
     {
-        if (slot == InvBaseItem.Slot.None)
-        {
-            return item;
-        }
-        if (item != null && (item.baseItem == null || item.baseItem.slot != slot))
+        if (item != null && item.baseItem.slot != slot)
         {
             return item;
         }
@@ -135,20 +75,14 @@ public class InvEquipment : MonoBehaviour
         InvGameItem item;
         return mItems.TryGetValue(slot, out item) ? item : null;
     }
-
-    public bool HasEquipped(InvBaseItem.Slot slot)
-    {
-        return GetItem(slot) != null;
-    }
 }
 
-// A list of kinds of items. An item's 32-bit id is the database's id in the high 16 bits and the
-// item's id16 in the low 16 bits.
+// A list of kinds of items. An item's id is its place in the first database's list, as EquipRandomItem
+// numbers the items that it equips.
 public class InvDatabase : MonoBehaviour
 {
     private static readonly List<InvDatabase> mList = new List<InvDatabase>();
 
-    public int databaseID;
     public List<InvBaseItem> items = new List<InvBaseItem>();
 
     // The active databases.
@@ -170,30 +104,14 @@ public class InvDatabase : MonoBehaviour
         mList.Remove(this);
     }
 
-    public InvBaseItem GetItem(int id16)
+    // The item of that id, or null where there is none.
+    public static InvBaseItem FindByID(int id)
     {
-        foreach (InvBaseItem item in items)
+        if (mList.Count == 0 || id < 0 || id >= mList[0].items.Count)
         {
-            if (item != null && item.id16 == id16)
-            {
-                return item;
-            }
+            return null;
         }
-        return null;
-    }
-
-    public static InvBaseItem FindByID(int id32)
-    {
-        int dbID = (id32 >> 16) & 0xFFFF;
-        int itemID = id32 & 0xFFFF;
-        foreach (InvDatabase db in mList)
-        {
-            if (db != null && db.databaseID == dbID)
-            {
-                return db.GetItem(itemID);
-            }
-        }
-        return null;
+        return mList[0].items[id];
     }
 }
 
@@ -202,12 +120,6 @@ public class InvDatabase : MonoBehaviour
 public abstract class UIItemSlot : MonoBehaviour
 {
     private static InvGameItem mHeld;
-
-    // The item in the hand, if any.
-    public static InvGameItem heldItem
-    {
-        get { return mHeld; }
-    }
 
     protected abstract InvGameItem observedItem { get; }
 

@@ -10,8 +10,6 @@ public class UILabel : UIWidget
 {
     public enum Overflow
     {
-        ShrinkContent,
-        ClampContent,
         ResizeFreely,
         ResizeHeight,
     }
@@ -38,12 +36,6 @@ public class UILabel : UIWidget
     {
         get { return mSpacingY; }
         set { mSpacingY = value; }
-    }
-
-    public Overflow overflowMethod
-    {
-        get { return mOverflow; }
-        set { mOverflow = value; }
     }
 
     public override int width

@@ -113,25 +113,8 @@ public class UIRoot : MonoBehaviour
 // out here, so it does not move the object.
 public class UIAnchor : MonoBehaviour
 {
-    public enum Side
-    {
-        BottomLeft,
-        Left,
-        TopLeft,
-        Top,
-        TopRight,
-        Right,
-        BottomRight,
-        Bottom,
-        Center,
-    }
-
     // Not filled on a blank placeholder (no camera or container is made up for it).
     [System.NonSerialized] public Camera uiCamera;
-    [System.NonSerialized] public GameObject container;
-    public Side side = Side.Center;
-    public bool runOnlyOnce;
-    public Vector2 relativeOffset = Vector2.zero;
     public Vector2 pixelOffset = Vector2.zero;
 }
 
@@ -141,7 +124,6 @@ public class UIDrawCall : MonoBehaviour
     public enum Clipping
     {
         None,
-        AlphaClip,
         SoftClip,
     }
 

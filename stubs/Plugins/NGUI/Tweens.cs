@@ -4,7 +4,7 @@ using UnityEngine;
 
 // A tween runs in the frame loop: after `delay` it moves its factor from 0 to 1 (or back) over `duration`
 // seconds, shapes it by `method` and `animationCurve`, and applies from..to to its target. A tween that is
-// added to an object starts playing forward by itself; at the end (Style.Once) it disables itself and runs
+// added to an object starts playing forward by itself; at the end it disables itself and runs
 // onFinished.
 public abstract class UITweener : MonoBehaviour
 {
@@ -19,12 +19,7 @@ public abstract class UITweener : MonoBehaviour
     public enum Style
     {
         Once,
-        Loop,
-        PingPong,
     }
-
-    // The tween whose onFinished delegates are running.
-    public static UITweener current;
 
     public Method method = Method.Linear;
     public Style style = Style.Once;
@@ -42,12 +37,6 @@ public abstract class UITweener : MonoBehaviour
     private float mWait;
     private float mFactor;
     private bool mForward = true;
-
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
 
     // Seconds of this frame: game time, or real time when the tween ignores the time scale.
     private float FrameDelta()
@@ -83,47 +72,17 @@ public abstract class UITweener : MonoBehaviour
             mFactor += (mForward ? delta : -delta) / duration;
         }
 
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f || mFactor < 0f)
-            {
-                mFactor -= Mathf.Floor(mFactor);
-            }
-            Sample(mFactor, false);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = Mathf.Clamp01(2f - mFactor);
-                mForward = false;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = Mathf.Clamp01(-mFactor);
-                mForward = true;
-            }
-            Sample(mFactor, false);
-        }
-        else if ((mForward && mFactor >= 1f - EndTolerance) || (!mForward && mFactor <= EndTolerance) || duration <= 0f)
+        if ((mForward && mFactor >= 1f - EndTolerance) || (!mForward && mFactor <= EndTolerance) || duration <= 0f)
         {
             mFactor = mForward ? 1f : 0f;
             Sample(mFactor, true);
             enabled = false;
-            Finish();
+            EventDelegate.Execute(onFinished);
         }
         else
         {
             Sample(mFactor, false);
         }
-    }
-
-    private void Finish()
-    {
-        UITweener previous = current;
-        current = this;
-        EventDelegate.Execute(onFinished);
-        current = previous;
     }
 
     // Applies the value at the given point (0 = from, 1 = to) through the easing method and the curve.

@@ -7,8 +7,6 @@ public abstract class UIRect : MonoBehaviour
 {
     public Transform cachedTransform { get { return transform; } }
 
-    public GameObject cachedGameObject { get { return gameObject; } }
-
     public abstract float alpha { get; set; }
 
     // Called when the object was moved under another parent; the panel is looked up on use, so nothing is kept.
@@ -92,11 +90,6 @@ public class UIWidget : UIRect
         set { mHeight = Mathf.Max(0, value); }
     }
 
-    public Vector2 localSize
-    {
-        get { return new Vector2(width, height); }
-    }
-
     public int depth
     {
         get { return mDepth; }
@@ -126,12 +119,6 @@ public class UIWidget : UIRect
     {
         get { return mMat; }
         set { mMat = value; }
-    }
-
-    public virtual Texture mainTexture
-    {
-        get { return null; }
-        set { }
     }
 
     // Widgets are never batched into draw calls here, as before NGUI's first render.
@@ -228,7 +215,7 @@ public class UITexture : UIWidget
 {
     [SerializeField] private Texture mTexture;
 
-    public override Texture mainTexture
+    public Texture mainTexture
     {
         get { return mTexture; }
         set { mTexture = value; }
@@ -249,8 +236,6 @@ public class UITexture : UIWidget
 public class UISpriteData
 {
     public string name = "Sprite";
-    public int x;
-    public int y;
     public int width;
     public int height;
 }
@@ -297,34 +282,11 @@ public class UISpriteAnimation : MonoBehaviour
     protected bool mActive = true;
     protected List<string> mSpriteNames = new List<string>();
 
-    public int frames { get { return mSpriteNames.Count; } }
-
-    public int framesPerSecond
-    {
-        get { return mFPS; }
-        set { mFPS = value; }
-    }
-
-    public string namePrefix
-    {
-        get { return mPrefix; }
-        set
-        {
-            if (mPrefix != value)
-            {
-                mPrefix = value;
-                RebuildSpriteList();
-            }
-        }
-    }
-
     public bool loop
     {
         get { return mLoop; }
         set { mLoop = value; }
     }
-
-    public bool isPlaying { get { return mActive; } }
 
     // Index of the frame shown.
     public int currentIndex { get { return mIndex; } }
