@@ -68,9 +68,6 @@ namespace UnityEngine
         private static Touch[] pendingTouches;
         private static Touch[] currentTouches = new Touch[0];
 
-        private static bool hasPendingMouse;
-        private static Vector3 pendingMousePosition;
-        private static bool pendingMouseDown;
 
         private static Vector3 mousePos;
         private static Vector3 previousMousePos;
@@ -112,14 +109,7 @@ namespace UnityEngine
 
             previousMousePos = mousePos;
             previousMouseDown = mouseDown;
-            if (hasPendingMouse)
-            {
-                mousePos = pendingMousePosition;
-                mouseDown = pendingMouseDown;
-                mouseFromTouch = false;
-                hasPendingMouse = false;
-            }
-            else if (currentTouches.Length > 0)
+            if (currentTouches.Length > 0)
             {
                 Touch first = currentTouches[0];
                 mousePos = first.position;
@@ -141,7 +131,6 @@ namespace UnityEngine
             keysDown = new HashSet<KeyCode>();
             pendingTouches = null;
             currentTouches = new Touch[0];
-            hasPendingMouse = false;
             mousePos = Vector3.zero;
             previousMousePos = Vector3.zero;
             mouseDown = false;

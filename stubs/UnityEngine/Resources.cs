@@ -124,7 +124,6 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         private string _path;
-        private bool _unloaded;
 
         public static AssetBundle CreateFromFile(string path)
         {
@@ -164,7 +163,7 @@ namespace UnityEngine
         private byte[] ReadEntry(string name, out string entryName)
         {
             entryName = null;
-            if (_unloaded || string.IsNullOrEmpty(name) || _path == null)
+            if (string.IsNullOrEmpty(name) || _path == null)
             {
                 return null;
             }
