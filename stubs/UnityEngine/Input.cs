@@ -15,14 +15,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
-        Backspace,
-        Tab,
-        Return,
         Escape,
-        Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        A, D, O, P, S, W,
         UpArrow,
         DownArrow,
         RightArrow,
@@ -74,9 +68,6 @@ namespace UnityEngine
         private static Touch[] pendingTouches;
         private static Touch[] currentTouches = new Touch[0];
 
-        private static bool hasPendingMouse;
-        private static Vector3 pendingMousePosition;
-        private static bool pendingMouseDown;
 
         private static Vector3 mousePos;
         private static Vector3 previousMousePos;
@@ -92,14 +83,6 @@ namespace UnityEngine
         public static void SimulateKeyDown(KeyCode key)
         {
             pendingKeys.Add(key);
-        }
-
-        // The mouse stays at this position and button state until the host changes it.
-        public static void SimulateMouse(Vector3 position, bool down)
-        {
-            hasPendingMouse = true;
-            pendingMousePosition = position;
-            pendingMouseDown = down;
         }
 
         // The touches of the next frame (the last call before the frame wins). As on a device, the
@@ -126,14 +109,7 @@ namespace UnityEngine
 
             previousMousePos = mousePos;
             previousMouseDown = mouseDown;
-            if (hasPendingMouse)
-            {
-                mousePos = pendingMousePosition;
-                mouseDown = pendingMouseDown;
-                mouseFromTouch = false;
-                hasPendingMouse = false;
-            }
-            else if (currentTouches.Length > 0)
+            if (currentTouches.Length > 0)
             {
                 Touch first = currentTouches[0];
                 mousePos = first.position;
@@ -155,7 +131,6 @@ namespace UnityEngine
             keysDown = new HashSet<KeyCode>();
             pendingTouches = null;
             currentTouches = new Touch[0];
-            hasPendingMouse = false;
             mousePos = Vector3.zero;
             previousMousePos = Vector3.zero;
             mouseDown = false;
