@@ -11,6 +11,7 @@ using UnityEngine;
 // win and fail voices that bring in the result. While the enemy is far ahead, the player's tracker
 // has the road's spawner drop an obstacle or two in random lanes behind the enemy every stretch of
 // road: riding into one slows the player (and more than three cost a star), a swipe away dodges it.
+// The pause button stops the riders, the enemy's clips, the obstacles and their splashes till tapped again.
 public static partial class MiniGameScenes
 {
     private const string ChasePrefabs = "General/Prefabs/VehicleEngine/Episode1/";
@@ -36,7 +37,7 @@ public static partial class MiniGameScenes
         Host.RegisterResource(ChasePrefabs + "RoadSegment", ChaseRoadSegment());
         Host.RegisterResource(ChasePrefabs + "Building", ChaseBlock("Building", new Vector3(8f, 20f, 50f)));
         Host.RegisterResource(ChasePrefabs + "DummyTarget", ChaseDummyTarget());
-        Host.RegisterResource(ChasePrefabs + "ObstaclesSplash", ChasePart(null, "ObstaclesSplash", typeof(ParticleSystem)));
+        Host.RegisterResource(ChasePrefabs + "ObstaclesSplash", ChasePart(null, "ObstaclesSplash", typeof(ParticleSystem), typeof(ParticleSystemPauseResume)));
 
         VehicleEngineWorld world = (VehicleEngineWorld)scene.Game;
         world.environmentPrefabPath = ChasePrefabs + "Environment";
@@ -149,8 +150,8 @@ public static partial class MiniGameScenes
         gun.Ammo = ChaseShot();
 
         // The enemy: it picks up a box (PickUp), throws it (Throw_Left, _Middle, _Right) and, hit,
-        // plays Hit, whose end wins the game.
-        GameObject enemy = ChasePart(enemyRider, "Enemy", typeof(Animation), typeof(EnemyTargetLocker), typeof(EnemyAsTarget));
+        // plays Hit, whose end wins the game. Its clips stop in the pause and go at the end.
+        GameObject enemy = ChasePart(enemyRider, "Enemy", typeof(Animation), typeof(EnemyTargetLocker), typeof(EnemyAsTarget), typeof(AnimationPauseResume));
         ChaseTrigger(enemy, new Vector3(4f, 4f, 4f));
         Animation enemyClips = enemy.GetComponent<Animation>();
         ChaseClip(enemyClips, "Idle", 1f);
@@ -228,11 +229,12 @@ public static partial class MiniGameScenes
     {
         GameObject root = ChasePart(null, "Environment", typeof(EnvironmentCity), typeof(ObstacleSpawner));
         // A barrier that splashes when ridden into, and a spinning barrel whose hit is told when the
-        // player's anchor passes through its place in the lane.
-        GameObject barrel = ChaseObstacle("Barrel", typeof(RotatingObstacle), typeof(ObstacleCollisionDetector));
+        // player's anchor passes through its place in the lane (a check switched off in the pause).
+        GameObject barrel = ChaseObstacle("Barrel", typeof(RotatingObstacle), typeof(ObstacleCollisionDetector), typeof(PauseResumeComponents));
         barrel.GetComponent<RotatingObstacle>().rotateObject = true;
         barrel.GetComponent<RotatingObstacle>().rotationVelocity = new Vector3(90f, 0f, 0f);
         barrel.GetComponent<ObstacleCollisionDetector>().epsilion = 0.5f;
+        barrel.GetComponent<PauseResumeComponents>().componentsToDisable = new string[] { "ObstacleCollisionDetector" };
         ObstacleSpawner spawner = root.GetComponent<ObstacleSpawner>();
         spawner.obstaclePrefabs = new GameObject[] { ChaseObstacle("Barrier", typeof(Obstacle)), barrel };
         spawner.obstacleLeftOffset = LaneOffset;
