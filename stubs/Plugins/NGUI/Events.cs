@@ -23,19 +23,7 @@ public class UICamera : MonoBehaviour
         {
             return false;
         }
-        Collider[] colliders = go.GetComponents<Collider>();
-        if (colliders.Length == 0)
-        {
-            return true;
-        }
-        foreach (Collider c in colliders)
-        {
-            if (c.enabled)
-            {
-                return true;
-            }
-        }
-        return false;
+        return NGUIButtonState.CollidersOn(go, true);
     }
 
     // Sends the press, the release and the click of a tap on the object; false if the object cannot be touched.
@@ -105,10 +93,16 @@ internal static class NGUIButtonState
         {
             return false;
         }
-        Collider[] colliders = button.GetComponents<Collider>();
+        return CollidersOn(button.gameObject, flag);
+    }
+
+    // Whether one of the object's colliders is on; none, when it has no collider.
+    internal static bool CollidersOn(GameObject go, bool none)
+    {
+        Collider[] colliders = go.GetComponents<Collider>();
         if (colliders.Length == 0)
         {
-            return flag;
+            return none;
         }
         foreach (Collider c in colliders)
         {
