@@ -62,7 +62,7 @@ public static partial class ComicScenes
         MenuPrefabs.Add("General/Prefabs/General/ReviewRating/ReviewRating", ReviewPopUp, typeof(ReviewRating));
         MenuPrefabs.Add("General/Prefabs/General/LinkTo2014/LinkTo2014", null, typeof(LinkTo2014));
         MenuPrefabs.Add(Instructions + "Instructions Page Select/InstructionsPageSelect", PageSelectCoachMark, typeof(InstructionsPageSelect), typeof(TapRecognizer));
-        MenuPrefabs.Add(Instructions + "Instructions Pinch To Zoom/InstructionsPinchToZoom", null, typeof(UIPanel), typeof(InstructionsPinchToZoom), typeof(TapRecognizer));
+        MenuPrefabs.Add(Instructions + "Instructions Pinch To Zoom/InstructionsPinchToZoom", prefab => MiniGameScenes.Label(prefab, "instructionsLabel", "instructions_pinch_to_zoom"), typeof(UIPanel), typeof(InstructionsPinchToZoom), typeof(TapRecognizer));
         ComicPanelPrefabs.Register();
         RegisterTiltAndPhysics();
     }
@@ -210,6 +210,9 @@ public static partial class ComicScenes
             screen.episodeAtlasLoaderResourcePath[i] = Gui + "End Game Screen Prefabs/Atlases/EndScreenAtlas_" + (i + 1);
         }
         MenuPrefabs.Label(screen.centerScreen.buildButton.transform, "Build");
+        // A phone's app brick group says that the bricks are for tablets, and its antimatter badge is locked.
+        MiniGameScenes.Label(screen.centerScreen.AppBrickPhoneGroup, "tabletOnlyLabel", "ab_tablet_only");
+        MiniGameScenes.Sprite(screen.centerScreen.AntimatterLockBadge, "badge", "AntimatterLocked");
     }
 
     // The review pop-up's title and message, localized by their keys, which the store's dialog asks with too.
@@ -265,7 +268,8 @@ public static partial class ComicScenes
 
         wakeOrder.Add(ToolPrefabs.ToolSelect(uiRoot));
 
-        GameObject zoom = Scenes.Child(uiRoot, "CameraPinchToZoom", typeof(CameraPinchToZoom));
+        // The zoom hears the pinches and drags of recognisers on its own object.
+        GameObject zoom = Scenes.Child(uiRoot, "CameraPinchToZoom", typeof(CameraPinchToZoom), typeof(PinchRecognizer), typeof(DragRecognizer));
         Scenes.Replace(ref zoom.GetComponent<CameraPinchToZoom>().mainCamera, helper.mainCamera);
         wakeOrder.Add(zoom);
 
@@ -306,7 +310,8 @@ public static partial class ComicScenes
         thumbnail.transform.localPosition = new Vector3(0f, 300f, 0f);
         thumbnail.tag = "Thumbnail";
         thumbnail.AddComponent<BoxCollider>().size = new Vector3(200f, 150f, 1f);
-        thumbnail.AddComponent<PageSelectThumbnail>();
+        // The mark of a page without intel, which a phone shows on every page (PageSelectThumbnail.IsNotTablet).
+        thumbnail.AddComponent<PageSelectThumbnail>().NoIntelSprite.spriteName = "NoIntel";
         MenuPrefabs.MakeButtons(tray.transform);
         Place(manager.expandButton, -480f, -330f);
         Place(manager.closeButton, -480f, -250f);

@@ -56,6 +56,7 @@ public static partial class MenuPrefabs
         screen.episodeTitleAudioClipResourcePath = new string[] { "", "", "", "", "" };
         screen.footer.miniGameScene = (string[])Scenes.MiniGameScenes.Clone();
         DownloadDialogs(screen);
+        screen.TabletPopupResourcePath = TabletPopupPath;
         // The cover in the middle opens the active episode's comic.
         Part<EpisodeSelectHubCover>(screen.centerScreen.gameObject, "hubCover");
 
@@ -94,6 +95,7 @@ public static partial class MenuPrefabs
             button.epID = i + 1;
             center.episodeSelectButtons[i] = button.gameObject;
         }
+        PhoneGroups(center);
 
         // The dossier asks its questions from question panels; the count and the voice clips (intro,
         // then one per question) are inspector values, chosen here.

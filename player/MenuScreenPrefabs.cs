@@ -2,12 +2,13 @@ using System.Reflection;
 using UnityEngine;
 
 // The content of the menu screens that open from the profile and the settings (rewards, the comic
-// instructions), of the episode select's download dialogs, info panels and episode pictures and of
-// the dossier, as the editor would hold it (see MenuPrefabs).
+// instructions), of the episode select's download dialogs, tablet-only pop-up, info panels and episode
+// pictures, of the profile's groups for phones and of the dossier, as the editor would hold it (see MenuPrefabs).
 public static partial class MenuPrefabs
 {
     private const string RewardPagesPath = "General/Textures/Rewards/Episode";
     private const int RewardPageCount = 3;
+    private const string TabletPopupPath = Gui + "Episode Select Prefabs/PopupTabletOnly";
 
     private static void RegisterMenuScreens()
     {
@@ -15,6 +16,8 @@ public static partial class MenuPrefabs
         Add(Gui + "Insructions Screen Prefabs/InstructionScreenManagerHub", Instructions, typeof(UIPanel), typeof(InstructionsScreenManager));
         Add(Gui + "Insructions Screen Prefabs/InstructionScreenManager", Instructions, typeof(UIPanel), typeof(InstructionsScreenManager));
         Add(Gui + "Dossier Menu Prefabs/Question Group", QuestionGroup, typeof(DossierQuestionPanel));
+        // The episode select's pop-up on a phone: what the game keeps for tablets, and its ContinueButton.
+        Add(TabletPopupPath, prefab => Text(prefab.transform, "messageLabel", "popup_tablet_only"), typeof(PopupTabletOnly));
         for (int i = 0; i < VehiclePanels.Length; i++)
         {
             Add(Gui + "Episode Select Prefabs/DigitalPanels/DigitalPanel_EP_" + (i + 1), DigitalPanel, typeof(UIPanel), typeof(EpisodeSelectDigitalPanel));
@@ -77,6 +80,16 @@ public static partial class MenuPrefabs
     {
         Text(dialog, "messageLabel", key);
         dialog.gameObject.SetActive(false);
+    }
+
+    // What the profile shows a phone in place of the app brick, the reward's build and the brick games
+    // (ProfileScreenCenter's locked groups): that they are for tablets.
+    private static void PhoneGroups(ProfileScreenCenter center)
+    {
+        foreach (GameObject group in new[] { center.appBrickLockedGroupd, center.RewardLockedGroup, center.MiniGameLockedGroup })
+        {
+            Text(group.transform, "tabletOnlyLabel", "ab_tablet_only");
+        }
     }
 
     // The dossier's parts sit on the panel that slides in and out (mainPanel), in the two groups

@@ -70,6 +70,8 @@ public static partial class MiniGameScenes
         Scenes.Replace(ref screen.PlayerAnimator, null);
         Scenes.Replace(ref screen.ui, null);
         Label(screen.startScreen, "titleLabel", "ep" + episode + "_select_game_text");
+        // A phone's deflector shows this screen in place of the start screen.
+        Label(screen.tabletOnlyScreen, "titleLabel", "ab_tablet_only");
         MenuPrefabs.MakeButtons(screen.transform);
         return screen;
     }

@@ -7,18 +7,19 @@ using UnityEngine;
 // commands from standard input (see Commands). Time passes only through the commands, so a script
 // of commands always plays the same way.
 //
-//   Player [--data FOLDER] [--offline] [--debug]
+//   Player [--data FOLDER] [--offline] [--phone] [--debug]
 //
 // Application.persistentDataPath (save files, PlayerPrefs) is FOLDER, else the environment variable
 // GAME_DATA_PATH, else the folder "data" beside the program. --offline: the device has no network
-// (Application.internetReachability is NotReachable). --debug plays the debug build
-// (Scenes.DebugBuild).
+// (Application.internetReachability is NotReachable). --phone: the device is a phone (Scenes.Phone),
+// not a tablet. --debug plays the debug build (Scenes.DebugBuild).
 public static class Program
 {
     public static int Main(string[] args)
     {
         string dataPath = null;
         bool offline = false;
+        bool phone = false;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length)
@@ -33,13 +34,17 @@ public static class Program
             {
                 offline = true;
             }
+            else if (args[i] == "--phone")
+            {
+                phone = true;
+            }
             else if (args[i] == "--debug")
             {
                 Scenes.DebugBuild = true;
             }
             else
             {
-                Console.Error.WriteLine("usage: Player [--data FOLDER] [--offline] [--debug]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, tilt, wait, show, quit)");
+                Console.Error.WriteLine("usage: Player [--data FOLDER] [--offline] [--phone] [--debug]   (commands on standard input: tap, type, key, touch, drag, hold, fingers, swipe, tilt, wait, show, quit)");
                 return 2;
             }
         }
@@ -48,6 +53,10 @@ public static class Program
         if (offline)
         {
             Host.InternetReachability = NetworkReachability.NotReachable;
+        }
+        if (phone)
+        {
+            Scenes.Phone();
         }
         Scenes.Install();
 

@@ -59,6 +59,16 @@ public static class Scenes
     // AssetBundleManager.BuiltinManifest: the app's own manifest lists no downloadable episode.
     private const string BuiltinManifest = "{ \"configuration\": { \"endpoints\": { } } }";
 
+    // The device as a phone (the player's --phone): a 4-inch screen, 1136 x 640 pixels at 326 dpi, on which
+    // PersistentData.IsTablet() is false. After Host.Reset, which gives the tablet back, and before the
+    // first scene loads.
+    public static void Phone()
+    {
+        Screen.width = 1136;
+        Screen.height = 640;
+        Screen.dpi = 326f;
+    }
+
     // The host's part: the build list, the scene hook and the prefabs that the code loads by path.
     // Call it after Host.Reset, which clears registered resources.
     public static void Install()
