@@ -19,6 +19,9 @@ public static partial class ComicScenes
     // SimplePhysicsDragNFlick's layer of the bodies that a finger can drag.
     private const int DraggableLayer = 28;
 
+    // The smoke's hit area, apart from the UI's colliders that a finger also touches.
+    private const int SmokeLayer = 29;
+
     // The pages that an episode holds after the five.
     private static PageType[] ExtraPages(int episode)
     {
@@ -33,9 +36,9 @@ public static partial class ComicScenes
             Group(TiltEpisode, 7, 1, ProgressInteraction.Tap, DragNFlick),
             Group(TiltEpisode, 7, 2, ProgressInteraction.Tap, Fire),
             Group(TiltEpisode, 7, 3, ProgressInteraction.PageTurn, Smoke));
-        MenuPrefabs.Add(Instructions + "Instructions Degree Panel/InstructionsDegreePanel", null, typeof(UIPanel), typeof(InstructionsDegreePanel), typeof(TapRecognizer));
-        MenuPrefabs.Add(Instructions + "Instructions Simple Physics/InstructionsSimplePhysics", null, typeof(UIPanel), typeof(InstructionsSimplePhysics), typeof(TapRecognizer));
-        MenuPrefabs.Add(Gui + "Beacon/ParallaxPageBeacon", null, typeof(UIPanel), typeof(BeaconAnimation));
+        MenuPrefabs.Add(Instructions + "Instructions Degree Panel/InstructionsDegreePanel", prefab => MiniGameScenes.Sprite(prefab, "instructions", "instructions_degree_panel"), typeof(UIPanel), typeof(InstructionsDegreePanel), typeof(TapRecognizer));
+        MenuPrefabs.Add(Instructions + "Instructions Simple Physics/InstructionsSimplePhysics", prefab => MiniGameScenes.Sprite(prefab, "instructions", "instructions_simple_physics"), typeof(UIPanel), typeof(InstructionsSimplePhysics), typeof(TapRecognizer));
+        MenuPrefabs.Add(Gui + "Beacon/ParallaxPageBeacon", prefab => BeaconSprites(prefab.GetComponent<BeaconAnimation>()), typeof(UIPanel), typeof(BeaconAnimation));
     }
 
     // A background three screens wide (the pan's reach is its width past the screen's), and two layers
@@ -111,7 +114,8 @@ public static partial class ComicScenes
         SimplePhysicsSmoke smoke = MenuPrefabs.Part<SimplePhysicsSmoke>(panel, "SimplePhysicsSmoke");
         Beacon(smoke);
         smoke.smokeHitArea.size = new Vector3(600f, 400f, 1f);
-        smoke.layer = 1 << smoke.smokeHitArea.gameObject.layer;
+        smoke.smokeHitArea.gameObject.layer = SmokeLayer;
+        smoke.layer = 1 << SmokeLayer;
         smoke.xClamp = 20f;
         smoke.yClamp = 20f;
         ParticleSystem.Particle[] particles = new ParticleSystem.Particle[9];
@@ -133,5 +137,13 @@ public static partial class ComicScenes
         beacon.beaconGlow = MenuPrefabs.Part<UISprite>(beacon.gameObject, "beaconGlow");
         beacon.ring1 = MenuPrefabs.Part<UISprite>(beacon.gameObject, "ring1");
         beacon.ring2 = MenuPrefabs.Part<UISprite>(beacon.gameObject, "ring2");
+        BeaconSprites(beacon);
+    }
+
+    // A beacon's glow and its two rings.
+    private static void BeaconSprites(BeaconAnimation beacon)
+    {
+        beacon.beaconGlow.spriteName = "beacon_glow";
+        beacon.ring1.spriteName = beacon.ring2.spriteName = "beacon_ring";
     }
 }
