@@ -143,13 +143,14 @@ public static class ComicPanelPrefabs
         MiniGameScenes.Set(player, "framerate", framerate);
     }
 
-    // The dialogue page: its background pans in before its group starts, and its art is the
-    // episode's bundle's where the bundle has it.
+    // The dialogue page: its background, which holds the page's art, pans in before its group
+    // starts, and its art is the episode's bundle's where the bundle has it.
     public static void DialoguePage(ComicPage page)
     {
         PanBackgroundIntroEffect pan = MenuPrefabs.Part<PanBackgroundIntroEffect>(page.gameObject, "background");
         pan.introTime = 1f;
         Scenes.Replace(ref page.background, pan);
+        page.backgroundTexture.transform.SetParent(pan.transform, false);
         page.waitForPageEffect = true;
         page.backgroundTexture.gameObject.AddComponent<AssetReference>().TexturePath = "Page 5 Background";
     }
