@@ -122,6 +122,9 @@ public static partial class MenuPrefabs
         terms.gameObject.AddComponent<DragRecognizer>();
         terms.textSlider.gameObject.AddComponent<UILabel>().text = EnglishText("settings_screen_terms_of_use_text");
         terms.textSlider.gameObject.AddComponent<UILocalize>().key = "settings_screen_terms_of_use_text";
+        // The scroll bar runs down the right edge from its top marker to its bottom one.
+        terms.sliderBar.localPosition = terms.maxSliderBarLimit.localPosition = new Vector3(280f, 200f, 0f);
+        terms.minSliderBarLimit.localPosition = new Vector3(280f, -200f, 0f);
         SettingsScreenLanguageSlider language = screen.languageSlider.gameObject.AddComponent<SettingsScreenLanguageSlider>();
         SettingsScreenEpisodesSlider episodes = screen.episodesSlider.gameObject.AddComponent<SettingsScreenEpisodesSlider>();
         CreditsFrames(credits);
