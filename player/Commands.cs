@@ -26,7 +26,8 @@ using UnityEngine;
 //   tilt X Y SECONDS    the tablet turned at X and Y radians a second about its x and y axes, as the
 //                       gyroscope reports it, for that long; then still again
 //   wait SECONDS        the frame loop runs on
-//   show                the screen: each active label's path and text, each visible sprite, IMGUI texts
+//   show                the screen: each active label's path and text, each visible sprite and texture,
+//                       IMGUI texts
 //   quit                as Application.Quit
 // A NAME may end in #K: the K-th active object of that name or path, in the order they were made (as
 // show lists them), or the K-th IMGUI button with that text. A finger on a named object lands on its
@@ -168,8 +169,9 @@ public class Commands
         return lines;
     }
 
-    // What a user sees of a widget: a label's text, or a sprite's name (with its turn when it is turned,
-    // and how much of it shows when it is dimmed); null for one faded out, an empty label or a blank sprite.
+    // What a user sees of a widget: a label's text, or a sprite's or a texture's name (with its turn when
+    // it is turned, and how much of it shows when it is dimmed); null for one faded out, an empty label or
+    // a blank sprite or texture.
     private static string Seen(UIWidget widget)
     {
         if (!widget.enabled || !widget.gameObject.activeInHierarchy || widget.finalAlpha <= 0f)
@@ -182,13 +184,15 @@ public class Commands
             return string.IsNullOrEmpty(label.text) ? null : label.text.Replace("\n", "\\n");
         }
         UISprite sprite = widget as UISprite;
-        if (sprite == null || string.IsNullOrEmpty(sprite.spriteName))
+        UITexture texture = widget as UITexture;
+        string art = sprite != null ? sprite.spriteName : texture != null && texture.mainTexture != null ? texture.mainTexture.name : null;
+        if (string.IsNullOrEmpty(art))
         {
             return null;
         }
-        int turn = Mathf.RoundToInt(sprite.transform.rotation.eulerAngles.z) % 360;
-        int shown = Mathf.RoundToInt(sprite.finalAlpha * 100f);
-        return "[sprite " + sprite.spriteName + (turn != 0 ? " " + turn + "\u00b0" : "") + (shown < 100 ? " " + shown + "%" : "") + "]";
+        int turn = Mathf.RoundToInt(widget.transform.rotation.eulerAngles.z) % 360;
+        int shown = Mathf.RoundToInt(widget.finalAlpha * 100f);
+        return "[" + (sprite != null ? "sprite " : "texture ") + art + (turn != 0 ? " " + turn + "\u00b0" : "") + (shown < 100 ? " " + shown + "%" : "") + "]";
     }
 
     // The object that a finger reaches by that name or path ("a/b" is a b under an a, "/a/b" starts at a
