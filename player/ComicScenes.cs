@@ -69,7 +69,7 @@ public static partial class ComicScenes
 
     private static void RegisterEpisode(int episode)
     {
-        Page(episode, 1, typeof(ComicPage), null,
+        Page(episode, 1, typeof(ComicPage), page => AmbientTrack(page, episode),
             Group(episode, 1, 1, ProgressInteraction.Tap, panel => Narration(panel, episode)),
             Group(episode, 1, 2, ProgressInteraction.Left, ComicPanelPrefabs.PanelEvents),
             Group(episode, 1, 3, ProgressInteraction.PageTurn, panel => ComicPanelPrefabs.FramePlayers(panel, episode)));
@@ -149,6 +149,16 @@ public static partial class ComicScenes
             modifier = rumble,
             waitForCompletion = true,
         });
+    }
+
+    // The page's ambient track, which it fades in, ducks at a tap and fades out as it leaves. Where the
+    // episode's bundle has no such clip, the page asks for it by its bare name: a blank clip lies there.
+    private static void AmbientTrack(ComicPage page, int episode)
+    {
+        page.ambientTrackFilePath = "General/Audio/Comic/Episode " + episode + "/e" + episode + "ambient";
+        AudioClip clip = new AudioClip();
+        clip.name = ElletecHelper.RemoveParentFolders(page.ambientTrackFilePath);
+        Host.RegisterResource(clip.name, clip);
     }
 
     // The page's clue: an IntelItem whose picture (e{N}p{P}.jpg in src/Resources) is drawn with a
