@@ -171,7 +171,8 @@ public static partial class ComicScenes
 
     // The mini-game page brings the episode's game as its scene holds it (MiniGameScenes): the game's
     // intro gives way to the page's play and skip (InstructionsScreen.Awake), then its result and the
-    // game itself, which wakes with the page.
+    // game itself, which wakes with the page. The game's root (the last to wake) keeps the world scale
+    // of its own scene, though the page lies under the UI root: the chase rides the same distances.
     private static void MiniGamePage(ComicPage page, int episode)
     {
         ComicPageMiniGame miniGamePage = (ComicPageMiniGame)page;
@@ -179,6 +180,7 @@ public static partial class ComicScenes
         Place(miniGamePage.skipButton, 150f, -200f);
         List<GameObject> game = new List<GameObject>();
         MiniGameScenes.Build(page.gameObject, episode, Scenes.MiniGames[episode - 1], game);
+        game[game.Count - 1].transform.localScale /= UIScale;
         foreach (GameObject root in game)
         {
             root.transform.SetParent(page.transform, false);
