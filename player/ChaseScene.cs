@@ -150,8 +150,11 @@ public static partial class MiniGameScenes
         gun.Ammo = ChaseShot();
 
         // The enemy: it picks up a box (PickUp), throws it (Throw_Left, _Middle, _Right) and, hit,
-        // plays Hit, whose end wins the game. Its clips stop in the pause and go at the end.
-        GameObject enemy = ChasePart(enemyRider, "Enemy", typeof(Animation), typeof(EnemyTargetLocker), typeof(EnemyAsTarget), typeof(AnimationPauseResume));
+        // plays Hit, whose end wins the game; its locker stops its clips in the pause and at the end,
+        // and a shot still in flight plays Hit again. The clips of the vehicle that it rides stop in
+        // the pause and go at the end.
+        ChasePart(enemyRider, "Vehicle", typeof(Animation), typeof(AnimationPauseResume));
+        GameObject enemy = ChasePart(enemyRider, "Enemy", typeof(Animation), typeof(EnemyTargetLocker), typeof(EnemyAsTarget));
         ChaseTrigger(enemy, new Vector3(4f, 4f, 4f));
         Animation enemyClips = enemy.GetComponent<Animation>();
         ChaseClip(enemyClips, "Idle", 1f);

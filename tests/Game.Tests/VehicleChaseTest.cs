@@ -31,7 +31,8 @@ public class VehicleChaseTest : PlayerTest
 
         // Replayed, with the first obstacles in the middle and right lanes: the rider swipes out of
         // the middle lane and passes them and the first box in the left lane, closing in, then
-        // shoots the next boxes down from the middle lane and, once close, the enemy itself.
+        // shoots the next boxes down from the middle lane and, once close, the enemy itself (the
+        // ninth touch); a shot right after it leaves as the game completes and hits the enemy too.
         Do("tap replayButton", "wait 4");
         Random.seed = 6;
         Assert.Equal("[sprite health]", Shown("GameHUD/Health/Bar3"));
@@ -40,11 +41,11 @@ public class VehicleChaseTest : PlayerTest
         Do("wait 3");
         Assert.True(Distance() < distance);
         Do("swipe right");
-        for (int i = 0; i < 18; i++)
+        for (int i = 0; i < 9; i++)
         {
             Do("touch 500 400");
         }
-        Do("wait 10");
+        Do("wait 0.1", "touch 500 400", "wait 10");
         Assert.Equal("Mission complete", Shown("StarRating/msgLabelUILocalize"));
         Assert.Equal(3, (int)SavedGame().Element("miniGames").Element("MiniGameCompleteInfo").Element("rating"));
 
