@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The deflector's content (DeflectorMinigame, episode 3): balls fall from a spawn point at the top
+// The deflector's content (DeflectorMinigame, episode 3): balls fall from spawn points above the middle
 // onto the paddle, which the brick (or two fingers) holds; a paddle turned 45 degrees sends them
 // sideways into a hit zone, and a ball that nobody deflects falls into the miss zone at the bottom.
 // The field is in the UI's units (1024 by 768 about the screen's centre), under the game's root
@@ -28,14 +28,20 @@ public static partial class MiniGameScenes
         Rigidbody2D paddle = Plain<Rigidbody2D>(root, "Paddle");
         paddle.isKinematic = true;
         paddle.gameObject.tag = "Player";
+        paddle.gameObject.layer = LayerMask.NameToLayer("Minigame_Player");
         paddle.gameObject.AddComponent<UISprite>();
         paddle.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(200f, 20f);
         game.Paddle = paddle;
 
         game.BallContainer = Plain<Transform>(root, "BallContainer");
         game.BallPrefabs = new List<GameObject> { BallPrefab() };
-        game.SpawnPoints = new List<Transform> { Plain<Transform>(root, "SpawnPoint") };
-        game.SpawnPoints[0].localPosition = new Vector3(0f, 350f, 0f);
+        // Three spawn points, one over another above the middle; each lists itself (Spawner) and is
+        // left out while the paddle lies across it, over the check colliders on both its sides.
+        game.SpawnPoints = new List<Transform>();
+        for (int i = 0; i < 3; i++)
+        {
+            DeflectorSpawner(root, "SpawnPoint" + (i + 1), 350f - 70f * i);
+        }
         game.HitZones = new List<Zone> { DeflectorZone(root, "HitZoneLeft", -380f, 0f, 260f, 768f), DeflectorZone(root, "HitZoneRight", 380f, 0f, 260f, 768f) };
         game.MissZones = new List<Zone> { DeflectorZone(root, "MissZone", 0f, -350f, 500f, 60f) };
         game.RedZones = new List<Zone> { DeflectorZone(root, "RedZone", 0f, -250f, 500f, 100f) };
@@ -98,14 +104,32 @@ public static partial class MiniGameScenes
         return prefab;
     }
 
-    // A zone: a trigger box at (x, y) of that size, with its background.
-    private static Zone DeflectorZone(GameObject root, string name, float x, float y, float width, float height)
+    // A spawn point at height y, with a check collider at each side of the ball's place.
+    private static void DeflectorSpawner(GameObject root, string name, float y)
     {
-        BoxCollider2D box = Plain<BoxCollider2D>(root, name);
+        Spawner spawner = Plain<Spawner>(root, name);
+        spawner.transform.localPosition = new Vector3(0f, y, 0f);
+        Set(spawner, "colliders", new[]
+        {
+            DeflectorTrigger(spawner.gameObject, "CheckLeft", -25f, 0f, 10f, 10f).gameObject.AddComponent<SpawnerCheckCollider>(),
+            DeflectorTrigger(spawner.gameObject, "CheckRight", 25f, 0f, 10f, 10f).gameObject.AddComponent<SpawnerCheckCollider>(),
+        });
+    }
+
+    // A trigger box at (x, y) of that size.
+    private static BoxCollider2D DeflectorTrigger(GameObject parent, string name, float x, float y, float width, float height)
+    {
+        BoxCollider2D box = Plain<BoxCollider2D>(parent, name);
         box.isTrigger = true;
         box.size = new Vector2(width, height);
         box.transform.localPosition = new Vector3(x, y, 0f);
-        Zone zone = box.gameObject.AddComponent<Zone>();
+        return box;
+    }
+
+    // A zone: a trigger box at (x, y) of that size, with its background.
+    private static Zone DeflectorZone(GameObject root, string name, float x, float y, float width, float height)
+    {
+        Zone zone = DeflectorTrigger(root, name, x, y, width, height).gameObject.AddComponent<Zone>();
         zone.Background = Plain<UITexture>(zone.gameObject, "Background");
         zone.soundsPath = DeflectorSound(name.ToLowerInvariant());
         return zone;
