@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -69,6 +70,17 @@ public static class ElletecHelper
 		}
 
 		return Play(newTween);
+	}
+
+	/// <summary>
+	/// The Vector3 tween with the duration first and every delegate of the list run when it ends.
+	/// </summary>
+	public static T Tween<T>(this GameObject go, float duration, Vector3 from, Vector3 to, float delay,
+		List<EventDelegate> delegateMethods, AnimationCurve curve) where T : UITweener
+	{
+		T newTween = Tween<T>(go, from, to, duration, curve, null, delay);
+		newTween.onFinished.AddRange(delegateMethods);
+		return newTween;
 	}
 
 	/// <summary>

@@ -95,7 +95,7 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 		{
 			list.Add(onCompleteCallback);
 		}
-		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, Vector3.zero, 0.5f, CustomAnimationCurves.Instance.easeInCurve, null, 0f).onFinished.AddRange(list);
+		ElletecHelper.Tween<TweenPosition>(this.leftPanel, 0.5f, this.leftPanel.transform.localPosition, Vector3.zero, 0f, list, CustomAnimationCurves.Instance.easeInCurve);
 		ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, Vector3.zero, 0.5f, CustomAnimationCurves.Instance.easeInCurve, null, 0f);
 		this.DisableMenuInteraction();
 		this.menuOpen = true;
