@@ -91,13 +91,10 @@ namespace UnityEngine
             get { return _loadedLevelName; }
         }
 
-        public static bool isLoadingLevel { get; private set; }
-
         // The load happens at the end of the frame (see Host.Frame).
         public static void LoadLevel(string name)
         {
             Host.QueueLevelLoad(name);
-            isLoadingLevel = true;
         }
 
         public static void LoadLevel(int index)
@@ -107,7 +104,6 @@ namespace UnityEngine
 
         public static AsyncOperation LoadLevelAsync(string levelName)
         {
-            isLoadingLevel = true;
             return Host.QueueLevelLoad(levelName);
         }
 
@@ -125,7 +121,6 @@ namespace UnityEngine
         {
             _loadedLevelName = name;
             _loadedLevel = Host.SceneNames.IndexOf(name);
-            isLoadingLevel = false;
         }
 
         public static void OpenURL(string url)
@@ -150,7 +145,6 @@ namespace UnityEngine
             _loadedLevel = 0;
             _loadedLevelName = Host.SceneNames.Count > 0 ? Host.SceneNames[0] : "";
             _quitSent = false;
-            isLoadingLevel = false;
             backgroundLoadingPriority = ThreadPriority.Normal;
         }
     }

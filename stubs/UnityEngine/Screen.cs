@@ -15,10 +15,7 @@ namespace UnityEngine
 
         public static bool autorotateToPortrait { get; set; } = true;
         public static bool autorotateToPortraitUpsideDown { get; set; } = true;
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
-
-        public static bool fullScreen { get; set; } = true;
     }
 
     // The device's settings back to their defaults; Input.Reset (called by Host.Reset) calls it.
@@ -32,9 +29,7 @@ namespace UnityEngine
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             Screen.autorotateToPortrait = true;
             Screen.autorotateToPortraitUpsideDown = true;
-            Screen.autorotateToLandscapeLeft = true;
             Screen.autorotateToLandscapeRight = true;
-            Screen.fullScreen = true;
             TouchScreenKeyboard.visible = false;
             TouchScreenKeyboard.area = new Rect(0f, 0f, 0f, 0f);
             SystemInfo.supportsGyroscope = true;

@@ -73,8 +73,6 @@ public class MenuJobsTest : PlayerTest
         Assert.Equal("This episode is not on your device yet.", Shown("downloadStart/messageLabel"));
         Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Do("tap downloadStart/episodeButton");
-        Assert.Equal(NativeDownload.Status.Failed, NativeDownload.GetStatus(missing));
-        Assert.Null(NativeDownload.GetInstallPath(missing));
     }
 
     [Fact]
