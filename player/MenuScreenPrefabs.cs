@@ -208,8 +208,8 @@ public static partial class MenuPrefabs
         GameObject go = parent.gameObject;
         if (name != null)
         {
-            go = Host.CreatePrefab(name, false);
-            go.transform.SetParent(parent.transform, false);
+            MiniGameScenes.Label(go, name, key);
+            return;
         }
         if (go.GetComponents<UILabel>().Length == 0)
         {
