@@ -83,13 +83,18 @@ public static partial class MenuPrefabs
     }
 
     // What the profile shows a phone in place of the app brick, the reward's build and the brick games
-    // (ProfileScreenCenter's locked groups): that they are for tablets.
+    // (ProfileScreenCenter's locked groups): that they are for tablets. The game's play buttons and the
+    // reward's build button (with its sprite) sit in the unlocked groups, which a phone hides.
     private static void PhoneGroups(ProfileScreenCenter center)
     {
         foreach (GameObject group in new[] { center.appBrickLockedGroupd, center.RewardLockedGroup, center.MiniGameLockedGroup })
         {
             Text(group.transform, "tabletOnlyLabel", "ab_tablet_only");
         }
+        Move(center.playGameButton.transform, center.MiniGameUnlockedGroup.transform);
+        Move(center.playGameButtonLock.transform, center.MiniGameUnlockedGroup.transform);
+        Move(center.buildButton.transform, center.RewardUnlockedGroup.transform);
+        Move(center.BuildimgSprite, center.buildButton.transform);
     }
 
     // The dossier's parts sit on the panel that slides in and out (mainPanel), in the two groups

@@ -58,7 +58,8 @@ public static partial class MiniGameScenes
         wakeOrder.Add(game);
     }
 
-    // The intro: a title, Play and Skip (Continue does as Skip); its panel fades out on Play.
+    // The intro: a title, Play and Skip on the start screen, Continue (which does as Skip) on the
+    // tablet-only screen; its panel fades out on Play.
     private static InstructionsScreen Intro(GameObject uiRoot, int episode, bool isDeflector)
     {
         InstructionsScreen screen = MenuPrefabs.Part<InstructionsScreen>(uiRoot, "InstructionsScreen", typeof(UIPanel));
@@ -72,6 +73,9 @@ public static partial class MiniGameScenes
         Label(screen.startScreen, "titleLabel", "ep" + episode + "_select_game_text");
         // A phone's deflector shows this screen in place of the start screen.
         Label(screen.tabletOnlyScreen, "titleLabel", "ab_tablet_only");
+        screen.playButton.transform.SetParent(screen.startScreen.transform, false);
+        screen.skipButton.transform.SetParent(screen.startScreen.transform, false);
+        screen.continueButton.transform.SetParent(screen.tabletOnlyScreen.transform, false);
         MenuPrefabs.MakeButtons(screen.transform);
         return screen;
     }

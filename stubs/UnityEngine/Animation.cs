@@ -172,7 +172,7 @@ namespace UnityEngine
         }
 
         // Folds the time played so far, so a change takes effect from now on.
-        private void Restamp()
+        internal void Restamp()
         {
             timeAtStamp = RawTime;
             stamp = Time.time;
@@ -291,6 +291,15 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
+
+        // The clips hold their time while the Animation is disabled.
+        internal override void EnabledChanging()
+        {
+            foreach (AnimationState state in States)
+            {
+                state.Restamp();
+            }
+        }
 
         private AnimationState Find(string name)
         {

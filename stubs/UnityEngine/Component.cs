@@ -123,6 +123,7 @@ namespace UnityEngine
                 {
                     return;
                 }
+                EnabledChanging();
                 _enabled = value;
                 MonoBehaviour mb = this as MonoBehaviour;
                 if ((object)mb != null && (object)_gameObject != null && _gameObject._inScene)
@@ -130,6 +131,11 @@ namespace UnityEngine
                     Host.RefreshBehaviour(mb);
                 }
             }
+        }
+
+        // Called just before enabled changes.
+        internal virtual void EnabledChanging()
+        {
         }
     }
 }

@@ -10,7 +10,8 @@ namespace UnityEngine
     // 2D shapes. As in Unity, a pair takes part only with a rigidbody on one side: triggers with any,
     // collisions with a non-kinematic one. Each side's object gets the message about the other
     // collider, and so does the rigidbody's object where the body is on a parent. A pair that ends
-    // because an object is destroyed, deactivated or its collider disabled gets no Exit message.
+    // because an object is destroyed gets no Exit message, nor does a 3D pair whose object is
+    // deactivated or collider disabled; a 2D pair gets it then, on the sides still active.
     // Colliding bodies that move by forces are pushed apart and lose their speed towards each other
     // (2D ones bounce back by their PhysicsMaterial2D's bounciness).
     internal static class PhysicsWorld
@@ -130,7 +131,9 @@ namespace UnityEngine
             List<Contact> ended = new List<Contact>();
             foreach (KeyValuePair<(int, int), Contact> pair in contacts)
             {
-                if (!now.ContainsKey(pair.Key) && TakesPart(pair.Value.a) && TakesPart(pair.Value.b))
+                Contact c = pair.Value;
+                bool silent = c.a is Collider ? !TakesPart(c.a) || !TakesPart(c.b) : !Object.IsAlive(c.a) || !Object.IsAlive(c.b);
+                if (!now.ContainsKey(pair.Key) && !silent)
                 {
                     ended.Add(pair.Value);
                 }
@@ -313,7 +316,7 @@ namespace UnityEngine
 
         private static void Tell(Component self, Component other, bool trigger, string phase)
         {
-            if (!TakesPart(self) || !Object.IsAlive(other))
+            if ((self is Collider ? !TakesPart(self) : !Object.IsAlive(self)) || !Object.IsAlive(other))
             {
                 return;
             }

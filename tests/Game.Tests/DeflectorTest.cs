@@ -100,6 +100,11 @@ public class DeflectorTest : PlayerTest
         Assert.False(IsShowing("ABT 2 Finger Popup"));
         Assert.Equal("drillexTool", ABTManager.activeTool.name);
         Assert.NotEqual("00", Shown("HitLabel"));
+
+        // The paddle laid over the top spawn point leaves it out; lifted, it gives it back.
+        DeflectorMinigame game = Object.FindObjectOfType<DeflectorMinigame>();
+        Do("fingers 6 412,734 612,734");
+        Assert.Equal(3, game.SpawnPoints.Count);
         Assert.Empty(commands.Errors);
     }
 }

@@ -20,8 +20,11 @@ public class PhoneTest : PlayerTest
         Assert.Equal("This game is made for tablets: on a phone, the tool bricks cannot be used.", Shown("PopupTabletOnly/messageLabel"));
         Do("tap ContinueButton");
         Assert.False(IsShowing("PopupTabletOnly"));
-        // The episode select, made again after the profile, brings it no more.
-        Do("tap profileButton", "wait 1", "tap closeButton", "wait 1");
+        // The profile's locked game has no play button; the episode select, made again after the
+        // profile, brings the pop-up no more.
+        Do("tap profileButton", "wait 1");
+        Assert.False(IsShowing("playGameButton"));
+        Do("tap closeButton", "wait 1");
         Assert.Equal("Read episode 1", Shown("footer/comicTextLabel"));
         Assert.False(IsShowing("PopupTabletOnly"));
 

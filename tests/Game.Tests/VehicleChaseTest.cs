@@ -25,6 +25,12 @@ public class VehicleChaseTest : PlayerTest
         int distance = Distance();
         Do("wait 2");
         Assert.True(Distance() > distance);
+        // Paused while the enemy throws, its clip goes on from where it stopped.
+        Do("wait 2.6", "tap pauseButton", "wait 5");
+        float time = EnemyClip().time;
+        Do("tap crossButton", "wait 2.2");
+        Assert.Equal("Throw_Middle", EnemyClip().name);
+        Assert.InRange(EnemyClip().time, time, time + 0.3f);
         Do("wait 15");
         Assert.Equal("Mission failed", Shown("StarRating/msgLabelUILocalize"));
         Assert.Null(Shown("GameHUD/Health/Bar1"));
@@ -52,6 +58,19 @@ public class VehicleChaseTest : PlayerTest
         Do("tap continueButton", "wait 1");
         Assert.Equal("Main Menu", Application.loadedLevelName);
         Assert.Empty(commands.Errors);
+    }
+
+    // The clip that the enemy plays.
+    private static AnimationState EnemyClip()
+    {
+        foreach (AnimationState state in GameObject.Find("Enemy").animation)
+        {
+            if (state.enabled)
+            {
+                return state;
+            }
+        }
+        return null;
     }
 
     // The distance to the enemy that the HUD shows.
