@@ -131,9 +131,7 @@ namespace UnityEngine
             List<Contact> ended = new List<Contact>();
             foreach (KeyValuePair<(int, int), Contact> pair in contacts)
             {
-                Contact c = pair.Value;
-                bool silent = c.a is Collider ? !TakesPart(c.a) || !TakesPart(c.b) : !Object.IsAlive(c.a) || !Object.IsAlive(c.b);
-                if (!now.ContainsKey(pair.Key) && !silent)
+                if (!now.ContainsKey(pair.Key) && Hears(pair.Value.a) && Hears(pair.Value.b))
                 {
                     ended.Add(pair.Value);
                 }
@@ -308,6 +306,13 @@ namespace UnityEngine
             return c3 != null ? c3.enabled : ((Collider2D)c).enabled;
         }
 
+        // Whether a collider still hears of its pairs: a 3D one while it takes part, a 2D one until it is
+        // destroyed (its messages reach it while its object is active).
+        private static bool Hears(Component c)
+        {
+            return c is Collider ? TakesPart(c) : Object.IsAlive(c);
+        }
+
         private static void Tell(Contact c, string phase)
         {
             Tell(c.a, c.b, c.trigger, phase);
@@ -316,7 +321,7 @@ namespace UnityEngine
 
         private static void Tell(Component self, Component other, bool trigger, string phase)
         {
-            if ((self is Collider ? !TakesPart(self) : !Object.IsAlive(self)) || !Object.IsAlive(other))
+            if (!Hears(self) || !Object.IsAlive(other))
             {
                 return;
             }
