@@ -224,8 +224,8 @@ public class ABTCalibrationBase : MonoBehaviour {
 		progressLabel.pivot = UIWidget.Pivot.Center;
 		progressLabel.text = Localization.Localize(calibrationStartKey);
 		
-		// Handlers are added with +=, so entering this state again without
-		// RemoveCalibrationListeners stacks duplicate subscriptions.
+		// AddCalibrationListeners removes any existing subscriptions first, so entering this
+		// state again does not stack duplicates.
 		AddCalibrationListeners();
 		ExpandCalibrationWindow();
 		HideSelectButtons();
@@ -795,7 +795,7 @@ public class ABTCalibrationBase : MonoBehaviour {
 	protected virtual void AddSelectButtonListeners()
 	{
 		// The base adds the calibration event handlers here, and RemoveSelectButtonlisteners
-		// removes nothing, so each return to instructions adds one more subscription.
+		// removes nothing; AddCalibrationListeners clears earlier subscriptions before adding.
 		AddCalibrationListeners();
 	}
 	
@@ -807,6 +807,7 @@ public class ABTCalibrationBase : MonoBehaviour {
 	{
 		// These are static events; any subscription left behind keeps this instance referenced
 		// after it is destroyed, so OnDestroy removes them.
+		RemoveCalibrationListeners();
 		ABTToolBase.OnToolCalibrating += HandleOnToolCalibrating;
 		ABTToolBase.OnCalibrationCancelled += HandleOnCalibrationCancelled;
 		ABTToolBase.OnCalibrationStarted += OnCalibrationStarted;
