@@ -116,6 +116,7 @@ public class ABTCalibrationCustomIntel : ABTCalibrationBase
     {
 		// Subscribed only on success so the overlay follows the gadget after placement, not during
 		// calibration.
+		ABTToolBase.OnTrackingUpdate -= HandleOnTrackingUpdate;
 		ABTToolBase.OnTrackingUpdate += HandleOnTrackingUpdate;
         SetActiveIcon(AgentIntelManager.activeIntelItem.itemIntelType);
 
