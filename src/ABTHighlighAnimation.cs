@@ -66,6 +66,8 @@ public class ABTHighlighAnimation : MonoBehaviour {
 
 	void OnTargetRingIntroComplete() {
 		animating = true;
+		StartCoroutine("AnimateRing1");
+		StartCoroutine("AnimateRing2");
 	}
 
 	IEnumerator AnimateRing1() {
