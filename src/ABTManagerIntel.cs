@@ -34,8 +34,9 @@ public class ABTManagerIntel : ABTManager {
 		AddListeners();
 	}
 
-	void OnDestroy() {
+	protected override void OnDestroy() {
 		Cleanup();
+		base.OnDestroy();
 	}
 
 	public override void Init() {
