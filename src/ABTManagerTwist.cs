@@ -468,12 +468,11 @@ public class ABTManagerTwist : ABTManager
             else
             {
                 twistFactor -= twistSpeed;
-                // In the counter-clockwise branch the factor only grows more negative, so this
-                // check is already true on the first step; the loop then sets twistTarget and ends
-                // after one frame.
-                if (twistFactor <= twistTarget)
+                // In the counter-clockwise branch the factor grows more negative until it reaches
+                // -twistTarget, mirroring the clockwise branch.
+                if (twistFactor <= -twistTarget)
                 {
-                    twistFactor = twistTarget;
+                    twistFactor = -twistTarget;
                     complete = true;
                 }
             }
@@ -976,6 +975,7 @@ public class ABTManagerTwist : ABTManager
         ABTToolTwist.OnTwistUpdate -= TwistRevertBackground;
         ABTToolBase.OnTrackingLost -= HandleRevertBackgroundTrackingLost;
         ABTToolBase.OnTrackingRegained -= HandleRevertBackgroundTrackingRegained;
+        ComicPanel.OnAntimatterMiniTwistComplete -= HandleOnAntimatterMiniTwistComplete;
     }
 
     public void ShowCloseButton()
