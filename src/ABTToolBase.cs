@@ -406,6 +406,8 @@ public class ABTToolBase : MonoBehaviour {
 				if(calibrationConfidence >= Mathf.RoundToInt(calibrationDuration * calibrationThreshold)){
 					calibrating = false;
 					isCalibrating = false;
+					calibrationConfidence = 0;
+					calibrationTime = 0;
 					RegisterTool();
 					ResetCollection();
 				}else{
