@@ -93,7 +93,7 @@ public class ABTToolTwist : ABTToolBase {
 
         // The first frame seeds prevEdge, which ClosestEdge needs as its reference angle.
         for (int i = 0; i < activePositionEdges.Count; i++) {
-            if (started == false && i == 0) {
+            if ((started == false || prevEdge == null) && i == 0) {
                 eulerAngles.z = GetAngleOfLineBetweenTwoPoints(activePositionEdges[i].pointA, activePositionEdges[i].pointB);
                 prevEdge = activePositionEdges[i];
             }
@@ -112,17 +112,18 @@ public class ABTToolTwist : ABTToolBase {
             accumulateAngle += Mathf.Abs(_lastAngle - eulerAngles.z) < 30 ? _lastAngle - eulerAngles.z : 0;
 
             TwistFactor(trackingPosition);
+            CheckForTwistComplete();
         }
 
         // A zero position with edges present is treated as no reading. Position and _lastAngle are
-        // kept, and started stays unset.
+        // kept, and started stays unset, as it does until prevEdge is seeded.
         if (trackingPosition == Vector2.zero && activePositionEdges.Count > 0) {
             return;
         }
 
         trackingObject.transform.localPosition = trackingPosition;
         _lastAngle = eulerAngles.z;
-        if(!started) {
+        if(!started && prevEdge != null) {
             started = true;
         }
     }
@@ -137,6 +138,7 @@ public class ABTToolTwist : ABTToolBase {
         if (Mathf.Abs(accumulateAngle) > 360 / twistSegment) {
             TwistComplete();
             ResetTwist();
+            twistCompleted = true;
         }
     }
 
