@@ -135,7 +135,7 @@ public abstract class AbstractObjectInstanceManager : MonoBehaviour
 		}
 		
 		//Add it to timed object list
-		timedRemoveObjectList.Add(new TimedRemoveObject(objectType, instancedObject, 1.0f));
+		timedRemoveObjectList.Add(new TimedRemoveObject(objectType, instancedObject, objectTTL));
 	}
 	
 	/// <summary>
