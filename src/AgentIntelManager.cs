@@ -204,18 +204,18 @@ public class AgentIntelManager
     }
 
     /// <summary>
-    /// Replaces the whole list with every gameplay page of the current episode, so intel from other
-    /// episodes is dropped from the save.
+    /// Adds every gameplay page of the current episode to the list, keeping intel from other
+    /// episodes in the save.
     /// </summary>
     public static void UnlockEpisodeIntel()
     {
         List<PageObject> pages  = PageSequenceController.Instance.pageSequence.pageObjects;
         
-        collectedIntel = new List<AgentIntel>();
+        if (collectedIntel == null) collectedIntel = new List<AgentIntel>();
 
         for (int i = 0; i < pages.Count; i++)
         {
-            if (pages[i].pageType == PageType.GAMEPLAY)
+            if (pages[i].pageType == PageType.GAMEPLAY && !CheckForCollectedIntel(PersistentData.currentComicEpisodeID, i))
             {
                 AgentIntel newIntelObject = new AgentIntel();
                 newIntelObject.episodeNumber = PersistentData.currentComicEpisodeID;
