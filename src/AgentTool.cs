@@ -151,7 +151,8 @@ public class AgentTool : MonoBehaviour {
 			// sizes.
 			Vector2 center = new Vector2(Screen.width/2, Screen.height/2);
 
-			Vector2 intelLocation = new Vector2((itemPosition.x - center.x), (itemPosition.y - center.y));
+			float pixelToUI = PersistentData.Instance.comicUIRoot.activeHeight / (float)Screen.height;
+			Vector2 intelLocation = new Vector2((itemPosition.x - center.x) * pixelToUI, (itemPosition.y - center.y) * pixelToUI);
 			// The clip box is taller than the image by the top and bottom offsets. It is shifted
 			// down by half their difference: (115 - 35) / 2 = 40.
 			float newHeight = AgentIntelManager.activeIntelItem.intelImage.height+(bottomOffset+topOffset);
