@@ -76,7 +76,9 @@ public class AnimatedPanelManger : PanelManagerBase
 		}
 
 		//Starts the next series of animations that follow this object.
-		GetAnimationHolder(animatedObject.childAnimationNumber).StartAnimations(this);
+		AnimationHolder nextHolder = GetAnimationHolder(animatedObject.childAnimationNumber);
+		if(nextHolder != null)
+			nextHolder.StartAnimations(this);
 
 		// The completed object is removed only after the next holder starts, so the active list
 		// does not go empty in between.
