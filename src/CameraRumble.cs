@@ -77,7 +77,7 @@ public class CameraRumble : MonoBehaviour
 			float durationTime = Random.value * maxTimePerCycle;
 			rumbleTimeElapsed += durationTime;
 			
-			Vector3 goalRotation = cameraToRumble.transform.localEulerAngles;
+			Vector3 goalRotation = Vector3.zero;
 			goalRotation.z = maxValue * Random.value;
 
 			// The goal is an offset from the initial rotation, so the rocking does not drift
