@@ -392,6 +392,8 @@ public class ComicPage : MonoBehaviour {
 	}
 	
 	private void MoveToHiddenPanels() {
+		RemovePanelAdvanceListeners();
+		hiddenPanelAvailable = false;
 		CameraPinchToZoom.Instance.StopPinchToZoom ();
 
 		activePanelGroups[CURRENT].StartPanelOutro ( IntroHiddenPanelGroup );
@@ -426,6 +428,11 @@ public class ComicPage : MonoBehaviour {
 		//revert to non hidden panel
 		hiddenGroup = LoadHiddenPanelGroup(0);
 		activePanelGroups[CURRENT] = cacheGroup;
+		// The first group takes back the advance and twist handlers that MoveToHiddenPanels removed.
+		RemovePanelAdvanceListeners();
+		AddPanelAdvanceListeners();
+		ABTManagerTwist.OnAntimatterSequenceComplete += HandleTwistComplete;
+		hiddenPanelAvailable = true;
 	}
 
 	#endregion
