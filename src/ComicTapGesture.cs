@@ -6,7 +6,7 @@ public class ComicTapGesture : ComicGestureBase
 	public static event TapGesture OnComicTapGesture;
 
 	/// <summary>
-	/// Intro grows the button from 0.6 to its current scale, and the outro shrinks it back.
+	/// Intro grows the button from 0.6 to its original scale, and the outro shrinks it back.
 	/// </summary>
 	private const float startingScale = 0.6F;
 	private const float introTime = 0.35F;
@@ -14,9 +14,12 @@ public class ComicTapGesture : ComicGestureBase
 	
 	public GameObject tapButton;
 
+	private Vector3 originalScale;
+
 	private void Awake()
 	{
 		mainObject = tapButton;
+		originalScale = tapButton.transform.localScale;
 		// Subscribed in Awake and removed only when the object is destroyed, so deactivating it
 		// keeps the listener.
 		AddEventListeners();
@@ -31,7 +34,7 @@ public class ComicTapGesture : ComicGestureBase
 	{
 		gameObject.SetActive(true);
 
-		ElletecHelper.Tween<TweenScale>(tapButton, new Vector3(startingScale, startingScale, 0), tapButton.transform.localScale, introTime, CustomAnimationCurves.Instance.easeInBackCurve, null, 0);
+		ElletecHelper.Tween<TweenScale>(tapButton, new Vector3(startingScale, startingScale, 0), originalScale, introTime, CustomAnimationCurves.Instance.easeInBackCurve, null, 0);
 		ElletecHelper.Tween<TweenAlpha>(tapButton, 0, 1, introTime, CustomAnimationCurves.Instance.easeInCurve, null, 0, true);
 	}
 
