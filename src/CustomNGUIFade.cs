@@ -66,7 +66,7 @@ public class CustomNGUIFade : MonoBehaviour
 		alphaTweener.to = Mathf.Abs(curAlpha - 1);
 		
 		//Force it to take effect
-		alphaTweener.alpha = 0;
+		alphaTweener.alpha = curAlpha;
 		
 		uiTweener.duration = duration;
 		
