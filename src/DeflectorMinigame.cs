@@ -56,7 +56,7 @@ public class DeflectorMinigame : MiniGame
 	public SoundID_Path EndLoseVO;
 	
 	/// <summary>
-	/// Starts true and is only ever OR-ed with a result, so Continue always reports success.
+	/// Holds the result of the most recently completed round; Continue reports it.
 	/// </summary>
 	private bool _successTracker = true;
 	
@@ -288,8 +288,8 @@ public class DeflectorMinigame : MiniGame
 
         ABTManager.activeTool.HideError();
 
-		// OR keeps a true value: one failure after a success still leaves the tracker true.
-		_successTracker |= success;
+		// Tracker takes the result of this round.
+		_successTracker = success;
 
 		if (success)
 		{
