@@ -128,7 +128,9 @@ public class ElletecAudioComponent : MonoBehaviour
 	void Update() {
 		if(ShouldPlay() && !audio.isPlaying) {
 			if(audioInfo.OnComplete != null){
-				audioInfo.OnComplete();
+				System.Action onComplete = audioInfo.OnComplete;
+				audioInfo.OnComplete = null;
+				onComplete();
 			}				
 			
 			if(OnFinishDestroy){
