@@ -141,6 +141,21 @@ public class ElletecAudioController : MonoBehaviour
 			gameObj = attachToGameObject;
 		}
 		
+		if (attachToGameObject != null) {
+			if (idsToLayer.ContainsKey(id)) {
+				// As in GetElletecAudioComponent, an earlier sound under this id is cleared and
+				// destroyed, so its OnDestroy cannot remove the new entry.
+				GameObject oldObj = audioLayers[idsToLayer[id]].audioSources[id];
+				audioLayers[idsToLayer[id]].audioSources.Remove(id);
+				if (oldObj != gameObj) {
+					oldObj.GetComponent<ElletecAudioComponent>().Clear();
+					Destroy(oldObj);
+				}
+			}
+			audioLayers[layer].audioSources[id] = gameObj;
+			idsToLayer[id] = layer;
+		}
+		
 		if (parentTransform != null) {
 			gameObj.transform.parent = parentTransform;
 			gameObj.transform.localPosition = Vector3.zero;
