@@ -30,7 +30,7 @@ public class Environment: MonoBehaviour
     }
 
     /// <summary>
-    /// Swaps the two segments, then moves the new current one forward by two lengths. Example: a
+    /// Swaps the two segments, then moves the passed one forward by two lengths. Example: a
     /// limit of 500 moves it 1000 in z.
     /// </summary>
     public virtual void ReachedEnvironmentEdge()
@@ -38,9 +38,9 @@ public class Environment: MonoBehaviour
         GameObject k = eInstance[CURRENT];
         eInstance[CURRENT] = eInstance[NEXT];
         eInstance[NEXT] = k;
-        Vector3 p = eInstance[CURRENT].transform.localPosition;
-        p.z += 2 * eInstance[CURRENT].GetComponent<EnvironmentInstance>().GetEnvironmentLimit();
-        eInstance[CURRENT].transform.localPosition = p;
+        Vector3 p = eInstance[NEXT].transform.localPosition;
+        p.z += 2 * eInstance[NEXT].GetComponent<EnvironmentInstance>().GetEnvironmentLimit();
+        eInstance[NEXT].transform.localPosition = p;
     }
     #endregion
 
