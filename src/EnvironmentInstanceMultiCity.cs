@@ -45,15 +45,17 @@ public class EnvironmentInstanceMultiCity : EnvironmentInstanceCity
 
     public GameObject GetObjectAround(Vector3 position)
     {
-        // Creates a helper object on every call and leaves it in place; only its world position is
-        // used in the check.
+        // Creates a helper object on every call and destroys it once its world position is read;
+        // only that position is used in the check.
         GameObject ob = new GameObject("first");
         ob.transform.position = position;
         ob.transform.parent = transform;
+        Vector3 worldPosition = ob.transform.position;
+        Destroy(ob);
 
         foreach (GameObject go in cityObjects)
         {
-            if (go.renderer.bounds.Contains(ob.transform.position))
+            if (go.renderer.bounds.Contains(worldPosition))
             {
                 return go;
             }
