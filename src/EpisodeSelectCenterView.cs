@@ -113,6 +113,7 @@ public class EpisodeSelectCenterView : CenterSreenBaseClass
         IncreaseIndexes();
 
         InstantiateNextPage();
+        AdjustEpisodeDepths();
 
         // The new next picture is placed one width right of the current picture's position at this
         // moment, not its final centre, so it is tweened to nextEpisodePosition to settle in the
@@ -161,6 +162,7 @@ public class EpisodeSelectCenterView : CenterSreenBaseClass
         DescreaseIndexes();
 
         InstantiatePreviousPage();
+        AdjustEpisodeDepths();
 
         ElletecHelper.Tween<TweenPosition>
             (episodesList[PREVIOUS_EPISODE_ID_INDEX].episodePrefab.gameObject,
