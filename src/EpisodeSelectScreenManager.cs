@@ -32,6 +32,7 @@ public class EpisodeSelectScreenManager : MenuHandlerBaseClass {
 	
 	private bool							animating				= false;
 	private int								episodeSwipeDirection	= 0;
+	private bool							notificationScheduled	= false;
 	
 	private void Start() {
 		instance = gameObject.GetComponent<EpisodeSelectScreenManager>();
@@ -65,7 +66,10 @@ public class EpisodeSelectScreenManager : MenuHandlerBaseClass {
 				// show the download welcome dialog for the first time
 				ShowDownloadDialog(downloadWelcome);
 				// schedule the notification
-				ScheduleNotification();
+				if (!notificationScheduled) {
+					notificationScheduled = true;
+					ScheduleNotification();
+				}
 			}
 			return;
 		}
