@@ -38,8 +38,9 @@ public class HeatManager : MonoBehaviour
 			return;
 		}
 		
-		// At 0 bars nothing cools and cooldownTrigger stops accumulating.
-		if (currentHeat <= 0) {
+		// At full bars nothing cools and cooldownTrigger stops accumulating, unless the gun is still
+		// marked overheated, as HeatUp's refill leaves it; the next cooldown step clears that.
+		if (currentHeat >= totalHeatBars && !overheating) {
 			return;
 		}
 		// Above cooldownLimit the "over" interval applies, otherwise the normal one.
@@ -113,7 +114,7 @@ public class HeatManager : MonoBehaviour
 				SignalHeatChanged(false);
 			}
 			else {
-				SignalHeatChanged(false);
+				SignalHeatChanged(overheating);
 			}
 		}
 	}
@@ -130,7 +131,7 @@ public class HeatManager : MonoBehaviour
 			SignalHeatChanged(false);
 		}
 		else {
-			SignalHeatChanged(true);
+			SignalHeatChanged(overheating);
 		}
 	}
 	
