@@ -64,15 +64,16 @@ public class IntelToolSelectGUIManager : SlideInMenuBaseClass
 
     private void OnDestroy()
     {
+        ComicPage.OnPanelGroupComplete -= HandleOnPanelGroupComplete;
         instance = null;
-        // Clearing instance first means a HandleOnPanelGroupComplete raised after this object is
-        // destroyed would find instance null.
+        // The listener is detached before instance is cleared, so no HandleOnPanelGroupComplete
+        // runs after this object is destroyed.
         PersistentData.Instance.CleanUpMemory();
     }
 
     private void AddToolsEventListeners()
     {
-        // The listener is never removed in this class, so calling Initialize more than once would
+        // The listener is removed only in OnDestroy, so calling Initialize more than once would
         // subscribe HandleOnPanelGroupComplete again.
         ComicPage.OnPanelGroupComplete += HandleOnPanelGroupComplete;
     }
