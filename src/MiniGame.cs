@@ -41,6 +41,10 @@ public abstract class MiniGame : MonoBehaviour
 	
 	protected virtual void OnDestroy()
 	{
+		if(instance != this)
+		{
+			return;
+		}
 		countDownDevManagerTransform = null;
 		
 		OnComplete = null;
