@@ -53,8 +53,9 @@ public class ObstacleDistanceTracker : MonoBehaviour
 		// Get the random distance to spawn
 		do
 		{
-			// Rejection loop: if distanceForSpawn is below MinimumDistance, this never ends.
-			randomizedDistance = UnityEngine.Random.value*distanceForSpawn;
+			// Draws between MinimumDistance and distanceForSpawn, or MinimumDistance if that is larger.
+			float minDist = MinimumDistance;
+			randomizedDistance = UnityEngine.Random.Range(minDist, Mathf.Max(distanceForSpawn, minDist));
 		}while(randomizedDistance < MinimumDistance);
 		
 		// Set the initial position of the object
@@ -74,7 +75,8 @@ public class ObstacleDistanceTracker : MonoBehaviour
 			initialPosition.z += randomizedDistance;
 			do
 			{
-				randomizedDistance = UnityEngine.Random.value*distanceForSpawn;
+				float minDist = MinimumDistance;
+				randomizedDistance = UnityEngine.Random.Range(minDist, Mathf.Max(distanceForSpawn, minDist));
 			}while(randomizedDistance < MinimumDistance);
 			
 			if(VehicleEngineWorld.VEWinstance != null && GetComponent<VECharacterController>() != null && isAvoidable)
