@@ -95,13 +95,13 @@ public class ObstacleDistanceTrackerCurveBased : ObstacleDistanceTracker
 				}
 			case CurveType.LINEAR:
 				{
-					return maxDistance + (distanceRatio)*(minDistance - maxDistance);
+					return maxDistance + (1f - distanceRatio)*(minDistance - maxDistance);
 				}
 			case CurveType.BINOMIAL:
 				{
-					// Because r² ≤ r, spacing stays near the maximum at first and tightens faster
+					// Because (1 - r)² ≤ 1 - r, spacing stays near the maximum at first and tightens faster
 					// than linear near the end.
-					return maxDistance + (distanceRatio*distanceRatio)*(minDistance - maxDistance);
+					return maxDistance + ((1f - distanceRatio)*(1f - distanceRatio))*(minDistance - maxDistance);
 				}
 			default:
 			{
