@@ -606,8 +606,13 @@ public class PageSelectGUIManager : SlideInMenuBaseClass
 
         public void UnlockPage(int _episodeID, int _pageID)
         {
-            // Assumes the episode exists and _pageID is in range.
-            GetEpisode(_episodeID)[_pageID] = true;
+            // Assumes the episode exists; a saved list too short for _pageID is padded with locked pages.
+            List<bool> pages = GetEpisode(_episodeID);
+            while (pages.Count <= _pageID)
+            {
+                pages.Add(false);
+            }
+            pages[_pageID] = true;
         }
 
 
