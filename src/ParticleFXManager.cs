@@ -211,16 +211,8 @@ public class ParticleFXManager : MonoBehaviour
 			return;
 		}
 		
-		List<KeyValuePair<string, ParticleEffects>> currentKeyValueList = new
-			List<KeyValuePair<string, ParticleEffects>>(particleEffectsPool);
-		
-		for (int i = 0; i < currentKeyValueList.Count; i++) 
-		{
-			ParticleEffects effects = particleEffectsPool[currentKeyValueList[i].Key];
-			// Every earlier effect is destroyed after 2 s, so only the newest one stays tracked.
-			Destroy(effects.gameObject, 2.0f);
-		}
-		
+		// Earlier effects are only untracked, so only the newest one stays tracked; they return to
+		// the pool through onEffectCompleted.
 		particleEffectsPool.Clear();
 		particleEffectsPool.Add(instanceID, pfx);
 	}
