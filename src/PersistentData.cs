@@ -98,8 +98,8 @@ public class PersistentData : MonoBehaviour
         }
         CheckABTModePreference();
 
-        xScreenScale = Screen.width / 1024;
-        yScreenScale = Screen.height / 768;
+        xScreenScale = Screen.width / 1024f;
+        yScreenScale = Screen.height / 768f;
     }
     // Use this for initialization
     void Start()
