@@ -432,6 +432,7 @@ public class ProfileScreenCenter : CenterSreenBaseClass
 			if (!transitionInProcess)
 			{
 				ProfileScreenEpisodeButton buttonInfo = button.GetComponent<ProfileScreenEpisodeButton>();
+				transitionInProcess = true;
 				ChangeEpisodeState(buttonInfo.epID);
 				
 				// Re-enables every button and then disables the chosen one, so the current episode
