@@ -56,9 +56,9 @@ public class ProjectileAmmo : BaseAmmo {
 			speed.y -= (acceleration * Time.deltaTime);
 			// At the apex the downward acceleration is re-solved once. The remaining time is
 			// x/speed.x, and acceleration becomes 2(y - vy·t)/t², so the fall lands at the origin
-			// in that time. This is skipped when Initialize clamped the height. It divides by
-			// speed.x, which is zero for a purely vertical or z-only throw.
-			if(speed.y < 0 && !isManipulated) {
+			// in that time. This is skipped when Initialize clamped the height. It is also skipped
+			// when speed.x is zero, as for a purely vertical or z-only throw.
+			if(speed.y < 0 && !isManipulated && speed.x != 0) {
 				
 				float time = tmpVector.x / speed.x;
 				
