@@ -124,9 +124,10 @@ public class ProjectileManager : MonoBehaviour
 			{
 				pool.AddObjectPrefab(key, prefabList[i].prefab);
 				GameObject projectileObject = pool.GetObject(key, particleName);
-				// Prewarmed instances are taken from the pool and subscribed. They are stored only
-				// once they hit.
+				// Prewarmed instances are taken from the pool, subscribed and stored back right
+				// away.
 				projectileObject.GetComponent<Projectile>().onHit += HandleProjectileonHit;
+				pool.StoreObject(key, projectileObject, 1);
 				
 				// let it be here in the pool...
 			}
