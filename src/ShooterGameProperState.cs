@@ -66,6 +66,8 @@ public class ShooterGameProperState : AbstractStateMachine.AbstractStates
 			}
 		}
 
+		waitForNoInputTrigger += Time.deltaTime;
+
 		if (Vehicle.Ref.Damage.Totalled)
 		{
 			GSM.Instance.SFX.PlayOneShot("SFX_Tank_Mechanical_Fail", GSM.DefaultSFXOptions, StringConstants.AudioCategorySFX);
