@@ -140,6 +140,8 @@ public class SideObjectsInstance
 {
 	public List<GameObject> objects;
 
+	private static bool seeded;
+
 	public SideObjectsInstance()
 	{
 		objects = new List<GameObject>();
@@ -164,7 +166,7 @@ public class SideObjectsInstance
 		float currentPos = 0;
 
 		//Random and create objects till max length here
-        UnityEngine.Random.seed = (DateTime.Now.Day * DateTime.Now.Second);
+        if (!seeded) { UnityEngine.Random.seed = unchecked((int)DateTime.Now.Ticks); seeded = true; }
 		do 
 		{
             int index = UnityEngine.Random.Range(0, prefabs.Length);
@@ -205,7 +207,7 @@ public class SideObjectsInstance
 		float currentPos = 0;
 		
 		//Random and create objects till max length here
-        UnityEngine.Random.seed = (DateTime.Now.Day * DateTime.Now.Second);
+        if (!seeded) { UnityEngine.Random.seed = unchecked((int)DateTime.Now.Ticks); seeded = true; }
 		do 
 		{
             int index = UnityEngine.Random.Range(0, prefabs.Length);
