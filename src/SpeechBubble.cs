@@ -125,7 +125,7 @@ public class SpeechBubble : NarationBubble {
                 bubbleFrameContainer.transform.localPosition = new Vector3(-tailOffsetHeightTB - (bubbleMinWidth + frameWidthOffset) / 2, tailOffsetHeightLR);
                 break;
             case TailLocation.RSideMid:
-                bubbleFrameContainer.transform.localPosition = new Vector3(-tailOffsetHeightTB - (bubbleMinWidth + frameWidthOffset) / 2, -(45 + 18));
+                bubbleFrameContainer.transform.localPosition = new Vector3(-tailOffsetHeightTB - (bubbleMinWidth + frameWidthOffset) / 2, 45 + 18);
                 break;
             case TailLocation.RSideBottom:
                 bubbleFrameContainer.transform.localPosition = new Vector3(-tailOffsetHeightTB - (bubbleMinWidth + frameWidthOffset) / 2, -tailOffsetHeightLR);
