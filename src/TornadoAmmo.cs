@@ -209,12 +209,14 @@ public class TornadoAmmo : BaseAmmo {
 			}
 		}
 		
-		for(int i = 0; i < 2; i++) {
-			// This throws if FadeTornadoes has already cleared straightTornados.
-			Destroy(straightTornados[i].gameObject);
-			straightTornados[i] = null;
+		if(straightTornados != null) {
+			for(int i = 0; i < 2; i++) {
+				// Skipped when FadeTornadoes has already cleared straightTornados.
+				Destroy(straightTornados[i].gameObject);
+				straightTornados[i] = null;
+			}
+			straightTornados = null;
 		}
-		straightTornados = null;
 	}
 	
 	//----------------------------------------------------
