@@ -359,9 +359,8 @@ public class VECharacterController : MonoBehaviour, ShootingTarget
 
         characterAnimation.StartAnimation("turn_right", CharacterAnimationStates.SWIPE, true);
 
-        // The right turn tween takes half the clip time, while the left turn takes the full clip
-        // time.
-        swipeDuration = animation.GetClip("turn_right").length / animation["turn_right"].speed / 2;
+        // The right turn tween takes the full clip time, the same as the left turn.
+        swipeDuration = animation.GetClip("turn_right").length / animation["turn_right"].speed;
 
         // The tween moves the lane tracker, not the vehicle; CheckForSwipe copies its x each
         // physics step.
