@@ -48,10 +48,9 @@ public class Vehicle : MonoBehaviour
 	//Destroy Animation
 	private int								destroyedLeftHash	= Animator.StringToHash("DestroyedLeft");
 	/// <summary>
-	/// Built from the same trigger name as destroyedLeftHash, so both destroy branches fire one
-	/// trigger.
+	/// Trigger for the right destroy animation, fired when the forward z is not positive.
 	/// </summary>
-	private int								destroyedRightHash	= Animator.StringToHash("DestroyedLeft");
+	private int								destroyedRightHash	= Animator.StringToHash("DestroyedRight");
 	private int								destroyedLeftStateHash	= Animator.StringToHash("Base Layer.destroyedLeft");
 	private int								destroyedRightStateHash	= Animator.StringToHash("Base Layer.destroyedRight");
 	
@@ -127,6 +126,12 @@ public class Vehicle : MonoBehaviour
 	public void Initialize() {
         Assertion.AssertNotNull(path, "Vehicle.Initialize|path");
 		
+		// A tank destroyed in the last round is no longer tracked as destroyed, so a new round can
+		// move it again.
+		if(currentStateHash == destroyedLeftStateHash || currentStateHash == destroyedRightStateHash) {
+			currentStateHash = -1;
+		}
+		
 		// sets it's current state to idle
 		if(currentStateHash != idleStateHash) {
 			// A trigger is only needed when the tracked state has moved away from idle.
@@ -157,9 +162,9 @@ public class Vehicle : MonoBehaviour
         path.Activate();
         ai.Activate();
 
-        // Resumes the mode held before the last state change: normal when there was none, crazy if
-        // it was crazy, otherwise idle.
-        if (previousStateHash == normalStateHash || previousStateHash == -1)
+        // Resumes the mode held before the last state change: normal when there was none or it was
+        // attacked, crazy if it was crazy, otherwise idle.
+        if (previousStateHash == normalStateHash || previousStateHash == -1 || previousStateHash == attackedStateHash)
             GoNormal();
 
         else if (previousStateHash == crazyStateHash)
@@ -269,12 +274,14 @@ public class Vehicle : MonoBehaviour
 	/// </summary>
 	public void GoIdle() 
 	{
-        // No animator trigger is set here; only the tracked state and path speed change.
+        // Sets the idle trigger, the tracked state and the path speed.
         if (currentStateHash == idleStateHash)
             return;
 
         if (currentStateHash == destroyedLeftStateHash || currentStateHash == destroyedRightStateHash)
             return;
+
+        animatorRef.SetTrigger(goIdleHash);
 
         previousStateHash = currentStateHash;
         currentStateHash = idleStateHash;
@@ -290,8 +297,8 @@ public class Vehicle : MonoBehaviour
 	/// </summary>
 	public void GetAttacked()
 	{
-        // The inner check always holds after this return; the attacked trigger hash is stored as
-        // the tracked state, not attackedStateHash.
+        // The inner check always holds after this return; attackedStateHash is stored as the
+        // tracked state.
         if (currentStateHash == destroyedLeftStateHash || currentStateHash == destroyedRightStateHash)
             return;
 
@@ -300,7 +307,7 @@ public class Vehicle : MonoBehaviour
             path.SetMoveSpeed(0);
 
             previousStateHash = currentStateHash;
-            currentStateHash = getAttackedHash;
+            currentStateHash = attackedStateHash;
 
             animatorRef.SetTrigger(getAttackedHash);
         }
@@ -314,9 +321,9 @@ public class Vehicle : MonoBehaviour
         if (currentStateHash == destroyedLeftStateHash || currentStateHash == destroyedRightStateHash)
             return;
 
-        // Both set to -1, so a later Activate falls into GoNormal.
+        // The previous state is cleared and the tracked state records the destroyed side.
         previousStateHash = -1;
-        currentStateHash = -1;
+        currentStateHash = myTransform.forward.z > 0 ? destroyedLeftStateHash : destroyedRightStateHash;
         path.SetMoveSpeed(0);
         
         // A forward vector with positive z uses the left animation; otherwise the path
@@ -428,6 +435,9 @@ public class Vehicle : MonoBehaviour
 	
 	private void PlayNormalSFX()
 	{
+		if (currentSFX != null && currentSFX.Source.clip.name.Equals("SFX_Tank_Driving") && currentSFX.Source.isPlaying) {
+			return;
+		}
 		// check if currently playing SFX is SFX_Tank_Idle
 		// they will clash hence stop SFX_Tank_Idle 
 		if (currentSFX != null && currentSFX.Source.clip.name.Equals("SFX_Tank_Idle")) {
