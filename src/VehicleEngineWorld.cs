@@ -380,8 +380,12 @@ public class VehicleEngineWorld : MiniGame
 			if(winVO.Length>0)
 			{
 				// The end panels appear only after this VO finishes; with no win or fail VO,
-				// GameEndVOComplete is never called.
+				// GameEndVOComplete is called at once.
 				ElletecAudioController.CreateSound(winVO[0].soundID,"VO",winVO[0].GetSoundName(),GameEndVOComplete);
+			}
+			else
+			{
+				GameEndVOComplete();
 			}
 		}
 		else
@@ -393,6 +397,10 @@ public class VehicleEngineWorld : MiniGame
 			if(failVO.Length>0)
 			{
 				ElletecAudioController.CreateSound(failVO[0].soundID,"VO",failVO[0].GetSoundName(),GameEndVOComplete);
+			}
+			else
+			{
+				GameEndVOComplete();
 			}
 		}
 	}
