@@ -104,6 +104,7 @@ public class ABTCalibrationIntel : ABTCalibrationBase
         SetActiveIcon(AgentIntelManager.activeIntelItem.itemIntelType);
 
         // Subscribed only after success and removed in OnDestroy.
+        ABTToolBase.OnTrackingUpdate -= HandleOnTrackingUpdate;
         ABTToolBase.OnTrackingUpdate += HandleOnTrackingUpdate;
         base.CalibrationSuccess (abt);
     }
