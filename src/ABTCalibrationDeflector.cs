@@ -92,6 +92,7 @@ public class ABTCalibrationDeflector : ABTCalibrationBase
 	protected override void CalibrationSuccess (ABTToolBase abt)
 	{
 		// Subscribed only on success; OnDestroy removes it.
+		ABTToolBase.OnTrackingUpdate -= HandleOnTrackingUpdate;
 		ABTToolBase.OnTrackingUpdate += HandleOnTrackingUpdate;
 		SetActiveIcon(ABTManager.activeTool.type);
 
