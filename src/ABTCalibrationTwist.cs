@@ -81,6 +81,9 @@ public class ABTCalibrationTwist : ABTCalibrationBase
 		base.ShowSuccess ();
 		ElletecHelper.Tween<TweenAlpha>(twistABT, 1f, 0f, 0.4f);
 		// Twist and tracking events are subscribed only after success and removed in OnDestroy.
+		ABTToolTwist.OnTwistUpdate -= HandleOnTwistUpdate;
+		ABTToolBase.OnTrackingLost -= HandleOnTrackingLost;
+		ABTToolBase.OnTrackingRegained -= HandleOnTrackingRegained;
 		ABTToolTwist.OnTwistUpdate += HandleOnTwistUpdate;
 		ABTToolBase.OnTrackingLost += HandleOnTrackingLost;
 		ABTToolBase.OnTrackingRegained += HandleOnTrackingRegained;
