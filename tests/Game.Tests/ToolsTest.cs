@@ -107,4 +107,16 @@ public class ToolsTest : PlayerTest
         Assert.Null(ABTManager.Instance);
         Assert.Empty(commands.Errors);
     }
+
+    [Fact]
+    public void AntimatterBrickLiftedAsItsCalibrationEndsIsFollowedAfterOtherFingers()
+    {
+        OpenCluePage();
+        Do("touch InstructionsToolSelect", "wait 5", "tap tapButton", "wait 2", "drag arrowButton 300 0", "wait 6");
+        // Held just the 50 frames its calibration takes, then three fingers that are not the brick.
+        Do("touch prompt/promptButton", "wait 2", "touch antimatterButton", "wait 1", "fingers 1.667 " + Antimatter);
+        Do("fingers 1 100,100 900,100 500,700", "fingers 4 rotate -60 " + Antimatter);
+        Assert.Equal("Turn the Antimatter brick to twist the page", Shown("instructionBubble/bubbleText"));
+        Assert.Empty(commands.Errors);
+    }
 }
