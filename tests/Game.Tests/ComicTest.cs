@@ -98,6 +98,22 @@ public class ComicTest : PlayerTest
     }
 
     [Fact]
+    public void PageBeyondTheSavedPagesOfAnOlderEpisodeIsUnlockedAndSaved()
+    {
+        // Saved when episode 1 had a single page.
+        File.WriteAllText(Path.Combine(dataPath, "PagesUnlocked.xml"),
+            "<CollectedEpisodePages><episodeNodes><CollectedPagesNode><key>1</key><value><boolean>true</boolean></value></CollectedPagesNode></episodeNodes></CollectedEpisodePages>");
+        OpenEpisodeOne();
+        Do("touch 500 400", "wait 5");
+        ReadPageOne();
+
+        Assert.True(OnPage(2));
+        XElement episode = XDocument.Load(Path.Combine(dataPath, "PagesUnlocked.xml")).Root.Descendants("CollectedPagesNode").Single();
+        Assert.Equal(new[] { true, true }, episode.Element("value").Elements().Select(b => (bool)b));
+        Assert.Empty(commands.Errors);
+    }
+
+    [Fact]
     public void ComicPauseSwitchesSoundsAndQuitsToTheInstructionsOrRestartsToTheMainMenu()
     {
         OpenEpisodeOne();
