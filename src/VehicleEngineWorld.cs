@@ -63,6 +63,11 @@ public class VehicleEngineWorld : MiniGame
 	
 	protected override void OnDestroy()
 	{
+		// A duplicate destroyed in Awake leaves the live game's statics alone, as in MiniGame.
+		if(instance != this)
+		{
+			return;
+		}
 		base.OnDestroy();
 		environmentPrefabPath = null;
 		characterPrefabPath = null;
@@ -100,7 +105,10 @@ public class VehicleEngineWorld : MiniGame
 	protected override void Awake()
 	{
 		base.Awake();
-		VEWinstance = this;
+		if(instance == this)
+		{
+			VEWinstance = this;
+		}
 	}
 	
 	public void PlayIdleSound()
