@@ -339,7 +339,7 @@ public class ABTManagerTwist : ABTManager
         twistComponentForeground.TwistFactor = twistFactorInRange;
         // this is because the the coordinates are offset because of the UIRoot listening on the parent transform
         // map the touch to a 0 to 1 value for center
-        Vector2 twistCenterNormalized = new Vector2((twistCenter.x / 1366f) + .5f, (twistCenter.y / Screen.height) + .5f);
+        Vector2 twistCenterNormalized = new Vector2((twistCenter.x / PersistentData.fixedScreenWidth) + .5f, (twistCenter.y / Screen.height) + .5f);
         twistComponentForeground.TwistCenter = twistCenterNormalized;
 
 
@@ -533,7 +533,7 @@ public class ABTManagerTwist : ABTManager
         {
             twistFactorCharacter = -twistTarget + Mathf.Abs(twistFactorInRange);
         }
-        Vector2 twistCenterNormalized = new Vector2((twistCenter.x / 1366f) + .5f, (twistCenter.y / Screen.height) + .5f);
+        Vector2 twistCenterNormalized = new Vector2((twistCenter.x / PersistentData.fixedScreenWidth) + .5f, (twistCenter.y / Screen.height) + .5f);
         twistComponentCharacter.TwistFactor = -twistFactorCharacter;
         twistComponentCharacter.TwistCenter = twistCenterNormalized;
 
@@ -678,7 +678,7 @@ public class ABTManagerTwist : ABTManager
         twistComponentForeground.TwistFactor = -bgTwistFactor;
         // this is because the the coordinates are offset because of the UIRoot listening on the parent transform
         // map the touch to a 0 to 1 value for center
-        Vector2 twistCenterNormalized = new Vector2((twistCenter.x / 1366f) + .5f, (twistCenter.y / Screen.height) + .5f);
+        Vector2 twistCenterNormalized = new Vector2((twistCenter.x / PersistentData.fixedScreenWidth) + .5f, (twistCenter.y / Screen.height) + .5f);
         twistComponentForeground.TwistCenter = twistCenterNormalized;
 
         // power math seems backwards because twitting should be moving towards the canvas, not away from it.

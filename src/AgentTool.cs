@@ -205,7 +205,7 @@ public class AgentTool : MonoBehaviour {
 		// The scaled distance is divided by 1366, so one screen width of scaled distance gives a
 		// blink of about one second. The result is clamped below at minBlinkSpeed; for example,
 		// 100 / 1366 is about 0.07, which becomes 0.15.
-		blinkSpeed = distance/1366;
+		blinkSpeed = distance/PersistentData.fixedScreenWidth;
 
 		if(blinkSpeed < minBlinkSpeed){
 			blinkSpeed = minBlinkSpeed;
@@ -220,7 +220,7 @@ public class AgentTool : MonoBehaviour {
 			return;
 		}
 
-		float dist = distance/1366;
+		float dist = distance/PersistentData.fixedScreenWidth;
 
 		// Zero marks the first sample, so no direction is decided until a second sample arrives. A
 		// real distance of exactly 0 also resets this.

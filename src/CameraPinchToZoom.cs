@@ -112,7 +112,7 @@ public class CameraPinchToZoom : MonoBehaviour
             // Example: scale 1.5 gives 1024.5 by 576; with 1366x768 bounds the page may move 341.5
             // horizontally and 192 vertically. An axis that would leave the range keeps its old
             // value.
-            Vector2 currentPageClamp = new Vector2((1366 * CurrentPageScale()) / 2, (768 * CurrentPageScale()) / 2); //clamp values for the current page
+            Vector2 currentPageClamp = new Vector2((PersistentData.fixedScreenWidth * CurrentPageScale()) / 2, (PersistentData.fixedScreenHeight * CurrentPageScale()) / 2); //clamp values for the current page
             Vector2 parentFrustumClamp = new Vector2(frustumBounds.x / 2, frustumBounds.y / 2); //clamp values for the current page frustum
             Vector2 allowableOffset = new Vector2(currentPageClamp.x - parentFrustumClamp.x, currentPageClamp.y - parentFrustumClamp.y); //the allowable distance in any direction that the page can be dragged
 

@@ -124,7 +124,7 @@ public class EndGameScreenManager : MonoBehaviour
 	
 	private float GetClueProgressFillAmount(float clueFoundPercent)
 	{
-		float clueFoundDivided = 1f/32;
+		float clueFoundDivided = 1f/totalNumberOfCircleBars;
 		float maxTotalClue = 0;
 		while(maxTotalClue < clueFoundPercent)
 		{

@@ -21,7 +21,7 @@ public class EpisodeSelectTitleLocalization : MonoBehaviour {
 	private void Start() {
 		texture = GetComponent<UITexture>();
 		textureResourcePath = textureResourcePath.Replace("&", episodeID);
-		texture.depth = 4;
+		texture.depth = depth;
 		OnLocalize();
 		Localization.instance.onGlobalLocalize += OnLocalize;
 	}

@@ -343,7 +343,7 @@ public class RewardsScreenCenter : CenterSreenBaseClass
 			// The progress is scaled to 0–32, and only exactly 32 counts as complete. For example,
 			// 97% gives (int)31.04 = 31, which stays locked, while 100% gives 32.
 			int uiAmount = GetFilledProgressCircleAmount(i + 1);
-			if(uiAmount == 32)
+			if(uiAmount == ProfileScreenCenter.totalNumberOfProgressCircleBars)
 			{
 				RewardButtons[i].GetComponent<RewardButton>().Unlock();
 				// This runs every time the screen is created, for every completed episode, not
@@ -358,7 +358,7 @@ public class RewardsScreenCenter : CenterSreenBaseClass
 		int percentCollected = GameDataManager.Instance.GetIntelCollectedProgress(_episodeID);
 		float q = (float)percentCollected;
 			  q = q / 100f;
-			  q = 32 * q;
+			  q = ProfileScreenCenter.totalNumberOfProgressCircleBars * q;
 		percentCollected = (int)q;
 		return percentCollected;
 	}
