@@ -5,8 +5,8 @@ using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
-// J24 (hidden debug menu), J25 to J27 (the developer's scene switcher, texture and memory inspectors,
-// audio tester) and J28 (the tank shooter's developer harness), played through the player's debug
+// The hidden debug menu, the developer's scene switcher, texture and memory inspectors and audio
+// tester, and the tank shooter's developer harness, played through the player's debug
 // build (--debug).
 public class DebugBuildTest : PlayerTest, IDisposable
 {
@@ -143,7 +143,7 @@ public class DebugBuildTest : PlayerTest, IDisposable
         Assert.Empty(commands.Errors);
     }
 
-    // J28, the developer harness in the tank shooter's scene: the frame rate and the developer text
+    // The developer harness in the tank shooter's scene: the frame rate and the developer text
     // shown, the first touch initialises the game and the second starts its countdown, P and O turn
     // the sound off and on.
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1 (main menu hub), J2 (agent name entry), J23 (hardware back), played through the player.
+// The main menu hub, the agent name entry and the hardware back, played through the player.
 public class MainMenuTest : PlayerTest
 {
     [Fact]

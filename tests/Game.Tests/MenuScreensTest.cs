@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J3 (episode select), J5 (agent profile), J8 (settings), played through the player.
+// The episode select, the agent profile and the settings, played through the player.
 public class MenuScreensTest : PlayerTest
 {
     [Fact]

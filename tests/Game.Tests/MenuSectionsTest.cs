@@ -4,9 +4,9 @@ using Trigger.Download;
 using UnityEngine;
 using Xunit;
 
-// J4 (episode downloads), J6 (dossier), J7 (rewards), J8 (the credits' frames), J9 (comic instructions),
+// The episode downloads, the dossier, the rewards, the credits' frames and the comic instructions,
 // played through the player.
-public class MenuJobsTest : PlayerTest
+public class MenuSectionsTest : PlayerTest
 {
     [Fact]
     public void EpisodeIsDownloadedUpdatedAndDeletedInSettings()

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// J18 (the mini-game shell: intro, countdown, result's stars, pause) and J20 (the direction-prompt
-// fight), played through the player from the profile's play button and the episode select's game button.
+// The mini-game shell (intro, countdown, result's stars, pause) and the direction-prompt
+// fight, played through the player from the profile's play button and the episode select's game button.
 public class MiniGameTest : PlayerTest
 {
     [Fact]

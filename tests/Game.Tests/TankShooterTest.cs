@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J21, the tank shooter (episode 5), from the profile's play button: the weak spots are shot in
+/// The tank shooter (episode 5), from the profile's play button: the weak spots are shot in
 /// their order by touching them, the tank destroyed in time wins with stars by the share of the time
 /// used, and on a replay the time running out loses.
 /// </summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J19, the vehicle chase ("Mini Game Episode 1"), played through the player from the profile's play
+/// The vehicle chase ("Mini Game Episode 1"), played through the player from the profile's play
 /// button: lost to the enemy's boxes after riding into an obstacle, then replayed and won by dodging
 /// the obstacle and the boxes and shooting the boxes down.
 /// </summary>
