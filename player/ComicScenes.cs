@@ -24,7 +24,7 @@ public static partial class ComicScenes
 {
     private const string Gui = "General/Prefabs/General/GUI/";
     private const string Instructions = Gui + "Insructions Screen Prefabs/";
-    private const float UIScale = 2f / 768f;
+    private const float UIScale = 2f / PersistentData.fixedScreenHeight;
 
     // The 1-based page of each episode that holds the hidden panel group (ABTTwistController.TwistPage).
     public const int TwistPage = 3;
@@ -76,11 +76,11 @@ public static partial class ComicScenes
         Page(episode, 2, typeof(ComicPage), null,
             Group(episode, 2, 1, ProgressInteraction.Tap, panel => Clue(panel, episode)),
             Group(episode, 2, 2, ProgressInteraction.PageTurn, null));
-        string hidden = PagePath(episode, 3) + " Hidden Group";
+        string hidden = PagePath(episode, TwistPage) + " Hidden Group";
         MenuPrefabs.Add(hidden, prefab => GroupContent(prefab, ProgressInteraction.PageTurn, ToolPrefabs.TwistCharacter), typeof(HiddenPanelGroup));
-        Page(episode, 3, typeof(ComicPage), page => HiddenPanels(page, hidden),
-            Group(episode, 3, 1, ProgressInteraction.Tap, null),
-            Group(episode, 3, 2, ProgressInteraction.PageTurn, null));
+        Page(episode, TwistPage, typeof(ComicPage), page => HiddenPanels(page, hidden),
+            Group(episode, TwistPage, 1, ProgressInteraction.Tap, null),
+            Group(episode, TwistPage, 2, ProgressInteraction.PageTurn, null));
         Page(episode, 4, typeof(ComicPageMiniGame), page => MiniGamePage(page, episode));
         Page(episode, 5, typeof(ComicPageDialogue), ComicPanelPrefabs.DialoguePage,
             Group(episode, 5, 1, ProgressInteraction.PageTurn, panel => ComicPanelPrefabs.Dialogue(panel, episode)));
