@@ -21,14 +21,12 @@ public class InstructionsScreenHeader : MonoBehaviour
 
 	private void RegisterCallbacks()
 	{
-		UIEventListener expr_08 = UIEventListener.Get(this.closeButton);
-		expr_08.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(expr_08.onClick, new UIEventListener.VoidDelegate(this.OnCloseButtonClicked));
+		UIEventListener.Get(this.closeButton).onClick += this.OnCloseButtonClicked;
 	}
 
 	private void UnRegisterCallbacks()
 	{
-		UIEventListener expr_08 = UIEventListener.Get(this.closeButton.gameObject);
-		expr_08.onClick = (UIEventListener.VoidDelegate)Delegate.Remove(expr_08.onClick, new UIEventListener.VoidDelegate(this.OnCloseButtonClicked));
+		UIEventListener.Get(this.closeButton).onClick -= this.OnCloseButtonClicked;
 	}
 
 	private void OnCloseButtonClicked(GameObject button)

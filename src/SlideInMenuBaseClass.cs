@@ -252,22 +252,16 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 	/// </summary>
 	protected virtual void RegisterButtonCallbacks()
 	{
-		UIEventListener expr_08 = UIEventListener.Get(this.expandButton.gameObject);
-		expr_08.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(expr_08.onClick, new UIEventListener.VoidDelegate(this.OnExpandButtonClicked));
-		UIEventListener expr_26 = UIEventListener.Get(this.closeButton.gameObject);
-		expr_26.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(expr_26.onClick, new UIEventListener.VoidDelegate(this.OnCloseButtonClicked));
-		UIEventListener expr_44 = UIEventListener.Get(this.closeAreaButton.gameObject);
-		expr_44.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(expr_44.onClick, new UIEventListener.VoidDelegate(this.OnCloseButtonClicked));
+		UIEventListener.Get(this.expandButton.gameObject).onClick += this.OnExpandButtonClicked;
+		UIEventListener.Get(this.closeButton.gameObject).onClick += this.OnCloseButtonClicked;
+		UIEventListener.Get(this.closeAreaButton.gameObject).onClick += this.OnCloseButtonClicked;
 	}
 
 	protected virtual void UnregisterButtonCallbacks()
 	{
-		UIEventListener expr_08 = UIEventListener.Get(this.expandButton.gameObject);
-		expr_08.onClick = (UIEventListener.VoidDelegate)Delegate.Remove(expr_08.onClick, new UIEventListener.VoidDelegate(this.OnExpandButtonClicked));
-		UIEventListener expr_26 = UIEventListener.Get(this.closeButton.gameObject);
-		expr_26.onClick = (UIEventListener.VoidDelegate)Delegate.Remove(expr_26.onClick, new UIEventListener.VoidDelegate(this.OnCloseButtonClicked));
-		UIEventListener expr_44 = UIEventListener.Get(this.closeAreaButton.gameObject);
-		expr_44.onClick = (UIEventListener.VoidDelegate)Delegate.Remove(expr_44.onClick, new UIEventListener.VoidDelegate(this.OnCloseButtonClicked));
+		UIEventListener.Get(this.expandButton.gameObject).onClick -= this.OnExpandButtonClicked;
+		UIEventListener.Get(this.closeButton.gameObject).onClick -= this.OnCloseButtonClicked;
+		UIEventListener.Get(this.closeAreaButton.gameObject).onClick -= this.OnCloseButtonClicked;
 	}
 
 	public virtual void TurnOnMenu(EventDelegate e = null)
