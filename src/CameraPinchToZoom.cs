@@ -256,7 +256,7 @@ public class CameraPinchToZoom : MonoBehaviour
                 zoomScale = 1f;
                 isAnimating = true;
                 // Only the position tween has the callback; both last 0.4 s.
-                ElletecHelper.Tween<TweenPosition>(activePage.gameObject, activePage.transform.localPosition, this.originPosition, .4f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(OnRepositionComplete)), 0f);
+                ElletecHelper.Tween<TweenPosition>(activePage.gameObject, activePage.transform.localPosition, this.originPosition, .4f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(OnRepositionComplete), 0f);
                 ElletecHelper.Tween<TweenScale>(activePage.gameObject, activePage.transform.localScale, originalScale, .4f, CustomAnimationCurves.Instance.easeInCurve);
             }
 

@@ -108,7 +108,7 @@ public class GameController : MiniGame
     if (!this.invokeOnStart)
       return;
     MiniGame.Instance.Initialize();
-    MiniGame.Instance.StartCountDown(new Action<bool>(this.OnCountdownComplete));
+    MiniGame.Instance.StartCountDown(this.OnCountdownComplete);
   }
 
   public override void Initialize()

@@ -11,8 +11,8 @@ public class InputState : AbstractStateMachine.AbstractStates
   {
     base.StartState(oldState, newState);
     // The handlers are removed in EndState, so each entry adds them exactly once.
-    this.joypadLeft.OnJoypadClickedEvent += new JoypadHandler.OnJoypadClickedDelegate(this.OnJoypadPressed);
-    this.joypadRight.OnJoypadClickedEvent += new JoypadHandler.OnJoypadClickedDelegate(this.OnJoypadPressed);
+    this.joypadLeft.OnJoypadClickedEvent += this.OnJoypadPressed;
+    this.joypadRight.OnJoypadClickedEvent += this.OnJoypadPressed;
     // Coming back from Unpause keeps the timer and press flags, so the round resumes mid-way.
     if (oldState.Equals((object) DDRStateMachine.GameStates.Unpause))
       return;
@@ -59,8 +59,8 @@ public class InputState : AbstractStateMachine.AbstractStates
   public override void EndState(Enum oldState, Enum newState)
   {
     base.EndState(oldState, newState);
-    this.joypadLeft.OnJoypadClickedEvent -= new JoypadHandler.OnJoypadClickedDelegate(this.OnJoypadPressed);
-    this.joypadRight.OnJoypadClickedEvent -= new JoypadHandler.OnJoypadClickedDelegate(this.OnJoypadPressed);
+    this.joypadLeft.OnJoypadClickedEvent -= this.OnJoypadPressed;
+    this.joypadRight.OnJoypadClickedEvent -= this.OnJoypadPressed;
   }
 
   private void OnJoypadPressed(int joypadKey, int btnCode)

@@ -43,7 +43,7 @@ public class InstructionsDegreePanel : MonoBehaviour
 
 	private void BeginInstructions()
 	{
-		ElletecHelper.Tween<TweenAlpha>(base.gameObject, 0f, 1f, this.tweenSpeed, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.SetInstructionsActive)), 0f, true);
+		ElletecHelper.Tween<TweenAlpha>(base.gameObject, 0f, 1f, this.tweenSpeed, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.SetInstructionsActive), 0f, true);
 	}
 
 	private void RunCloseProtocol()
@@ -52,7 +52,7 @@ public class InstructionsDegreePanel : MonoBehaviour
 		if (this.instructionsActive)
 		{
 			// Fades out in half the fade-in time: 2 s in, 1 s out.
-			ElletecHelper.Tween<TweenAlpha>(base.gameObject, 1f, 0f, this.tweenSpeed / 2f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.InstructionsEnd)), 0f, true);
+			ElletecHelper.Tween<TweenAlpha>(base.gameObject, 1f, 0f, this.tweenSpeed / 2f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.InstructionsEnd), 0f, true);
 			this.instructionsActive = false;
 		}
 	}

@@ -45,7 +45,7 @@ public class InstructionsPageSelect : MonoBehaviour
 		this.panel.transform.localPosition = new Vector2(this.scaleAnchor.localPosition.x * -2f, this.panel.transform.localPosition.y);
 		this.background.alpha = 0f;
 		this.pinPanel.alpha = 0f;
-		ElletecHelper.Tween<TweenPosition>(this.panel.gameObject, this.panel.localPosition, Vector3.zero, 2f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.FadeInPinPanel)), 0f);
+		ElletecHelper.Tween<TweenPosition>(this.panel.gameObject, this.panel.localPosition, Vector3.zero, 2f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.FadeInPinPanel), 0f);
 		ElletecHelper.Tween<TweenAlpha>(this.background.gameObject, 0f, 0.6f, 2f, null, null, 0f, true);
 		// The page-select menu stays hidden while the overlay shows and comes back in
 		// InstructionsEnd.
@@ -54,7 +54,7 @@ public class InstructionsPageSelect : MonoBehaviour
 
 	private void FadeInPinPanel()
 	{
-		ElletecHelper.Tween<TweenAlpha>(this.pinPanel.gameObject, 0f, 1f, 2f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.SetInstructionsActive)), 0f, true);
+		ElletecHelper.Tween<TweenAlpha>(this.pinPanel.gameObject, 0f, 1f, 2f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.SetInstructionsActive), 0f, true);
 	}
 
 	private void FadeOutPinPanel()
@@ -71,7 +71,7 @@ public class InstructionsPageSelect : MonoBehaviour
 		this.instructionsActive = false;
 		this.FadeOutPinPanel();
 		ElletecHelper.Tween<TweenPosition>(this.panel.gameObject, this.panel.localPosition, new Vector2(this.scaleAnchor.localPosition.x * -4f, this.panel.transform.localPosition.y), 2f, CustomAnimationCurves.Instance.easeInCurve, null, 0f);
-		ElletecHelper.Tween<TweenAlpha>(this.background.gameObject, 0.6f, 0f, 1f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.InstructionsEnd)), 0f, true);
+		ElletecHelper.Tween<TweenAlpha>(this.background.gameObject, 0.6f, 0f, 1f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.InstructionsEnd), 0f, true);
 		// Disabling the tap recognizer stops further taps from starting a second close.
 		base.GetComponent<TapRecognizer>().enabled = false;
 	}

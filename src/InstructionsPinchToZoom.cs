@@ -29,13 +29,13 @@ public class InstructionsPinchToZoom : MonoBehaviour
 
 	private void BeginInstructions()
 	{
-		ElletecHelper.Tween<TweenAlpha>(base.gameObject, 0f, 1f, this.tweenSpeed, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.SetInstructionsActive)), 0f, true);
+		ElletecHelper.Tween<TweenAlpha>(base.gameObject, 0f, 1f, this.tweenSpeed, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.SetInstructionsActive), 0f, true);
 	}
 
 	private void RunCloseProtocol()
 	{
 		this.instructionsActive = false;
-		ElletecHelper.Tween<TweenAlpha>(base.gameObject, 1f, 0f, this.tweenSpeed / 2f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.InstructionsEnd)), 0f, true);
+		ElletecHelper.Tween<TweenAlpha>(base.gameObject, 1f, 0f, this.tweenSpeed / 2f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.InstructionsEnd), 0f, true);
 	}
 
 	private void SetInstructionsActive()

@@ -90,7 +90,7 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 	{
 		ElletecAudioController.CreateSound("SlideSound", "MENU", "General/Audio/PageInteraction/lego_agents_tray_slide", null, null, false, 1f, true, null);
 		List<EventDelegate> list = new List<EventDelegate>();
-		list.Add(new EventDelegate(new EventDelegate.Callback(this.OnOpenMenuComplete)));
+		list.Add(new EventDelegate(this.OnOpenMenuComplete));
 		if (onCompleteCallback != null)
 		{
 			list.Add(onCompleteCallback);
@@ -130,7 +130,7 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 		}
 		// Closing moves the panels to menuOnScreenPosition, the same place ShowMenu uses, not to
 		// menuOffScreenPosition as HideMenu does.
-		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, this.menuOnScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.OnCloseMenuComplete)), 0f);
+		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, this.menuOnScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.OnCloseMenuComplete), 0f);
 		ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, this.menuOnScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, onCompleteCallback, 0f);
 		if (this.overlayContainer.alpha > 0f)
 		{
@@ -161,7 +161,7 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 	/// </summary>
 	public virtual void ShowMenu(EventDelegate onCompleteCallback = null)
 	{
-		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, this.menuOnScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.OnShowMenuComplete)), 0f);
+		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, this.menuOnScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.OnShowMenuComplete), 0f);
 		ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, this.menuOnScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, onCompleteCallback, 0f);
 		this.menuActive = true;
 	}
@@ -177,7 +177,7 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 	/// </summary>
 	public virtual void HideMenu(EventDelegate onCompleteCallback = null)
 	{
-		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, this.menuOffScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.OnHideMenuComplete)), 0f);
+		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, this.menuOffScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.OnHideMenuComplete), 0f);
 		ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, this.menuOffScreenPosition, 0.5f, CustomAnimationCurves.Instance.easeInCurve, onCompleteCallback, 0f);
 		if (this.overlayContainer.alpha > 0f)
 		{
@@ -267,7 +267,7 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 	public virtual void TurnOnMenu(EventDelegate e = null)
 	{
 		ElletecAudioController.CreateSound("SlideSound", "MENU", "General/Audio/PageInteraction/lego_agents_tray_slide", null, null, false, 1f, true, null);
-		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, Vector3.zero, 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.SetMenuActive)), 0f);
+		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, Vector3.zero, 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.SetMenuActive), 0f);
 		ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, Vector3.zero, 0.5f, CustomAnimationCurves.Instance.easeInCurve, e, 0f);
 		base.StartCoroutine("DelayedExpandCloseButtonActive");
 		this.TurnOnMenuInitValues();
@@ -370,7 +370,7 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 		{
 			num = this.startDisplacement + NGUIMath.CalculateRelativeWidgetBounds(this.expandButton.transform).size.x;
 		}
-		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, new Vector3(num, 0f, 0f), 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.OnHideOpenMenuOffScreen)), 0f);
+		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, new Vector3(num, 0f, 0f), 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.OnHideOpenMenuOffScreen), 0f);
 		// The right panel uses 0.4 s against the left's 0.5 s, so it arrives first; the completion
 		// callback sits on the left panel.
 		ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, new Vector3(num, 0f, 0f), 0.4f, CustomAnimationCurves.Instance.easeInCurve, null, 0f);
@@ -397,7 +397,7 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 		// values twice.
 		if (this.menuActive)
 		{
-			ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, new Vector3(this.startDisplacement, 0f, 0f), 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(new EventDelegate.Callback(this.OnTurnOffMenuComplete)), 0f);
+			ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, new Vector3(this.startDisplacement, 0f, 0f), 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.OnTurnOffMenuComplete), 0f);
 			ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, new Vector3(this.startDisplacement, 0f, 0f), 0.5f, CustomAnimationCurves.Instance.easeInCurve, onCompleteCallback, 0f);
 			this.menuActive = false;
 			base.collider.enabled = false;
