@@ -330,7 +330,7 @@ public class ABTCalibrationBase : MonoBehaviour {
 					{
 						// Converts screen pixels to NGUI units, then shifts the origin from the
 						// bottom-left corner to the screen centre.
-						Vector2 pos = new Vector2(((float)Input.touches[i].position.x / PersistentData.screenToNGUIW)- (PersistentData.screenWidth/2f), ((float)Input.touches[i].position.y / PersistentData.screenToNGUIH)-(PersistentData.screenHeight/2f));
+						Vector2 pos = new Vector2((Input.touches[i].position.x / PersistentData.screenToNGUIW)- (PersistentData.screenWidth/2f), (Input.touches[i].position.y / PersistentData.screenToNGUIH)-(PersistentData.screenHeight/2f));
 						highlight.transform.localPosition = pos;
 					}
 				}

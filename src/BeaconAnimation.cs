@@ -96,12 +96,12 @@ public class BeaconAnimation : MonoBehaviour {
 	private void ScaleUpRing() {
 		if(ringOneAnimate) {
 			ElletecHelper.Tween<TweenAlpha>(ring1.gameObject, 0, 1, ringAnimationSpeed/2, null, new EventDelegate(FadeOutRing));
-			ElletecHelper.Tween<TweenScale>(ring1.gameObject, (Vector2)new Vector2(ringStartScale, ringStartScale), (Vector2)Vector2.one, ringAnimationSpeed);
+			ElletecHelper.Tween<TweenScale>(ring1.gameObject, new Vector2(ringStartScale, ringStartScale), Vector2.one, ringAnimationSpeed);
 			ringOneAnimate = false;
 		}
 		else {
 			ElletecHelper.Tween<TweenAlpha>(ring2.gameObject, 0, 1, ringAnimationSpeed/2, null, new EventDelegate(FadeOutRing));
-			ElletecHelper.Tween<TweenScale>(ring2.gameObject, (Vector2)new Vector2(ringStartScale, ringStartScale), (Vector2)Vector2.one, ringAnimationSpeed);
+			ElletecHelper.Tween<TweenScale>(ring2.gameObject, new Vector2(ringStartScale, ringStartScale), Vector2.one, ringAnimationSpeed);
 			ringOneAnimate = true;
 		}
 	}

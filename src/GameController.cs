@@ -64,7 +64,7 @@ public class GameController : MiniGame
   public void PauseGame()
   {
     // Pausing is ignored while a CountDownTimer component is attached.
-    if ((UnityEngine.Object)this.GetComponent<CountDownTimer>() != (UnityEngine.Object)null)
+    if (this.GetComponent<CountDownTimer>() != null)
       return;
     if (!this.allowPause)
       return;
@@ -76,7 +76,7 @@ public class GameController : MiniGame
 
   private IEnumerator ReEnablePausing()
   {
-    yield return (object) new WaitForSeconds(1f);
+    yield return new WaitForSeconds(1f);
     this.allowPause = true;
   }
 
@@ -96,7 +96,7 @@ public class GameController : MiniGame
     else
     {
       // FromState is None after Continue or ResetGame, so there is no paused state to return to.
-      if (PauseState.FromState.Equals((object) DDRStateMachine.GameStates.None))
+      if (PauseState.FromState.Equals(DDRStateMachine.GameStates.None))
         return;
       this.stateMachine.Unpause();
     }
@@ -118,7 +118,7 @@ public class GameController : MiniGame
     this.player = new PlayerStatus(this.instructionCount);
     this.SetPause(false);
     // This is registered before the state machine initialises, so states can fetch it by this key.
-    this.stateMachine.AddSharedObject("Game Controller", (object) this);
+    this.stateMachine.AddSharedObject("Game Controller", this);
     this.stateMachine.Initialize();
   }
 
@@ -140,7 +140,7 @@ public class GameController : MiniGame
       base.StartCountDown(this.OnComplete);
     else
       base.StartCountDown(onComplete);
-    this.stateMachine.ChangeState((Enum) DDRStateMachine.GameStates.Countdown);
+    this.stateMachine.ChangeState(DDRStateMachine.GameStates.Countdown);
   }
 
   protected override int GetStarRating()
@@ -180,7 +180,7 @@ public class GameController : MiniGame
 
   public override void StartResumeCountdown()
   {
-    this.stateMachine.ChangeState((Enum) DDRStateMachine.GameStates.Countdown);
+    this.stateMachine.ChangeState(DDRStateMachine.GameStates.Countdown);
     base.StartResumeCountdown();
   }
 
@@ -210,9 +210,9 @@ public class GameController : MiniGame
 
   public void RemoveCountdown()
   {
-    if (!((UnityEngine.Object) this.GetComponent<CountDownTimer>() != (UnityEngine.Object) null))
+    if (!(this.GetComponent<CountDownTimer>() != null))
       return;
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.GetComponent<CountDownTimer>());
+    UnityEngine.Object.Destroy(this.GetComponent<CountDownTimer>());
   }
 
   public void AnimEvent_PlaySpyclopsBegin()

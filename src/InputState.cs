@@ -14,7 +14,7 @@ public class InputState : AbstractStateMachine.AbstractStates
     this.joypadLeft.OnJoypadClickedEvent += this.OnJoypadPressed;
     this.joypadRight.OnJoypadClickedEvent += this.OnJoypadPressed;
     // Coming back from Unpause keeps the timer and press flags, so the round resumes mid-way.
-    if (oldState.Equals((object) DDRStateMachine.GameStates.Unpause))
+    if (oldState.Equals(DDRStateMachine.GameStates.Unpause))
       return;
     this.controller = this.StateMachine.GetSharedObject<GameController>("Game Controller");
     this.inputTimer = 0.0f;
@@ -39,7 +39,7 @@ public class InputState : AbstractStateMachine.AbstractStates
     this.DeductLife();
     this.controller.UI.ChangeInstructionFeedback(1, false);
     this.controller.UI.ChangeInstructionFeedback(2, false);
-    this.StateMachine.ChangeState((Enum) DDRStateMachine.GameStates.AnimateState);
+    this.StateMachine.ChangeState(DDRStateMachine.GameStates.AnimateState);
   }
 
   private bool IsTimerDepleted(bool updateTimer)
@@ -100,7 +100,7 @@ public class InputState : AbstractStateMachine.AbstractStates
     // The score rises only for a round with no mistake.
     if (!this.hasDeduction)
       this.controller.Player.CorrectInput();
-    this.StateMachine.ChangeState((Enum) DDRStateMachine.GameStates.AnimateState);
+    this.StateMachine.ChangeState(DDRStateMachine.GameStates.AnimateState);
   }
 
   private void PlayPressedSound(int btnCode)

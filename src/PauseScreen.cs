@@ -159,14 +159,14 @@ public class PauseScreen : MonoBehaviour
 
     protected virtual void OnRestartButtonClick(GameObject clickedObject)
     {
-        ((Collider) restartButton.collider).enabled = false;
+        restartButton.collider.enabled = false;
         RemovePanelsFromView();
         MiniGame.Instance.Restart();
     }
 
     protected virtual void OnResumeButtonClick(GameObject clickedObject)
     {
-        ((Collider)crossButton.collider).enabled = false;
+        crossButton.collider.enabled = false;
         RemovePanelsFromView();
         MiniGame.Instance.StartResumeCountdown();
     }

@@ -167,7 +167,7 @@ public class SimplePhysicsSmoke : SimplePhysicsBase
 			// Colour channels are bytes here (Color32), so a white particle is matched and pushed.
 			if(particleList[selectedParticles[i].particleID].color.b == 255)
 			{
-				particleList[selectedParticles[i].particleID].color = new Color(1.0f,1.0f,0.999f, (float)particleList[selectedParticles[i].particleID].color.a);
+				particleList[selectedParticles[i].particleID].color = new Color(1.0f,1.0f,0.999f, particleList[selectedParticles[i].particleID].color.a);
 				
 				// Example: velocity.x 1, distance 12 and influence 6 give 1 / 2 * 2 = 1.
 				float newX 	= (velocity.x / (selectedParticles[i].distanceFromFinger / distanceInfluence)) * 2;
