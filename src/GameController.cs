@@ -217,7 +217,7 @@ public class GameController : MiniGame
 
   public void AnimEvent_PlaySpyclopsBegin()
   {
-    ElletecAudioController.CreateSound(this.SpyclopsBeginSound.soundID, "VO", this.SpyclopsBeginSound.soundPath, (Action) null, (Transform) null, false, 1f, true, (GameObject) null);
+    ElletecAudioController.CreateSound(this.SpyclopsBeginSound.soundID, "VO", this.SpyclopsBeginSound.soundPath);
   }
 
   public void GameOver()
