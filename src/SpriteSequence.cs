@@ -61,7 +61,7 @@ public class SpriteSequence : BaseFramePanelManager
 			}
 
 			// Update the current frame
-			UISprite sprite = (currentSprite.GetComponent(typeof(UISprite)) as UISprite);
+			UISprite sprite = currentSprite.GetComponent<UISprite>();
 			if(sprite.spriteName != currentFrame)
 			{
 				sprite.spriteName = currentFrame;
