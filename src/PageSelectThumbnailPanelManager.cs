@@ -95,10 +95,8 @@ public class PageSelectThumbnailPanelManager
 		this.thumbNailArray[pageNumber].Unlocked = true;
 		if (!PersistentData.IsTablet())
 		{
-			PageSelectThumbnail[] array = this.thumbNailArray;
-			for (int i = 0; i < array.Length; i++)
+			foreach (PageSelectThumbnail pageSelectThumbnail in this.thumbNailArray)
 			{
-				PageSelectThumbnail pageSelectThumbnail = array[i];
 				pageSelectThumbnail.IsNotTablet();
 			}
 		}
