@@ -242,8 +242,8 @@ public class EpisodeRewardManager : MonoBehaviour
 	/// <summary>
 	/// Used either when we're moving forward or back
 	/// </summary>
-	/// <param name="dis"> direction we want to travel in, should ever be left or right</param>
-	public void SlidePageOut(Vector3 dis)
+	/// <param name="direction"> direction we want to travel in, should ever be left or right</param>
+	public void SlidePageOut(Vector3 direction)
 	{
 		// Setting this to false removes the screen's click listeners until PageMoveComplete turns
 		// them back on.
@@ -251,25 +251,25 @@ public class EpisodeRewardManager : MonoBehaviour
 		UITexture texture = previousPage.GetComponent<EpisodeRewardScreen>().instructionTexture;
 		// Only this tween has a completion callback. The incoming page's tween has none, so both
 		// must use the same speed.
-		ElletecHelper.Tween<TweenPosition>(texture.gameObject, texture.transform.localPosition, texture.transform.localPosition + (dis * texture.width), ProfileScreenManager.animationSpeed, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(PageMoveComplete));
+		ElletecHelper.Tween<TweenPosition>(texture.gameObject, texture.transform.localPosition, texture.transform.localPosition + (direction * texture.width), ProfileScreenManager.animationSpeed, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(PageMoveComplete));
 		
 		if(startButton != null)
 		{
 			UIEventListener.Get(startButton.gameObject).onClick = null;
-			ElletecHelper.Tween<TweenPosition>(startButton.gameObject, startButton.transform.localPosition, startButton.transform.localPosition + (dis * texture.width), ProfileScreenManager.animationSpeed, CustomAnimationCurves.Instance.easeInCurve);
+			ElletecHelper.Tween<TweenPosition>(startButton.gameObject, startButton.transform.localPosition, startButton.transform.localPosition + (direction * texture.width), ProfileScreenManager.animationSpeed, CustomAnimationCurves.Instance.easeInCurve);
 		} 
 	}
 	
 	/// <summary>
 	/// Slide in our new page to our view
 	/// </summary>
-	/// <param name="dis"> direction we want to travel in, should ever be left or right</param>
-	public void SlidePageIn(Vector3 dis)
+	/// <param name="direction"> direction we want to travel in, should ever be left or right</param>
+	public void SlidePageIn(Vector3 direction)
 	{
 		RewardsScreenCenter.InteractionsActive = false;
 		UITexture texture = currentPage.GetComponent<EpisodeRewardScreen>().instructionTexture;
-		// The new page starts one width away along dis and tweens to its layout position.
-		ElletecHelper.Tween<TweenPosition>(texture.gameObject, dis * texture.width + texture.transform.localPosition, texture.transform.localPosition, ProfileScreenManager.animationSpeed, CustomAnimationCurves.Instance.easeInCurve);
+		// The new page starts one width away along direction and tweens to its layout position.
+		ElletecHelper.Tween<TweenPosition>(texture.gameObject, direction * texture.width + texture.transform.localPosition, texture.transform.localPosition, ProfileScreenManager.animationSpeed, CustomAnimationCurves.Instance.easeInCurve);
 	}
 	
 	/// <summary>

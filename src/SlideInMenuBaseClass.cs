@@ -361,19 +361,19 @@ public abstract class SlideInMenuBaseClass : MonoBehaviour
 	/// </summary>
 	public void HideOpenMenuOffScreen()
 	{
-		float num = 0f;
+		float targetX = 0f;
 		if (this.slideOutDirection == SlideInMenuBaseClass.SlideOutDirection.Left)
 		{
-			num = this.startDisplacement - NGUIMath.CalculateRelativeWidgetBounds(this.expandButton.transform).size.x;
+			targetX = this.startDisplacement - NGUIMath.CalculateRelativeWidgetBounds(this.expandButton.transform).size.x;
 		}
 		else if (this.slideOutDirection == SlideInMenuBaseClass.SlideOutDirection.Right)
 		{
-			num = this.startDisplacement + NGUIMath.CalculateRelativeWidgetBounds(this.expandButton.transform).size.x;
+			targetX = this.startDisplacement + NGUIMath.CalculateRelativeWidgetBounds(this.expandButton.transform).size.x;
 		}
-		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, new Vector3(num, 0f, 0f), 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.OnHideOpenMenuOffScreen), 0f);
+		ElletecHelper.Tween<TweenPosition>(this.leftPanel, this.leftPanel.transform.localPosition, new Vector3(targetX, 0f, 0f), 0.5f, CustomAnimationCurves.Instance.easeInCurve, new EventDelegate(this.OnHideOpenMenuOffScreen), 0f);
 		// The right panel uses 0.4 s against the left's 0.5 s, so it arrives first; the completion
 		// callback sits on the left panel.
-		ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, new Vector3(num, 0f, 0f), 0.4f, CustomAnimationCurves.Instance.easeInCurve, null, 0f);
+		ElletecHelper.Tween<TweenPosition>(this.rightPanel, this.rightPanel.transform.localPosition, new Vector3(targetX, 0f, 0f), 0.4f, CustomAnimationCurves.Instance.easeInCurve, null, 0f);
 		this.menuActive = false;
 	}
 
