@@ -50,13 +50,10 @@ public class ObstacleDistanceTracker : MonoBehaviour
 	{
 		UnityEngine.Random.seed = System.DateTime.Now.Second;
 		
-		// Get the random distance to spawn
-		do
-		{
-			// Draws between MinimumDistance and distanceForSpawn, or MinimumDistance if that is larger.
-			float minDist = MinimumDistance;
-			randomizedDistance = UnityEngine.Random.Range(minDist, Mathf.Max(distanceForSpawn, minDist));
-		}while(randomizedDistance < MinimumDistance);
+		// Get the random distance to spawn, between MinimumDistance and distanceForSpawn, or
+		// MinimumDistance if that is larger.
+		float minDist = MinimumDistance;
+		randomizedDistance = UnityEngine.Random.Range(minDist, Mathf.Max(distanceForSpawn, minDist));
 		
 		// Set the initial position of the object
 		initialPosition = transform.position;
@@ -73,11 +70,8 @@ public class ObstacleDistanceTracker : MonoBehaviour
 			// Advancing by the interval instead of resetting to the current position keeps the
 			// leftover distance from being lost.
 			initialPosition.z += randomizedDistance;
-			do
-			{
-				float minDist = MinimumDistance;
-				randomizedDistance = UnityEngine.Random.Range(minDist, Mathf.Max(distanceForSpawn, minDist));
-			}while(randomizedDistance < MinimumDistance);
+			float minDist = MinimumDistance;
+			randomizedDistance = UnityEngine.Random.Range(minDist, Mathf.Max(distanceForSpawn, minDist));
 			
 			if(VehicleEngineWorld.VEWinstance != null && GetComponent<VECharacterController>() != null && isAvoidable)
 			{
