@@ -117,10 +117,10 @@ public class ParticleEffects : MonoBehaviour
 			return;
 		}
 		
-		checkingIfAlive = true;
 		ResolveParticleSystemReference();
 		// Stop and Clear come first, so a reused pooled effect starts from an empty state.
 		Reset();
+		checkingIfAlive = true;
 		ps.Play(true);
 
 		
